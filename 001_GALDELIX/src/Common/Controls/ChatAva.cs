@@ -1,0 +1,75 @@
+using System;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Media.Imaging;
+
+namespace GALDELIX.Common.Controls
+{
+    public sealed class ChatAva : Grid
+    {
+        public ChatAva()
+        {
+            this.HorizontalAlignment = HorizontalAlignment.Left;
+            this.VerticalAlignment = VerticalAlignment.Top;
+            this.SetImages(null, null, null, null);
+        }
+
+        public void SetImages(BitmapImage b1, BitmapImage b2, BitmapImage b3, BitmapImage b4)
+        {
+            var sz = this.Height;
+            // Tiles are sized from Height at call time, so set Height before calling; a later
+            // Height change does not resize them. Half minus a fiftieth leaves a gap, e.g. Height
+            // 100 gives 100/2 - 2 = 48, so two tiles leave 4 between them.
+            var sz2 = Math.Round(sz / 2 - sz / 50);
+            // Clearing first keeps the tile count at four or fewer, which GetImages relies on.
+            this.Children.Clear();
+            // The first null argument decides the layout; any images after it are ignored.
+            if (b1 == null)
+            {
+                this.Children.Add(new BImage(true) { Height = sz, Width = sz });
+            }
+            else if (b2 == null)
+            {
+                this.Children.Add(new BImage(true) { Height = sz, Width = sz, Source = b1 });
+            }
+            else if (b3 == null)
+            {
+                this.Children.Add(new BImage(true) { Height = sz, Width = sz2, Source = b1, HorizontalAlignment = HorizontalAlignment.Left });
+                this.Children.Add(new BImage(true) { Height = sz, Width = sz2, Source = b2, HorizontalAlignment = HorizontalAlignment.Right });
+            }
+            else if (b4 == null)
+            {
+                this.Children.Add(new BImage(true) { Height = sz, Width = sz2, Source = b1, HorizontalAlignment = HorizontalAlignment.Left });
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b2, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top });
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b3, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom });
+            }
+            else
+            {
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b1, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top });
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b2, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top });
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b3, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Bottom });
+                this.Children.Add(new BImage(true) { Height = sz2, Width = sz2, Source = b4, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom });
+            }
+        }
+
+        public void SetImages(BitmapImage[] b)
+        {
+            // The array must hold at least four elements or indexing throws; null entries choose
+            // the layout as above.
+            this.SetImages(b[0], b[1], b[2], b[3]);
+        }
+
+        public BitmapImage[] GetImages()
+        {
+            var b = new BitmapImage[4];
+            // Children are added in b1..b4 order, so slots match the arguments, and unused slots
+            // stay null.
+            for (int i = 0; i < this.Children.Count; i++)
+            {
+                // Every child must be a BImage, or this cast throws.
+                b[i] = ((BImage)this.Children[i]).Source;
+            }
+            return b;
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Windows.Security.Cryptography;
+using Windows.Security.Cryptography.Core;
+using Windows.UI.Xaml;
+using GALDELIX.Common.Services;
+
+namespace GALDELIX.Common.Core
+{
+    public static partial class API
+    {
+        static async Task<string> RunAsync(string method, Dictionary<string, string> pars)
+        {
+            pars = pars.Where(f => f.Value != null).ToDictionary(x => x.Key, x => x.Value);
+            pars.Add("access_token", AccessToken);
+            pars.Add("lang", Lang);
+            if (Version != " ")
+                pars.Add("v", Version);
+            if (Https)
+                pars.Add("https", "1");
+            var shapka = $"/method/{method}?{pars.Keys.Aggregate("", (current, s) => current.AddToPoint($"{s}={pars[s]}", "&"))}" + Secret;
+            var md5 = CryptographicBuffer.EncodeToHexString(HashAlgorithmProvider.OpenAlgorithm("MD5").HashData(CryptographicBuffer.ConvertStringToBinary(shapka, BinaryStringEncoding.Utf8)));
+            pars.Add("sig", md5);
+            var url = $"http{(Https ? "s" : "")}://{APIDomain}/method/{method}?{pars.Keys.Aggregate("", (current, s) => current.AddToPoint($"{s}={WebUtility.UrlEncode(pars[s])}", "&"))}";
+            string result;
+            if (Encoding.Unicode.GetByteCount(url) < 8192)
+            {
+                var response = await Client.GetAsync(url);
+                result = await response.Content.ReadAsStringAsync();
+            }
+            else
+            {
+                var response = await Client.PostAsync(
+                    $"{(Https ? "https" : "http")}://{APIDomain}/method/" + method,
+                    new FormUrlEncodedContent(pars));
+                result = await response.Content.ReadAsStringAsync();
+            }
+            return (string)await Validations.CaptchaWork(result, method, pars, StaticObjects.AuthSession);
+        }
+
+        async static Task<string> AuthSessionAsync(string login, string password, string captcha_key = null, string captcha_sid = null)
+        {
+            var url =
+                $"https://oauth.vk.com/token?grant_type=password&scope=nohttps&client_id={Application.Current.Resources["AppId"]}&client_secret={Application.Current.Resources["AppSecret"]}&username={WebUtility.UrlEncode(login)}&password={WebUtility.UrlEncode(password)}&{((Version != " ") ? "v=" + Version + "&" : "")}lang={Lang}";
+            if (captcha_key != null)
+                url += $"&captcha_sid={captcha_sid}&captcha_key={captcha_key}";
+            var response = await Client.GetAsync(url);
+            var requestresult = await response.Content.ReadAsStringAsync();
+            return requestresult;
+        }
+
+        public static partial class wall
+        {
+            public async static Task<string> reportPost(string owner_id, string post_id, string reason)
+            {
+                var result = await RunAsync("wall.reportPost", new Dictionary<string, string>
+                { {"owner_id", owner_id},{"post_id", post_id},{"reason", reason} });
+                return result;
+            }
+
+            public async static Task<string> reportComment(string owner_id, string comment_id, string reason)
+            {
+                var result = await RunAsync("wall.reportComment", new Dictionary<string, string>
+                { {"owner_id", owner_id},{"comment_id", comment_id},{"reason", reason} });
+                return result;
+            }
+
+            public async static Task<string> delete(string owner_id, string post_id) =>
+                await RunAsync("wall.delete", new Dictionary<string, string> { { "owner_id", owner_id }, { "post_id", post_id } });
+
+            public async static Task<string> deleteComment(string owner_id, string comment_id) =>
+                await RunAsync("wall.deleteComment", new Dictionary<string, string> { { "owner_id", owner_id }, { "comment_id", comment_id } });
+
+            public async static Task<string> post(string owner_id, string friends_only, string message,
+                            string attachments, string services, string lat, string @long, string from_group,
+                            string signed) =>
+                await RunAsync("wall.post", new Dictionary<string, string>
+                {
+                    {"owner_id", owner_id},{"friends_only", friends_only},{"message", message},
+                    {"attachments", attachments}, {"services", services}, {"lat", lat}, {"long", @long},
+                    {"from_group", from_group}, {"signed", signed}
+                });
+
+            public async static Task<string> repost(string _object, string message, string group_id) =>
+                await RunAsync("wall.repost", new Dictionary<string, string>
+                { {"object", _object}, {"message", message}, {"group_id", group_id} });
+
+            public async static Task<string> pin(string owner_id, string post_id) =>
+                await RunAsync("wall.pin", new Dictionary<string, string>
+                { {"owner_id", owner_id},{"post_id", post_id}});
+
+            public async static Task<string> unpin(string owner_id, string post_id) =>
+                await RunAsync("wall.unpin", new Dictionary<string, string>
+                { {"owner_id", owner_id},{"post_id", post_id}});
+        }
+    }
+}
