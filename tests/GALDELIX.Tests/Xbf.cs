@@ -4,10 +4,10 @@ using System.Text;
 namespace GALDELIX.Tests;
 
 // Writes XBF files in the layout the scanners read: signature, version and size fields,
-// a 32-char hash, the string table, five counted tables, then the node stream.
+// a 32-char hash, the string table, five counted tables (zeroed, or given as u32s), then the node stream.
 static class Xbf
 {
-    public static string Write(string[] strings, byte[] nodes, int[] tableCounts = null)
+    public static string Write(string[] strings, byte[] nodes, int[] tableCounts = null, uint[][] tables = null)
     {
         var ms = new MemoryStream();
         using (var w = new BinaryWriter(ms, Encoding.Unicode, true))
@@ -21,9 +21,9 @@ static class Xbf
             int[] sizes = { 8, 8, 12, 12, 4 };
             for (int t = 0; t < 5; t++)
             {
-                int n = tableCounts?[t] ?? 0;
-                w.Write((uint)n);
-                w.Write(new byte[n * sizes[t]]);
+                var entries = tables?[t] ?? new uint[(tableCounts?[t] ?? 0) * sizes[t] / 4];
+                w.Write((uint)(entries.Length * 4 / sizes[t]));
+                foreach (var v in entries) w.Write(v);
             }
             w.Write(nodes);
         }
