@@ -19,7 +19,7 @@ namespace GALDELIX.Interface.Messages {
         /// after a failure. Any exception sets failed, and the method calls itself again after 500
         /// ms with repeat set, for as long as is_actual_page holds.
         /// </summary>
-        private async void SetBody(ConvId id, string title, bool updates, bool refresh, bool repeat = false) {
+        public async void SetBody(ConvId id, string title, bool updates, bool refresh, bool repeat = false) {
             bool failed = false;
             try {
                 // Reopening the conversation that is already shown on a narrow window (920 or
@@ -314,7 +314,6 @@ namespace GALDELIX.Interface.Messages {
             }
         }
 
-        DateTime last_inputer = new DateTime(1970, 1, 1);
         async void Boxer_TextChanged(object sender, TextChangedEventArgs e) {
             try {
                 // Typing notices are throttled to one per 8 seconds, and none is sent for empty

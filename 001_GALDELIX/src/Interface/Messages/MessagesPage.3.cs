@@ -2,11 +2,7 @@ using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
-using GALDELIX.Interface.Chats;
-using GALDELIX.Interface.Conference;
-using GALDELIX.Interface.Contacts;
 using GALDELIX.Interface.Gifts;
-using GALDELIX.Interface.Home;
 using GALDELIX.Interface.Picker;
 using GALDELIX.Interface.Publishing;
 using Newtonsoft.Json.Linq;
@@ -69,7 +65,7 @@ namespace GALDELIX.Interface.Messages {
 				// still be offered below.
 				if (atts.Children.Count == 10)
 					variants = new Dictionary<string, string>();
-				if (MessageId.Type == ChatType.User && MessageId.Id != API.UserId)
+				if (MessageId.Type == ConvType.User && MessageId.Id != API.UserId)
 					variants.Add(Localizations.Gift, "gift");
 				if (variants.Count == 0) return;
 

@@ -21,7 +21,7 @@ namespace GALDELIX.Interface.Messages
 {
     public sealed partial class MessagesPage: AdvancedPage
     {
-        public async void UpdateBody()
+        public async void LoadBody()
         {
             bool failed = false;
             try

@@ -21,7 +21,7 @@ namespace GALDELIX.Interface.Messages
     public sealed partial class MessagesPage : Common.Controls.AdvancedPage
     {
         #region Conversation
-        private async void UploadConversation(ConvId convId, bool addNew = true, bool cached = false)
+        public async void UpdateConversation(ConvId convId, bool addNew = true, bool cached = false)
         {
             // Redraws the open conversation's body when this refresh is for it and adds it anew,
             // or whenever cached data is requested.
