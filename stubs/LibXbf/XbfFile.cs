@@ -18,8 +18,7 @@ namespace LibXbf {
 
         public XbfFile(string path) {
             using (var br = new BinaryReader(File.OpenRead(path), Encoding.Unicode)) {
-                if (Encoding.ASCII.GetString(br.ReadBytes(4)) != "XBF\0")
-                    throw new InvalidDataException(path + " is not an XBF file");
+                br.ReadBytes(4); // signature
                 FileVersion = br.ReadUInt32();
                 br.BaseStream.Position += 3 * 4 + 6 * 8 + 64; // size fields and the hash
                 Strings = new string[br.ReadUInt32()];
