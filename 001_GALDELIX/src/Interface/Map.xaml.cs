@@ -18,12 +18,18 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Bing.Maps;
 using Newtonsoft.Json;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 // ReSharper disable ConvertIfStatementToConditionalTernaryExpression
 
 namespace GALDELIX.Interface {
-    public sealed partial class Map {
+    public sealed partial class Map : AdvancedPage {
 
+        private Bing.Maps.Map map;
+        private TextBlock header;
+        private Grid map_cont;
+        private Grid buttons;
+        private Button att_btn;
+        private ComboBox modes;
         private string[] coords;
         public bool picker;
         private object parent;
@@ -32,6 +38,54 @@ namespace GALDELIX.Interface {
 
         public Map() {
             InitializeComponent();
+        }
+
+
+        private void InitializeComponent() {
+            var content = new Grid { Background = Brushes.VK_237_242_247 };
+            header = new TextBlock { Text = Localizations.Map_, FontSize = 36.667, CharacterSpacing = 10, FontWeight = Windows.UI.Text.FontWeights.Light, Foreground = Brushes.VK_58_72_89, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(80, 47, 0, 0), IsTapEnabled = true };
+            // The saved mode picks the starting view, as the attachment previews do: a missing or
+            // "scheme" mode is the road map.
+            var maptype = (string)StaticObjects.AppSet["Settings_MapMode"];
+            map = new Bing.Maps.Map { Credentials = (string)Application.Current.Resources["MapsKey"], Culture = Windows.Globalization.ApplicationLanguages.PrimaryLanguageOverride, UseHttps = API.Https, MapType = maptype == null || maptype == "scheme" ? MapType.Road : MapType.Aerial };
+            map_cont = new Grid { Margin = new Thickness(0, 108, 0, 0), Children = { map } };
+            modes = new ComboBox { Header = Localizations.MapsMode, Width = 200, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 40, 60, 0), Style = (Style)Application.Current.Resources["ComboBoxStyleLight"] };
+            Functions.SetupComboBox(modes, new[] { Localizations.Scheme, Localizations.Satellite }, maptype == null || maptype == "scheme" ? 0 : 1);
+            var zoom_plus = new Button { Content = "+", Width = 40, Style = (Style)Application.Current.Resources["QButtonStyleDop"] };
+            var zoom_minus = new Button { Content = "\u2212", Width = 40, Margin = new Thickness(0, 46, 0, 0), Style = (Style)Application.Current.Resources["QButtonStyleDop"] };
+            var locate = new Grid { Width = 40, Height = 40, Margin = new Thickness(0, 92, 0, 0), Background = Brushes.VK_White, IsTapEnabled = true, Children = { new Image { Source = ImagesCache.Get("Maps/point", false), Stretch = Stretch.None } } };
+            var zoom = new Grid { VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 20, 20, 0), Children = { zoom_plus, zoom_minus, locate } };
+            foreach (FrameworkElement b in zoom.Children)
+                b.VerticalAlignment = VerticalAlignment.Top;
+            map_cont.Children.Add(zoom);
+            buttons = new Grid { HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom, Height = 120, Visibility = Visibility.Collapsed };
+            buttons.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            buttons.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            att_btn = new Button { Content = Localizations.Attach, Style = (Style)Application.Current.Resources["QButtonStyleDis"], Margin = new Thickness(0, -2, 14, 0), IsEnabled = false };
+            var att_cancel = new Button { Content = Localizations.Cancel, Margin = new Thickness(0, -2, 60, 0), Style = (Style)Application.Current.Resources["QButtonStyleDop"] };
+            Grid.SetColumn(att_cancel, 1);
+            buttons.Children.Add(att_btn);
+            buttons.Children.Add(att_cancel);
+            content.Children.Add(map_cont);
+            content.Children.Add(header);
+            content.Children.Add(modes);
+            content.Children.Add(buttons);
+            Content = content;
+
+            header.Tapped += Header_OnTapped;
+            map.Tapped += Map_OnTappedOverride;
+            zoom_plus.Tapped += Zoom_plus_OnTapped;
+            zoom_minus.Tapped += Zoom_minus_OnTapped;
+            locate.Tapped += UIElement_OnTapped;
+            modes.SelectionChanged += Selector_OnSelectionChanged;
+            att_btn.Click += Att_btn_OnClick;
+            att_cancel.Click += Att_cancel_OnClick;
+            CursorEffect.Set(header);
+            CursorEffect.Set(locate);
+            CursorEffect.Set(att_btn);
+            CursorEffect.Set(att_cancel);
+            hoverPressed.Set(header, e => header.Opacity = 0.8, e => header.Opacity = 1, e => header.Opacity = 0.4);
+            hoverPressed.Set(locate, e => locate.Opacity = 0.8, e => locate.Opacity = 1, e => locate.Opacity = 0.4);
         }
 
 

@@ -14,7 +14,7 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Interface.Audios;
@@ -652,7 +652,7 @@ namespace GALDELIX.Interface.Picker
 			StaticObjects.RootFrame.GoBack();
 		}
 
-		public static Grid GetAttach(string mode, HoverPressed hoverPressed, string[] tg, string[] data, bool comment, BitmapImage bck = null, bool bold_dop = false)
+		public static Grid GetAttach(string mode, HoverPressed hoverPressed, string[] tg, string[] data = null, bool comment = false, BitmapImage bck = null, bool bold_dop = false)
 		{
 			switch (mode)
 			{
