@@ -14,6 +14,7 @@ using Windows.UI.Core;
 using Windows.UI.Text;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Documents;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
@@ -172,6 +173,44 @@ namespace GALDELIX.Interface.News
                 e.Handled = true;
                 new MediaViewPage().Show((string)res["owner_id"], (string)res["id"], 0, null, "video", (string)res["access_key"], null, false, "unknown", true, false, source);
             });
+        }
+        #endregion
+        #region Photo
+        /// <summary>
+        /// Adds a photo tile to a photo block. The tile's MaxWidth and MaxHeight carry the photo's
+        /// own size, which PhotosContainer.Calculate fits into the block; its Tag holds owner, id
+        /// and access key, and a tap opens the block's photos in the viewer at this one.
+        /// </summary>
+        public static void AddPhotoAttach(JToken a, Grid photos_cont, MessagesMessage mes_parent = null)
+        {
+            // Attachments arrive wrapped in a "photo" object or as the bare photo, like videos.
+            var res = a["photo"] ?? a;
+            var size = Functions.GetSize(res["sizes"], "x") ?? Functions.GetMaxPhotoSize(res["sizes"]);
+            var photo = new BImage(true)
+            {
+                MaxWidth = double.Parse(size[1]),
+                MaxHeight = double.Parse(size[2]),
+                Source = ImagesCache.Get(size[0]),
+                Tag = new[] { (string)res["owner_id"], (string)res["id"], (string)res["access_key"] }
+            };
+            photo.SetBackground(Brushes.VK_240_242_245);
+            photos_cont.Children.Add(photo);
+            CursorEffect.Set(photo);
+            photo.Tapped += (o, e) =>
+            {
+                if (mes_parent != null && !mes_parent.can_tap)
+                    return;
+                e.Handled = true;
+                var tag = new PhotoTag();
+                foreach (var p in photos_cont.Children.OfType<FrameworkElement>().Where(p => p.Tag is string[]))
+                {
+                    if (p == photo)
+                        tag.Index = tag.Photos.Count;
+                    tag.Photos.Add((string[])p.Tag);
+                }
+                tag.AlbumCount = tag.Photos.Count;
+                new PhotosView().Show(tag);
+            };
         }
         #endregion
         #region Link
@@ -575,7 +614,8 @@ namespace GALDELIX.Interface.News
                 BorderThickness = new Thickness(2),
                 BorderBrush = Brushes.VK_58_72_89,
             };
-            popup.DispatcherOnAcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+            popup.Closed += (o, e) => Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
             // On scaled displays the border is drawn thicker and in different colours.
             if (StaticObjects.Window.Scale != 100)
             {
@@ -587,7 +627,7 @@ namespace GALDELIX.Interface.News
 
             var way = new WrapPanel
             {
-                Orientation = Controls.Orientation.Vertical,
+                Orientation = Orientation.Vertical,
                 BorderBrush = Brushes.VK_Black,
                 BorderThickness = new Thickness(0),
                 Colord = false,
@@ -666,7 +706,7 @@ namespace GALDELIX.Interface.News
                         bord.Background = Brushes.VK_White;
                     result.Children.Add(textedit);
                     result.Children.Add(bord);
-                    result.Background = Brushes.Transparent;
+                    result.Background = Brushes.VK_Transparent;
                     // The local counts are updated before the server call, so reopening shows the
                     // new rates even if the request later fails. Exceptions are swallowed and the
                     // popup stays closed either way.

@@ -246,6 +246,18 @@ namespace GALDELIX.Interface.News
                 e.is_actual_page = true;
             };
 
+        /// <summary>
+        /// Undoes Init: the row stops following the player until it is played again.
+        /// </summary>
+        private void RunDestruction()
+        {
+            AudioPlayer.MediaE.CurrentStateChanged -= MediaEOnCurrentStateChanged;
+            AudioPlayer.MediaE.DownloadProgressChanged -= MediaEOnDownloadProgressChanged;
+            AudioPlayer.PositionChanged -= PositionChanged;
+            AudioPlayer.TrackChanged -= TrackChanged;
+            is_actual_page = false;
+        }
+
         private void PositionChanged(object sender, EventArgs eventArgs)
         {
             try

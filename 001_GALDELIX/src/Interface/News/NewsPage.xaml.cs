@@ -1,8 +1,6 @@
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Model.Users;
 using GALDELIX.Common.Services;
-using GALDELIX.Common.Services.Definitions;
 using GALDELIX.Interface.Publishing;
 using System;
 using System.Collections.Generic;
@@ -61,6 +59,14 @@ namespace GALDELIX.Interface.News
         private bool is_size_change_need;
         private bool is_updating;
 
+        public ItemsView items;
+        public ProgressBar progress_b;
+        public PageSearchBox searcher;
+        public TextBlock nullerr;
+        public ScrollViewer viewer;
+        private Grid header_cont, counter, lists, create_btn;
+        private TextBlock header, counter_t, lists_header, create_btn_hint;
+
         public NewsPage()
         {
             InitializeComponent();
@@ -69,6 +75,51 @@ namespace GALDELIX.Interface.News
             StaticObjects.Window.VisibilityChanged += VisibilityChanged;
             Current_SizeChanged(null, null);
             last_orientation = VM::ApplicationView.GetForCurrentView().Orientation;
+        }
+
+        private void InitializeComponent()
+        {
+            var content = new Grid { Background = Brushes.VK_237_242_247 };
+            content.Children.Add(nullerr = new TextBlock { Margin = new Thickness(82, 131, 0, 0), Visibility = Visibility.Collapsed, Foreground = Brushes.VK_139_143_148, FontSize = 21.333, FontWeight = Windows.UI.Text.FontWeights.Light, CharacterSpacing = 10, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left });
+            header_cont = new Grid { VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(80, 47, 0, 0) };
+            for (var i = 0; i < 3; i++)
+                header_cont.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            header_cont.Children.Add(header = new TextBlock { Text = Localizations.News, IsTapEnabled = true, FontSize = 36.667, CharacterSpacing = 10, FontWeight = Windows.UI.Text.FontWeights.Light, Foreground = Brushes.VK_58_72_89, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left });
+            // The "+N" badge of newer posts, filled by RunUpdater.
+            header_cont.Children.Add(counter = new Grid { Height = 22, IsTapEnabled = true, Background = Brushes.VK_88_133_184, Margin = new Thickness(10, 17, 0, 0), VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Visibility = Visibility.Collapsed, Children = { (counter_t = new TextBlock { FontSize = 12, CharacterSpacing = 20, FontWeight = Windows.UI.Text.FontWeights.SemiBold, Foreground = Brushes.VK_White, Margin = new Thickness(6, 3, 6, 0) }) } });
+            Grid.SetColumn(counter, 1);
+            header_cont.Children.Add(lists = new Grid { IsTapEnabled = true, Background = Brushes.VK_Transparent, Margin = new Thickness(18, 0, 0, 0), VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left });
+            Grid.SetColumn(lists, 2);
+            lists.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            lists.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            lists.Children.Add(lists_header = new TextBlock { Text = Localizations.Feed, FontSize = 36.667, CharacterSpacing = 10, FontWeight = Windows.UI.Text.FontWeights.Light, Foreground = Brushes.VK_139_143_148, TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Top });
+            var arrow = new Image { Stretch = Windows.UI.Xaml.Media.Stretch.None, Source = ImagesCache.Get("Others/arrowDownDarkBig"), VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(14, 18, 0, 0) };
+            Grid.SetColumn(arrow, 1);
+            lists.Children.Add(arrow);
+            content.Children.Add(header_cont);
+            var create_image = new ImageButton(ImagesCache.Get("Buttons/Add/Standard/base"), ImagesCache.Get("Buttons/Add/Standard/hover"), ImagesCache.Get("Buttons/Add/Standard/pressed"), true) { HorizontalAlignment = HorizontalAlignment.Right };
+            content.Children.Add(create_btn = new Grid { VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 53, 60, 0), IsTapEnabled = true, Background = Brushes.VK_Transparent, Children = { (create_btn_hint = new TextBlock { VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(0, 8, 39, 0), Foreground = Brushes.VK_58_72_89, HorizontalAlignment = HorizontalAlignment.Right, CharacterSpacing = 20, FontSize = 12, FontWeight = Windows.UI.Text.FontWeights.SemiLight, Text = Localizations.NewPost }), create_image } });
+            content.Children.Add(searcher = new PageSearchBox { Hint = Localizations.NewsSearch, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(80, 51, 60, 0), Visibility = Visibility.Collapsed });
+            content.Children.Add(progress_b = new ProgressBar { MinHeight = 5, Margin = new Thickness(0, 2, 0, 0), IsIndeterminate = true, VerticalAlignment = VerticalAlignment.Top, Style = (Style)Application.Current.Resources["ProgressBarStyleCustom"] });
+            content.Children.Add(viewer = new ScrollViewer { Margin = new Thickness(0, 108, 0, 0), Style = (Style)Application.Current.Resources["ViewerHorizontal"], Content = (items = new ItemsView { VerticalAlignment = VerticalAlignment.Top, Padding = new Thickness(80, 2, 50, 0) }) });
+            Functions.CreateProloading(viewer, Viewer_OnViewChanged);
+            Content = content;
+
+            header.Tapped += Header_OnTapped;
+            counter.Tapped += Header_OnTapped;
+            lists.Tapped += Lists_header_OnTapped_OnTapped;
+            create_btn.Tapped += Create_btn_OnTapped;
+            searcher.Box.TextChanged += Searcher_OnTextChanged;
+            hoverPressed.Set(header, Header_OnHover, Header_OnNormal, Header_OnPressed);
+            hoverPressed.Set(counter, Header_OnHover, Header_OnNormal, Header_OnPressed);
+            hoverPressed.Set(lists, Lists_OnHover, Lists_OnNormal, Lists_OnPressed);
+            hoverPressed.Set(create_btn, Create_btn_OnHover, Create_btn_OnNormal, Create_btn_OnPressed);
+            CursorEffect.Set(header);
+            CursorEffect.Set(counter);
+            CursorEffect.Set(lists);
+            CursorEffect.Set(create_btn);
+            items.Height = StaticObjects.Window.Height - 122;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated2;
         }
 
         private void VisibilityChanged(object sender, Windows.UI.Core.WindowSizeChangedEventArgs e)
@@ -199,7 +250,7 @@ namespace GALDELIX.Interface.News
                     }
                     else
                     {
-                        News.NewsSearch.BoxOnTextChanged(this, el: before, param: wall);
+                        News.NewsSearch.BoxOnTextChanged(this, false, before, wall);
                     }
                 }
             }

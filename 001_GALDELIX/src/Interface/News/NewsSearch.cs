@@ -17,7 +17,7 @@ namespace GALDELIX.Interface.News
         /// search_session number, and any call whose number is no longer current stops at the next
         /// check, so only the latest request updates the page.
         /// </summary>
-        public async static void BoxOnTextChanged(NewsPage page, bool proloading, double walls = -1, object[] walls_dop = null)
+        public async static void BoxOnTextChanged(NewsPage page, bool proloading = false, double walls = -1, object[] walls_dop = null)
         {
             if (page.list != "search")
                 return;
