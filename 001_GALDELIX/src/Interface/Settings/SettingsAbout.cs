@@ -55,7 +55,7 @@ namespace GALDELIX.Interface.Settings
 			// Content is built only after this delay; until then the flyout has no content of its
 			// own.
 			await Task.Delay(500);
-			var root = new Grid
+			Grid root = new Grid
 			{
 				Background = (Brush) Brushes.VK_White,
 				Margin = new Thickness(40, 34, 40, 34)

@@ -175,6 +175,30 @@ namespace GALDELIX.Interface.Settings
         }
 
         /// <summary>
+        /// The loading window is gone: its size and Escape handlers go with it.
+        /// </summary>
+        private void PpOnClosed(object sender, object e)
+        {
+            StaticObjects.Window.Changed -= CurrentOnSizeChanged;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            pp = null;
+        }
+
+        /// <summary>
+        /// Закрывает окно списка: fades it out, then closes it and stops its loading, resizing and
+        /// keys.
+        /// </summary>
+        private void CloseManage(AdvancedPopup popup, Border brd, Grid back)
+        {
+            is_actual_page = false;
+            StaticObjects.Window.Changed -= Changed;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated2;
+            Animations.PopupOutAnimation(brd);
+            var fade = Animations.FadeOut(back, 400);
+            fade.Completed += (o, e) => popup.IsOpen = false;
+        }
+
+        /// <summary>
         /// Действие, выполняемое при смене размера окна
         /// </summary>
         private void CurrentOnSizeChanged(object sender, WindowSizeChangedEventArgs e)
