@@ -2,8 +2,10 @@ using System.Data;
 using Microsoft.Extensions.Primitives;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices.Sensors;
+#if WINDOWS
 using Microsoft.UI.Xaml.Input;
 using Windows.UI.Popups;
+#endif
 using System.Linq;
 using static Microsoft.Maui.Controls.Button;
 using static Microsoft.Maui.Controls.CarouselView;
@@ -22,6 +24,7 @@ using SixLabors.ImageSharp.Formats.Bmp;
 using SixLabors.ImageSharp.Formats.Gif;
 using SixLabors.ImageSharp.Formats.Png;
 using SixLabors.ImageSharp.PixelFormats;
+using GALDELIX.Interfaces;
 
 namespace GALDELIX;
 
@@ -118,6 +121,7 @@ public partial class AddPhoto : ContentPage
 	protected override async void OnAppearing()
 	{
 		base.OnAppearing();
+#if WINDOWS
 		// Привязка события неактивности формы
 		var window = Application.Current.Windows[0].Handler.PlatformView as Microsoft.UI.Xaml.Window;
 		if (window?.Content is Microsoft.UI.Xaml.FrameworkElement rootElement)
@@ -125,6 +129,7 @@ public partial class AddPhoto : ContentPage
 			rootElement.KeyDown += OnKeyDown;
 			rootElement.Focus(Microsoft.UI.Xaml.FocusState.Programmatic);
 		}
+#endif
 		if (viewImage == false)
 		{
 			if (!Directory.Exists(GlobalVariables.dbPath))
@@ -156,6 +161,7 @@ public partial class AddPhoto : ContentPage
 	protected override void OnDisappearing()
 	{
 		base.OnDisappearing();
+#if WINDOWS
 		// Отвязка события неактивности формы
 		var window = Application.Current.Windows[0].Handler.PlatformView as Microsoft.UI.Xaml.Window;
 		if (window?.Content is Microsoft.UI.Xaml.FrameworkElement rootElement)
@@ -164,8 +170,10 @@ public partial class AddPhoto : ContentPage
 			// Escape would pop more than one page.
 			rootElement.KeyDown -= OnKeyDown;
 		}
+#endif
 		_timer.Stop(); // Остановка таймера при уходе со страницы
 	}
+#if WINDOWS
 	private void OnKeyDown(object sender, Microsoft.UI.Xaml.Input.KeyRoutedEventArgs e)
 	{
 		if (e.Key == Windows.System.VirtualKey.Escape)
@@ -181,6 +189,7 @@ public partial class AddPhoto : ContentPage
 			});
 		}
 	}
+#endif
 	private async Task UpdateCoordinatesAsync()
 	{
 		try
