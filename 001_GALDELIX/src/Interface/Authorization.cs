@@ -370,7 +370,7 @@ namespace GALDELIX.Interface
                         
                         // The stack is cleared first so the news page becomes the root.
                         Functions.ClearStack(typeof(News.NewsPage));
-                        Functions.NavigateMenu(typeof(News.NewsPage), null);
+                        Functions.NavigateMenu(typeof(News.NewsPage), null, true);
                     }
                     else if ((string) resp["error"] == "need_captcha" || (string) resp["error"] == "need_validation")
                     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
@@ -625,7 +625,7 @@ namespace GALDELIX.Interface
 						await API.fave.getUsers(partion.ToString(), proload.Offset.ToString(), "online,photo_100,photo_max,occupation"))["response"];
 						foreach (var a in json["items"])
 						{
-							var fr = new ItemsViewItem() { Content = FriendsObjects.GetFriend(a, "", hoverPressed, new List<Grid>(), API.UserId), FixedHeight = 120, FixedWidth = 360 };
+							var fr = new ItemsViewItem() { Content = FriendsObjects.GetFriend(a, "", hoverPressed, new List<Grid>(), API.UserId, null, true, false), FixedHeight = 120, FixedWidth = 360 };
 							new LongRightTapped(fr.Content).Holding += (o, e) =>
 							{
 								OnHolding(fr.Content, fr);

@@ -14,7 +14,7 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Interface.Friends;
@@ -289,7 +289,7 @@ namespace GALDELIX.Interface
                     else if (mains[id][2] == null) mains[id][2] = Functions.GetAva(us, "100", true, false);
                     // lists1[id] assumes getMutual returned an entry for every suggested id; a
                     // missing one throws and lands in the retry path below.
-                    var grid = FriendsObjects.GetReq(mains, us, hoverPressed, 0u, us["occupation"] == null ? null : (string) us["occupation"]["name"], lists1, lists1[id].Length);
+                    var grid = FriendsObjects.GetReq(mains, us, hoverPressed, 0, us["occupation"] == null ? null : (string) us["occupation"]["name"], lists1, lists1[id].Length);
                     var content = new Grid
                     {
                         Width = 400,

@@ -669,7 +669,7 @@ namespace GALDELIX.Interface
                     
                 }
 
-                string[] r = await SelectionMenu.ShowAsync<string>(null, dic, new Rect(81 + (GALDELIX.Common.Services.Menu.Bar.Current.Visibility == Visibility.Visible ? 90 : 0), 96, 0, 0), false);
+                string[] r = await SelectionMenu.ShowAsync(null, dic, new Rect(81 + (GALDELIX.Common.Services.Menu.Bar.Current.Visibility == Visibility.Visible ? 90 : 0), 96, 0, 0), false);
 
                 if (r != null)
                 {

@@ -13,10 +13,10 @@ using Windows.UI.Xaml.Media;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Actions;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
 using GALDELIX.Common.Services.Menu;
+using GALDELIX.Interface.Friends;
 
 namespace GALDELIX.Interface.Communities
 {
@@ -373,6 +373,7 @@ namespace GALDELIX.Interface.Communities
 			modes_back.PointerExited += UIElement_OnPointerHandleC;
 			modes_back.PointerPressed += UIElement_OnPointerHandleC;
 			modes_back.PointerReleased += UIElement_OnPointerHandleC;
+			searcher.Box.TextChanged += BoxOnTextChanged;
 
 			// Клавиши
 			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
@@ -431,6 +432,18 @@ namespace GALDELIX.Interface.Communities
 
 			CheckHeaderButton();
 		}
+
+		public override void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
+		{
+			Animations.FeatheredEnter(new List<FrameworkElement> { header_cont, searcher, viewer, viewer_search }, true);
+			// The page loads once; coming back to it keeps what it shows.
+			if (loaded)
+				return;
+			loaded = true;
+			CreateInfo();
+		}
+
+		private bool loaded;
 
 		// Проверка ширины поисковой строки
 		private async void CheckHeaderButton()
@@ -701,6 +714,79 @@ namespace GALDELIX.Interface.Communities
 			{
 				progress_b.Visibility = Visibility.Visible;
 				proload_search.Can = false;
+				BoxOnTextChanged(null, null);
+			}
+		}
+
+		/// <summary>
+		/// A text change (sender set) starts a new search; the scroll handler passes null senders
+		/// to load the next page of the same one. An empty query brings the communities back.
+		/// </summary>
+		private async void BoxOnTextChanged(object sender, TextChangedEventArgs e)
+		{
+			if (sender != null)
+				search_session++;
+			var session = search_session;
+			// A short pause lets fast typing end in one request.
+			await Task.Delay(50);
+			if (session != search_session)
+				return;
+
+			var q = searcher.Box.Text.Trim();
+			if (q == "")
+			{
+				viewer.Visibility = Visibility.Visible;
+				viewer_search.Visibility = Visibility.Collapsed;
+				header_s.Text = Localizations.Communities;
+				proheader.Visibility = Visibility.Visible;
+				proload_search.Can = false;
+				list_search.ClearItems();
+				nuller_search.Visibility = Visibility.Collapsed;
+				progress_b.Visibility = viewer_content.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
+				CheckHeaderButton();
+				return;
+			}
+			if (sender != null)
+			{
+				viewer.Visibility = Visibility.Collapsed;
+				viewer_search.Visibility = Visibility.Visible;
+				header_s.Text = Localizations.Search;
+				proheader.Visibility = Visibility.Collapsed;
+				proload_search.Offset = 0;
+				proload_search.Can = false;
+				list_search.ClearItems();
+				nuller_search.Visibility = Visibility.Collapsed;
+				progress_b.Visibility = Visibility.Visible;
+				CheckHeaderButton();
+			}
+
+			bool error = false;
+			try
+			{
+				var count = list_search.ItemsCollection.Count;
+				var response = JToken.Parse(await API.groups.search(q, null, null, null, partion.ToString(), proload_search.Offset.ToString()))["response"];
+				if (session != search_session)
+					return;
+				list_search.AddItems(response["items"].Select(f => new ItemsViewItem {
+					FixedWidth = 360,
+					FixedHeight = 120,
+					Content = CommunitiesGroup.Get(f, hoverPressed, true, false, false, false)
+				}).ToList());
+				progress_b.Visibility = Visibility.Collapsed;
+				if (count == 0)
+					Animations.EnterContent(viewer_search_content, 20, 0, false);
+				else Animations.ItemsViewAdding(list_search, count);
+				proload_search.Offset += partion;
+				proload_search.Can = (int) response["count"] > proload_search.Offset;
+				nuller_search.Visibility = list_search.ItemsCollection.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
+			} catch
+			{
+				error = true;
+			}
+
+			if (error && is_actual_page && session == search_session)
+			{
+				await Task.Delay(500);
 				BoxOnTextChanged(null, null);
 			}
 		}

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
+using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Services.Menu;
 using GALDELIX.Interface.Profile;
+using GALDELIX.Interface.Friends;
 using Windows.UI;
 using Windows.UI.Text;
 using Windows.UI.Xaml;
@@ -146,6 +148,36 @@ namespace GALDELIX.Interface.Communities {
 				page.is_request_updating = false;
 				UpdateRequests(null, null, page);
 			}
+		}
+
+		/// <summary>
+		/// An invitation row, 132 px high with its margins: the community's picture and name, who
+		/// sent it (frs maps a user id to the name in the genitive) and the accept and decline
+		/// buttons as the last two children. Both buttons start at the same place; the caller
+		/// moves decline right by the measured width of accept.
+		/// </summary>
+		public static Grid GetReq(Newtonsoft.Json.Linq.JToken r, HoverPressed hoverPressed, Dictionary<string, string> frs) {
+			string id = (string)r["id"];
+			Grid g = new Grid() { Margin = new Thickness(20, 20, 20, 20), HorizontalAlignment = HorizontalAlignment.Stretch, VerticalAlignment = VerticalAlignment.Top, Tag = id };
+			BImage ava = new BImage(true) { Width = 50, Height = 50, Source = Functions.GetAva(r, "50", false, false), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, IsTapEnabled = true };
+			TextBlock name = new TextBlock() { Text = Functions.ToViewText((string)r["name"], TextWrapping.NoWrap), IsColorFontEnabled = false, FontSize = 21.333, CharacterSpacing = 10, FontWeight = FontWeights.Light, Foreground = Brushes.VK_71_116_168, Margin = new Thickness(62, -1, 0, 0), TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Top, IsTapEnabled = true };
+			g.Children.Add(ava);
+			g.Children.Add(name);
+			foreach (FrameworkElement e in new FrameworkElement[] { ava, name }) {
+				CursorEffect.Set(e);
+				e.Tapped += (o, a) => StaticObjects.RootFrame.Navigate(typeof(ProfilePage), "-" + id);
+			}
+			hoverPressed.Set(name, e => e.Opacity = 0.8, e => e.Opacity = 1, e => e.Opacity = 0.4);
+			string from = (string)r["invited_by"];
+			if (from != null && frs.ContainsKey(from))
+				g.Children.Add(new TextBlock() { Text = Localizations.InvitationFrom + " " + frs[from], FontSize = 14.667, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_139_143_148, Margin = new Thickness(63, 28, 0, 0), TextTrimming = TextTrimming.CharacterEllipsis, VerticalAlignment = VerticalAlignment.Top });
+			Button accept = new Button() { Content = Localizations.Accept, Style = (Style)Application.Current.Resources["QButtonStyle"], Height = 38, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(59, 54, 0, 0) };
+			Button decline = new Button() { Content = Localizations.Decline, Style = (Style)Application.Current.Resources["ButtonStyle"], Height = 38, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(65, 54, 0, 0) };
+			CursorEffect.Set(accept);
+			CursorEffect.Set(decline);
+			g.Children.Add(accept);
+			g.Children.Add(decline);
+			return g;
 		}
 	}
 }

@@ -12,7 +12,6 @@ using System.Linq;
 using GALDELIX.Common.Services;
 using GALDELIX.Common.Controls;
 using Windows.UI.Core;
-using GALDELIX.Common.Models.VK;
 using Windows.UI.Xaml.Navigation;
 using GALDELIX.Interface.Profile;
 
@@ -670,6 +669,144 @@ namespace GALDELIX.Interface.Friends
             };
             g.Tapped += (o, e) => { StaticObjects.RootFrame.Navigate(typeof(ProfilePage), m); };
             TiltEffect.Set(g);
+            return g;
+        }
+
+        /// <summary>
+        /// A request card: avatar, name, sub line, mutual friends and two buttons. users maps an
+        /// id to [name, 50 px avatar, 100 px avatar, mutual, occupation]. r is a bare user id (a
+        /// follower), a request object with user_id and mutual (count and users), or a user with
+        /// id (a suggestion). mode picks the main button: 0 suggestion and 1 follower add a
+        /// friend, 2 cancels your own request, 3 accepts a request, 4 adds a suggested friend.
+        /// Only modes 3 and 4 show the second (hide) button. The callers attach both clicks, so
+        /// the main button must stay second to last and the hide button last.
+        /// </summary>
+        public static Grid GetReq(Dictionary<string, object[]> users, JToken r, HoverPressed hoverPressed, int mode, string sub, Dictionary<string, string[]> mutuals, int mutual_count)
+        {
+            var id = r.Type == JTokenType.Integer || r.Type == JTokenType.String ? (string)r : (string)(r["user_id"] ?? r["id"]);
+            var user = users[id];
+            Grid g = new Grid
+            {
+                Width = 360,
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Top,
+                Tag = id
+            };
+            var ava = new BImage(true)
+            {
+                Height = 100,
+                Width = 100,
+                Source = (BitmapImage)(user[2] ?? user[1]),
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Top,
+                IsTapEnabled = true
+            };
+            var name = new TextBlock
+            {
+                Text = (string)user[0],
+                IsColorFontEnabled = false,
+                FontSize = 21.333,
+                CharacterSpacing = 10,
+                FontWeight = FontWeights.Light,
+                Foreground = Brushes.VK_71_116_168,
+                Margin = new Thickness(120, -1, 0, 0),
+                TextTrimming = TextTrimming.CharacterEllipsis,
+                VerticalAlignment = VerticalAlignment.Top,
+                IsTapEnabled = true
+            };
+            g.Children.Add(ava);
+            g.Children.Add(name);
+            foreach (var e in new FrameworkElement[] { ava, name })
+            {
+                CursorEffect.Set(e, null);
+                e.Tapped += (o, a) => StaticObjects.RootFrame.Navigate(typeof(ProfilePage), id);
+            }
+            hoverPressed.Set(name, e => e.Opacity = 0.8, e => e.Opacity = 1, e => e.Opacity = 0.4);
+            double top = 30;
+            if (!string.IsNullOrEmpty(sub))
+            {
+                g.Children.Add(new TextBlock
+                {
+                    Text = sub,
+                    IsColorFontEnabled = false,
+                    FontSize = 14.667,
+                    CharacterSpacing = 20,
+                    FontWeight = FontWeights.SemiLight,
+                    Foreground = Brushes.VK_139_143_148,
+                    Margin = new Thickness(121, top, 0, 0),
+                    TextTrimming = TextTrimming.CharacterEllipsis,
+                    VerticalAlignment = VerticalAlignment.Top
+                });
+                top += 22;
+            }
+
+            // The ids of mutual friends come from the dictionary when given, otherwise from the
+            // request itself. Slots past the ids returned stay null and are skipped.
+            var mutual_ids = mutuals != null && mutuals.ContainsKey(id) ? mutuals[id] :
+                r.Type == JTokenType.Object && r["mutual"] != null && r["mutual"]["users"] != null ? r["mutual"]["users"].Select(u => (string)u).ToArray() : new string[0];
+            if (mutual_count == 0 && r.Type == JTokenType.Object && r["mutual"] != null && r["mutual"]["count"] != null)
+                mutual_count = (int)r["mutual"]["count"];
+            var buttons_top = 62d;
+            if (mutual_count > 0)
+            {
+                g.Children.Add(new TextBlock
+                {
+                    Text = Functions.GetPadegedPhrase(mutual_count, Localizations.mutualFriend1, Localizations.mutualFriend2, Localizations.mutualFriend3),
+                    FontSize = 14.667,
+                    CharacterSpacing = 20,
+                    FontWeight = FontWeights.SemiLight,
+                    Foreground = Brushes.VK_139_143_148,
+                    Margin = new Thickness(121, top, 0, 0),
+                    VerticalAlignment = VerticalAlignment.Top
+                });
+                // Up to four mutual friends are shown under the avatar, each opening its profile.
+                var strip = new StackPanel
+                {
+                    Orientation = Orientation.Horizontal,
+                    Margin = new Thickness(0, 110, 0, 0),
+                    VerticalAlignment = VerticalAlignment.Top,
+                    HorizontalAlignment = HorizontalAlignment.Left
+                };
+                foreach (var m in mutual_ids.Where(m => m != null && users.ContainsKey(m)).Take(4))
+                {
+                    var mid = m;
+                    var micro = new BImage(true) { Height = 30, Width = 30, Source = (BitmapImage)users[mid][1], Margin = new Thickness(0, 0, 5, 0), IsTapEnabled = true };
+                    CursorEffect.Set(micro, null);
+                    TiltEffect.Set(micro);
+                    micro.Tapped += (o, a) => StaticObjects.RootFrame.Navigate(typeof(ProfilePage), mid);
+                    strip.Children.Add(micro);
+                }
+                if (strip.Children.Count > 0)
+                {
+                    g.Children.Add(strip);
+                    buttons_top = 150;
+                }
+            }
+
+            var main = new Button
+            {
+                Content = mode == 2 ? Localizations.CancelRequest : mode == 3 ? Localizations.AcceptRequest : Localizations.AddToFriends,
+                Style = (Style)Application.Current.Resources["QButtonStyle"],
+                Height = 38,
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Top,
+                Margin = new Thickness(buttons_top == 62 ? 117 : -3, buttons_top, 0, 0)
+            };
+            var hide = new Button
+            {
+                Content = Localizations.Hide,
+                Style = (Style)Application.Current.Resources["ButtonStyle"],
+                Height = 38,
+                HorizontalAlignment = HorizontalAlignment.Left,
+                VerticalAlignment = VerticalAlignment.Top,
+                Visibility = mode == 3 || mode == 4 ? Visibility.Visible : Visibility.Collapsed
+            };
+            CursorEffect.Set(main, null);
+            CursorEffect.Set(hide, null);
+            g.Children.Add(main);
+            g.Children.Add(hide);
+            // The hide button follows the main one, so it is placed after measuring it.
+            hide.Margin = new Thickness(main.Margin.Left + Functions.GetRealSize(main).Width + 6, buttons_top, 0, 0);
             return g;
         }
     }

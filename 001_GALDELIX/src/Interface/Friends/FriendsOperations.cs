@@ -18,7 +18,6 @@ using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
-using GALDELIX.Common.Handlers;
 using GALDELIX.Common.Services;
 using ScrollViewer = Windows.UI.Xaml.Controls.ScrollViewer;
 
@@ -281,7 +280,7 @@ namespace GALDELIX.Interface.Friends
                 }
             try
                 {
-                await API.friends.editList(page.current_list, p);
+                await API.friends.editList(page.current_list, p, null, null);
                 }
             catch
                 {
@@ -340,7 +339,7 @@ namespace GALDELIX.Interface.Friends
             }
 
         /// <summary>
-        /// Shows the lists that sit after pluser_btn in page.lists. With adding set, tapping one
+        /// Shows the lists that sit after lists_morer in page.lists. With adding set, tapping one
         /// adds the selected friends to it; otherwise tapping only closes the popup.
         /// </summary>
         public static void Lists_morer(bool adding, FriendsPage page)
@@ -365,11 +364,11 @@ namespace GALDELIX.Interface.Friends
             var items_view = new ItemsView { Orientation = Orientation.Vertical, Padding = new Thickness(0, -2, 0, 0) };
             var Items = new List<ItemsViewItem>();
             var pl = false;
-            // Children before pluser_btn are skipped; only the rows after it are copied into the
+            // Children before lists_morer are skipped; only the rows after it are copied into the
             // popup.
             foreach (var child in page.lists.Children)
                 {
-                if (child == page.pluser_btn)
+                if (child == page.lists_morer)
                     {
                     pl = true;
                     continue;

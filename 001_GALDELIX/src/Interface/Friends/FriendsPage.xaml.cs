@@ -48,11 +48,97 @@ namespace GALDELIX.Interface.Friends
         public string suggestions;
         public TextBlock online_list_count;
 
+        private bool loaded;
+
         public FriendsPage()
         {
             InitializeComponent();
+            InitializeContent();
             StaticObjects.Window.Changed += Current_SizeChanged;
             Current_SizeChanged(null, null);
+        }
+
+        /// <summary>
+        /// Fills in what FriendsPage.xaml cannot hold: the localized texts, the fixed tiles of the
+        /// list column, the bar labels and the handlers of the search box and the keyboard.
+        /// </summary>
+        private void InitializeContent()
+        {
+            header_s.Text = Localizations.Friends;
+            nuller_search.Text = Localizations.NoResults;
+            searcher.Hint = Localizations.StartTypingTheName;
+            // The fixed tiles get no list id, so GetList gives them no ListSelected tap and
+            // ActualListsSelection skips them.
+            search_friends.Children.Add(FriendsObjects.GetList(Localizations.FindFriends, null, null, hoverPressed, ref online_list_count, false, this));
+            lists_morer.Children.Add(FriendsObjects.GetList(Localizations.ShowAllLists, null, null, hoverPressed, ref online_list_count, false, this));
+            pluser_btn.Width = 272;
+            pluser_btn.Height = 48;
+            pluser_btn.Margin = new Thickness(2, 2, 0, 0);
+            pluser_btn.Background = Brushes.VK_White;
+            pluser_btn.Children.Insert(0, new TextBlock
+            {
+                Text = Localizations.CreateList,
+                FontSize = 21.333,
+                CharacterSpacing = 10,
+                FontWeight = FontWeights.Light,
+                Foreground = Brushes.VK_139_143_148,
+                Margin = new Thickness(20, 12, 0, 0)
+            });
+            plus_list_icon.HorizontalAlignment = HorizontalAlignment.Right;
+            plus_list_icon.Margin = new Thickness(0, 0, 8, 0);
+            plus_list_icon.Update(ImagesCache.Get("Buttons/Add/Standard/base"), ImagesCache.Get("Buttons/Add/Standard/hover"), ImagesCache.Get("Buttons/Add/Standard/pressed"), true);
+            CursorEffect.Set(plus_list_icon, null);
+            CursorEffect.Set(header_s, null);
+            hoverPressed.Set(header_s, UIElement_OnPointerEntered, UIElement_OnPointerExited, UIElement_OnPointerPressed);
+            req_count.HorizontalAlignment = HorizontalAlignment.Right;
+            req_count.VerticalAlignment = VerticalAlignment.Top;
+            req_count.Margin = new Thickness(0, 27, 20, 0);
+            req_count.FontSize = 14.667;
+            req_count.CharacterSpacing = 20;
+            req_count.FontWeight = FontWeights.SemiBold;
+            req_count.Foreground = Brushes.VK_71_116_168;
+            CursorEffect.Set(req_count, null);
+
+            btn_rename.Tag = Localizations.RenameList;
+            btn_rename.Content = "\uE13E";
+            btn_delete.Tag = Localizations.DeleteList;
+            btn_delete.Content = "\uE107";
+            btn_remove.Tag = Localizations.RemoveFromList;
+            btn_remove.Content = "\uE108";
+            btn_add.Tag = Localizations.AddToList;
+            btn_add.Content = "\uE109";
+            btn_clear.Tag = Localizations.ClearSelection;
+            btn_clear.Content = "\uE26A";
+
+            viewer_content.Height = viewer_search_content.Height = StaticObjects.Window.Height - 144;
+            searcher.Box.TextChanged += SearcherBoxOnTextChanged;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+        }
+
+        /// <summary>
+        /// No parameter opens your own friends. A one-element array names one of your lists, and a
+        /// three-element array is another user's id, name in the genitive and list, as Links and
+        /// the profile hand them over ("all", "online", "mutual", "followers" or a list id).
+        /// </summary>
+        public override void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
+        {
+            Animations.FeatheredEnter(new List<FrameworkElement> { header_cont, searcher, viewer, viewer_search }, true);
+            if (loaded) return;
+            loaded = true;
+            var par = e.Parameter as string[];
+            if (par != null && par.Length > 0)
+            {
+                if (par.Length > 1)
+                {
+                    uid = par[0];
+                    proheader.Text = par[1] ?? "";
+                }
+                var section = par[par.Length - 1];
+                if (!string.IsNullOrEmpty(section) && section != "all")
+                    current_list = Functions.IsNum(section) ? section : "_" + section;
+            }
+            progress_b.Visibility = Visibility.Visible;
+            CreateInfo();
         }
 
         private void DispatcherOnAcceleratorKeyActivated(CoreDispatcher sender, AcceleratorKeyEventArgs args)
@@ -467,7 +553,7 @@ namespace GALDELIX.Interface.Friends
                             {
                                 // The phone book is fetched whole, with no count or offset.
                                 // count_l = 1 then turns paging off after this first page.
-                                var runlist = await GALDELIX.Common.Core.API.friends.get(null, "hints", null, null, "contacts,photo_100,photo_max");
+                                var runlist = await GALDELIX.Common.Core.API.friends.get(null, "hints", null, null, "contacts,photo_100,photo_max", null);
                                 res = Newtonsoft.Json.Linq.JToken.Parse(runlist)["response"]["items"];
                                 count_l = 1;
                                 // Friends are kept only if at least one phone field holds a digit.
@@ -795,7 +881,7 @@ namespace GALDELIX.Interface.Friends
                 var list_i = new List<ItemsViewItem>();
                 if (json == null)
                 {
-                    var resp = await API.friends.get(null, null, null, null, "photo_100,photo_max,bdate");
+                    var resp = await API.friends.get(null, null, null, null, "photo_100,photo_max,bdate", null);
                     var t_json = Newtonsoft.Json.Linq.JToken.Parse(resp);
                     json = t_json["response"];
                 }

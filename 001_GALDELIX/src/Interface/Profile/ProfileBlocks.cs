@@ -4,7 +4,6 @@ using System.Linq;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Events;
 using GALDELIX.Interface.News;
 using GALDELIX.Interface.MediaView;
 using Windows.UI.Xaml;
