@@ -86,7 +86,7 @@ namespace GALDELIX.Interface.Feedback
                     }
                 }
 
-                FrameworkElement element = null;
+                Grid element = null;
                 var type = (string)a["type"];
                 var feedback = a["feedback"];
                 var parent = a["parent"];

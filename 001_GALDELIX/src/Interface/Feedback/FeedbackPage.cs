@@ -13,19 +13,14 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Shapes;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services.Menu;
-using GALDELIX.Common.Services.Menu.Base;
-using GALDELIX.Interface.Audio;
 using GALDELIX.Interface.News;
 using Newtonsoft.Json.Linq;
 using Windows.UI.Popups;
-using GALDELIX.Interface.Audio.Controls;
 using Windows.UI.Xaml.Documents;
-using GALDELIX.Common.Core.Blocks;
-using GALDELIX.Common.Interface;
 
 namespace GALDELIX.Interface.Feedback
 {
@@ -277,7 +272,7 @@ namespace GALDELIX.Interface.Feedback
 				var groups = result["groups"];
                 var items = result["items"];
 				foreach (var o in groups)
-					profiles.Add("-" + (string)o["id"], new object[] { Functions.ToViewText((string)o["name"], TextWrapping.NoWrap), o.GetAva("50"), "0" });
+					profiles.Add("-" + (string)o["id"], new object[] { Functions.ToViewText((string)o["name"], TextWrapping.NoWrap), o.GetAva("50"), 0 });
 				items_feedback.AddItems(FeedbackData.Get(items, profiles, this, express, (int)result["last_viewed"], ref save, items_feedback, viewer_feedback));
                 FeedbackCompress.CheckSpoilers(this, items_feedback);
                 FeedbackCompress.CheckHeight(this, items_feedback, viewer_feedback);
