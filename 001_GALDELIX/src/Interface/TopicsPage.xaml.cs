@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GALDELIX.Common.Controls;
-using GALDELIX.Common.Controls.AdvancedFrame;
+using static GALDELIX.Common.Controls.AdvancedFrame;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
@@ -233,7 +233,7 @@ namespace GALDELIX.Interface
 				int beforeCount = list.ItemsCollection.Count;
 				Dictionary<string, object[]> info;
 
-				string s = await API.board.getTopics(gid: gid, count: partion.ToString(), offset: proload.Offset.ToString(), extended: "1");
+				string s = await API.board.getTopics(group_id: gid, count: partion.ToString(), offset: proload.Offset.ToString(), extended: "1");
 
 				// Any missing field or parse error below throws into the catch block, so a
 				// malformed reply takes the same retry path as a network failure.

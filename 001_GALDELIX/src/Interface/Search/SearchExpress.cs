@@ -42,6 +42,48 @@ namespace GALDELIX.Interface.Search
         private static int session = 0;
         private static HoverPressed hoverPressed;
         private static JToken empty;
+        private static InfoLayer topInfo;
+
+        /// <summary>
+        /// The top of the panel (title and search box) over its glass backdrop; Matrix3D is the
+        /// layer's render transform.
+        /// </summary>
+        private sealed class InfoLayer : Grid
+        {
+            public InfoLayer Glass;
+
+            public Transform Matrix3D
+            {
+                get { return RenderTransform; }
+                set { RenderTransform = value; }
+            }
+        }
+
+        /// <summary>
+        /// Builds the window-sized canvas: the dimmed right side, whose tap closes the search, and
+        /// the panel with the title, the search box and the scrolling list of hints.
+        /// </summary>
+        private static Canvas GetContainer()
+        {
+            hoverPressed = new HoverPressed();
+            var result = new Canvas();
+            right = new Grid { Background = Brushes.VK_Black, Opacity = 0 };
+            right.Tapped += (o, e) => Close(true);
+            panel = new Grid { Background = Brushes.VK_58_72_89, Height = StaticObjects.Window.Height };
+            topInfo = new InfoLayer { Height = 162, VerticalAlignment = VerticalAlignment.Top, Glass = new InfoLayer { Background = Brushes.VK_67_88_112, Opacity = 0.6 } };
+            topInfo.Children.Add(topInfo.Glass);
+            topInfo.Children.Add(new TextBlock { Text = Localizations.Search, FontSize = 36.667, CharacterSpacing = 10, FontWeight = FontWeights.Light, Foreground = Brushes.VK_White, Margin = new Thickness(40, 40, 40, 0) });
+            searcher = new TextBox { PlaceholderText = Localizations.StartTypingTheName, VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(40, 100, 40, 0), IsTextPredictionEnabled = true, IsSpellCheckEnabled = true };
+            searcher.TextChanged += SearcherOnTextChanged;
+            topInfo.Children.Add(searcher);
+            parameters = new StackPanel { Orientation = Orientation.Vertical, Margin = new Thickness(0, 0, 0, 20) };
+            scr = new ScrollViewer { Content = parameters, VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Style = (Style)Application.Current.Resources["ViewerVertical"] };
+            panel.Children.Add(scr);
+            panel.Children.Add(topInfo);
+            result.Children.Add(right);
+            result.Children.Add(panel);
+            return result;
+        }
 
         public static async void Show(bool fromMenu, string opt = "")
         {
@@ -78,11 +120,15 @@ namespace GALDELIX.Interface.Search
             scr.Margin = new Thickness(0, 162, 0, 0);
 
             GetEmpty();
+            // The query it was opened with, as full search hands it back; an empty one shows the
+            // hints of an empty query.
+            searcher.Text = opt ?? "";
+            SearcherOnTextChanged(null, null);
         }
 
         private static void PaneOnShowing(InputPane sender, InputPaneVisibilityEventArgs e)
         {
-            scr.Margin = new Thickness(0, 162, 0, GetInputPaneHeight(e.OccludedRect));
+            scr.Margin = new Thickness(0, 162, 0, Functions.GetInputPaneHeight(e.OccludedRect));
         }
         private static async void SearcherOnTextChanged(object sender, TextChangedEventArgs e)
         {
@@ -96,7 +142,7 @@ namespace GALDELIX.Interface.Search
                 JToken response = null;
                 if (sender != null || empty == null)
                 {
-                    string r = await API.execute.run("var a=API.search.getHints({q:\"" + PrepareForExecute(searcher.Text) + "\",limit:" + 10 + ",filters:\"friends,groups,publics,events\",search_global:1});" +
+                    string r = await API.execute.run("var a=API.search.getHints({q:\"" + Functions.PrepareForExecute(searcher.Text) + "\",limit:" + 10 + ",filters:\"friends,groups,publics,events\",search_global:1});" +
                                                      "return[a,API.users.get({user_ids:a@.profile@.id,fields:\"photo_50,photo_100,online\"})];");
                     response = JToken.Parse(r)["response"];
                 }
@@ -108,7 +154,7 @@ namespace GALDELIX.Interface.Search
                 scr.UpdateLayout();
                 scr.ChangeView(null, 0, null, true);
 
-                var profilest = response[1].ToDictionary((u => (string)u["id"]), (u => new object[] { GetAva(u, "60"), (int)u["online"] == 1 ? (u["online_mobile"] != null ? 2 : 1) : 0 }));
+                var profilest = response[1].ToDictionary((u => (string)u["id"]), (u => new object[] { Functions.GetAva(u, "60"), (int)u["online"] == 1 ? (u["online_mobile"] != null ? 2 : 1) : 0 }));
 
                 bool group = false;
                 if ((bool)Links.IsInVKLink(searcher.Text)[0])
@@ -213,7 +259,7 @@ namespace GALDELIX.Interface.Search
                 if (rt["group"] != null)
                 {
                     id = "-" + rt["group"]["id"];
-                    photo.Source = GetAva(rt["group"], "60", false, false);
+                    photo.Source = Functions.GetAva(rt["group"], "60", false, false);
                     name.Text = ((string)rt["group"]["name"]).ToViewText();
                 }
                 else
@@ -221,7 +267,7 @@ namespace GALDELIX.Interface.Search
                     id = (string)rt["profile"]["id"];
                     var data = profilest[id];
                     photo.Source = (BitmapImage)data[0];
-                    name.Text = GetName(rt["profile"]);
+                    name.Text = Functions.GetName(rt["profile"]);
                     int st = (int)data[1];
                     if (st != 0)
                     {

@@ -55,7 +55,7 @@ namespace GALDELIX.Interface.Search
         static Proload proload = new Proload();
         static readonly int partion = Functions.GetPartion(35);
         static bool is_actual_page = true;
-        public static async void Show(bool from_exp, string q, bool menu = false)
+        public static async void Show(bool from_exp, string q = null, bool menu = false)
         {
             try
             {
@@ -481,6 +481,33 @@ namespace GALDELIX.Interface.Search
             {
                 ErrorHandler.Error(ex);
             }
+        }
+
+        /// <summary>
+        /// Lays out the standalone panel over the whole window: on a window of 768 or wider the
+        /// filters stay in the left column of 345 and the results fill the rest; a narrower one
+        /// shows the results under the mode buttons, and btn_par opens the filters. The layout
+        /// opened from express search (a non-null Tag) keeps its fixed offsets.
+        /// </summary>
+        static void CurrentOnSizeChanged(object sender, WindowSizeChangedEventArgs e)
+        {
+            if (current == null || current.Tag != null)
+                return;
+            var narrow = StaticObjects.Window.Width < 768;
+            panel.Width = StaticObjects.Window.Width;
+            panel.Height = StaticObjects.Window.Height;
+            right.Margin = new Thickness(narrow ? 0 : 345, narrow ? 150 : 0, 0, 0);
+            right.Width = narrow ? StaticObjects.Window.Width : StaticObjects.Window.Width - 345;
+            if (scr.Parent == panel)
+            {
+                scr.Visibility = narrow ? Visibility.Collapsed : Visibility.Visible;
+                scr.Height = Math.Max(0, StaticObjects.Window.Height - scr.Margin.Top);
+                scr.Width = 345;
+            }
+            items.Height = Math.Max(0, StaticObjects.Window.Height - right.Margin.Top - content.Margin.Top - viewer.Margin.Top - 10);
+            // The mode buttons follow the width, as Entered, Exited and Pressed do.
+            Exited(btn1);
+            Exited(btn2);
         }
 
         static void DispatcherOnAcceleratorKeyActivated(CoreDispatcher sender, AcceleratorKeyEventArgs args)
