@@ -59,8 +59,7 @@ namespace GALDELIX.Interface
                 Background = Brushes.VK_Transparent,
                 Foreground = Brushes.VK_29_33_36,
                 BorderThickness = new Thickness(0),
-                Style = StaticObjects.RootPage.Resources
-                    .Get<Style>("TboxMessage", Strings.Styles)
+                Style = (Style)Application.Current.Resources["TboxMessage"]
             };
             this.send = new Button()
             {
@@ -76,7 +75,7 @@ namespace GALDELIX.Interface
                 Margin = new Thickness(0, 0, 0, 36),
                 HorizontalAlignment = HorizontalAlignment.Right,
                 VerticalAlignment = VerticalAlignment.Center,
-                Foreground = Brushes.Black,
+                Foreground = Brushes.VK_Black,
                 IsActive = true,
                 Visibility = Visibility.Collapsed
             };
@@ -175,15 +174,18 @@ namespace GALDELIX.Interface
                 StaticObjects.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
                 if (can_wall || akey != null)
                     this.boxer.KeyDown += arc;
+                // The share window shows the form over its whole width.
                 this.fly = new AdvancedFlyout
                 {
-                    UIContent = content,
-                    IsFullWindow = true
+                    Content = content,
+                    Width = StaticObjects.Window.Width
                 };
             }
             else
             {
-                Popup current = (Windows.UI.Xaml.Window.Current.Content as Frame).Parent as Popup;
+                // In the app the form stands in a flyout of its own, which a tap outside closes.
+                this.fly = new AdvancedFlyout { Content = content, Width = StaticObjects.Window.Width >= 500 ? 480 : StaticObjects.Window.Width };
+                AdvancedFlyout current = this.fly;
                 // Blocks the UI thread for 250 ms before changing the hosting popup.
                 Task.Delay(250).Wait();
                 current.IsLightDismissEnabled = true;
@@ -195,8 +197,9 @@ namespace GALDELIX.Interface
                         this.completed = true;
                 };
                 InputPane.GetForCurrentView().Showing += PaneOnShowing;
-                this.fly = (content.GetParent() as Grid).GetParent() as AdvancedFlyout;
             }
+            // Back leaves the form without sending.
+            fly.BackClick += are;
 
             fly.Show();
             await Task.Delay(100);
@@ -276,6 +279,27 @@ namespace GALDELIX.Interface
         private void are(object o, RoutedEventArgs e)
         {
             Close(null);
+        }
+
+        /// <summary>
+        /// Ends the form without sending: hides it and finishes the share operation, reporting
+        /// message as its error, or shows message in the app; null is a plain cancel.
+        /// </summary>
+        private async void Close(string message)
+        {
+            completed = true;
+            if (fly != null)
+                fly.Hide();
+            if (operation != null)
+            {
+                if (message != null)
+                    operation.ReportError(message);
+                else
+                    operation.ReportCompleted();
+                App.IsSharing = false;
+            }
+            else if (message != null)
+                await Functions.GetSimpleMessage(message).ShowAsync();
         }
 
         private async void UpdateGroup()
