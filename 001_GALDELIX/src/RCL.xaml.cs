@@ -141,7 +141,7 @@ public partial class RCL : ContentPage
                 }
                 else
                 {
-                    ResultLabel.Text = $"\n\n{Q} больше, чем пропускает труба диаметром {D} мм при наполнении 0.95 пропускает {q1} с уклоном {i}‰" + ResultLabel.Text;
+                    ResultLabel.Text = $"{Q} больше, чем пропускает труба диаметром {D} мм при наполнении 0.95 пропускает {q1} с уклоном {i}‰\n\n" + ResultLabel.Text;
                 }
             }
             else if (Q < q1)
@@ -176,7 +176,7 @@ public partial class RCL : ContentPage
                 }
                 else
                 {
-                    ResultLabel.Text = $"\n\nТруба диаметром {D}мм с уклоном {i}‰ пропустит {Q}л/сек или ({Q * 3.6}м3/час) с наполнением {d1n.ToString("N4")}, при скорости {v1n.ToString("N4")}м/сек" + ResultLabel.Text;
+                    ResultLabel.Text = $"Труба диаметром {D}мм с уклоном {i}‰ пропустит {Q}л/сек или ({Q * 3.6}м3/час) с наполнением {d1n.ToString("N4")}, при скорости {v1n.ToString("N4")}м/сек\n\n" + ResultLabel.Text;
                 }
             }
             else

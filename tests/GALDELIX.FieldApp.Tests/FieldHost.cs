@@ -1,4 +1,8 @@
 using System.Diagnostics;
+using Microsoft.Data.Sqlite;
+using MySqlConnector;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
 
 namespace GALDELIX.FieldApp.Tests;
 
@@ -50,6 +54,89 @@ public sealed class FieldHost : IDisposable
         host.StandardInput.Close();
         Assert.True(host.WaitForExit(120_000), "the host did not quit");
         return output.Result + errors.Result;
+    }
+
+    /// <summary>The server page's fields for the test user that .ci/mariadb adds, saved.</summary>
+    public static readonly string[] Connect =
+        ["open Подключение БД", "set ipEntry 127.0.0.1", "set loginEntry test", "set passwEntry test", "click Сохранить"];
+
+    const string Server = "Server=127.0.0.1;Port=3311;Database=user100000_photo;User ID=user100000_test;Password=test;";
+
+    public static void ServerSql(string sql, params (string, object)[] values)
+    {
+        using var connection = new MySqlConnection(Server);
+        connection.Open();
+        using var command = new MySqlCommand(sql, connection);
+        foreach (var (name, value) in values)
+            command.Parameters.AddWithValue(name, value);
+        command.ExecuteNonQuery();
+    }
+
+    public static List<string> ServerTables() => ServerRows("SHOW TABLES").Select(r => (string)r[0]).ToList();
+
+    public static List<object[]> ServerRows(string sql)
+    {
+        using var connection = new MySqlConnection(Server);
+        connection.Open();
+        using var reader = new MySqlCommand(sql, connection).ExecuteReader();
+        var rows = new List<object[]>();
+        while (reader.Read())
+        {
+            var row = new object[reader.FieldCount];
+            reader.GetValues(row);
+            rows.Add(row);
+        }
+        return rows;
+    }
+
+    /// <summary>Leaves the test database without tables.</summary>
+    public static void ClearServer()
+    {
+        foreach (var table in ServerTables())
+            ServerSql($"DROP TABLE `{table}`");
+    }
+
+    /// <summary>A copy of the app's template database in the database folder.</summary>
+    public string NewBase(string name)
+    {
+        Directory.CreateDirectory(DataBase);
+        var path = Path.Combine(DataBase, name);
+        File.Copy(Path.Combine(Root, "001_GALDELIX", "FieldApp", "base.SQLite"), path);
+        return path;
+    }
+
+    public static void Sql(string db, string sql, params (string, object)[] values)
+    {
+        using var connection = new SqliteConnection("Data Source=" + db + ";Pooling=False");
+        connection.Open();
+        using var command = new SqliteCommand(sql, connection);
+        foreach (var (name, value) in values)
+            command.Parameters.AddWithValue(name, value);
+        command.ExecuteNonQuery();
+    }
+
+    public static List<object[]> Rows(string db, string sql)
+    {
+        using var connection = new SqliteConnection("Data Source=" + db + ";Pooling=False");
+        connection.Open();
+        using var reader = new SqliteCommand(sql, connection).ExecuteReader();
+        var rows = new List<object[]>();
+        while (reader.Read())
+        {
+            var row = new object[reader.FieldCount];
+            reader.GetValues(row);
+            rows.Add(row);
+        }
+        return rows;
+    }
+
+    /// <summary>A one-colour JPEG of the given size in the home folder.</summary>
+    public string Jpeg(string name, int width, int height)
+    {
+        var path = Path.Combine(Home, name);
+        using var image = new Image<Rgb24>(width, height, new Rgb24(200, 40, 40));
+        image.SaveAsJpeg(path);
+        return path;
     }
 
     public void Dispose() => Directory.Delete(Home, true);
