@@ -8,6 +8,7 @@ using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Interface.Gifts;
 using GALDELIX.Interface.MediaView;
+using GALDELIX.Interface.News;
 using GALDELIX.Interface.Profile;
 using Newtonsoft.Json.Linq;
 using Windows.UI.Text;
@@ -74,7 +75,161 @@ namespace GALDELIX.Interface.Messages
         public EventHandler sizechanged;
         public RichTextBlock body;
         public double coef;
-        public bool can_tap;
+        public bool can_tap = true;
+
+        /// <summary>
+        /// Message id (0 for a forwarded copy, which has none), its date as unix time, the id of
+        /// its sender and its text as the server sent it.
+        /// </summary>
+        public readonly int id, date, UserID;
+        public readonly string MessageText;
+
+        /// <summary>
+        /// Builds one message of the list. users holds chat members by id as { name, avatar, sex,
+        /// accusative name } and is null in a dialog; fwd_parent is the message this one is
+        /// forwarded in. Children keep the order the page reads them by: 0 the sender's avatar
+        /// (chats only), 1 the left tail (incoming), 2 the body, 3 the right tail (outgoing); they
+        /// sit in auto columns, so hiding the avatar and tail of a grouped message lets the body
+        /// move left by their width, which CheckIntervals makes up with the margin.
+        /// </summary>
+        public MessagesMessage(JToken msg, Dictionary<string, object[]> users, ConvId mesid, HoverPressed hoverPressed, MessagesPage pg, MessagesMessage parent)
+        {
+            page = pg;
+            fwd_parent = parent;
+            id = msg["id"] != null ? (int)msg["id"] : 0;
+            date = (int)msg["date"];
+            string uid = (string)(msg["from_id"] ?? msg["user_id"]);
+            UserID = int.Parse(uid);
+            MessageText = (string)msg["body"] ?? "";
+            bool outgoing = (string)msg["out"] == "1";
+            bool chat = mesid.Type == ConvType.Chat;
+
+            VerticalAlignment = VerticalAlignment.Top;
+            HorizontalAlignment = HorizontalAlignment.Left;
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var fill = outgoing ? Brushes.VK_225_236_248 : Brushes.VK_240_242_245;
+
+            var ava = new BImage(true) { Height = 40, Width = 40, Margin = new Thickness(0, 0, 2, 0), VerticalAlignment = VerticalAlignment.Top, IsTapEnabled = true, Visibility = chat && fwd_parent == null ? Visibility.Visible : Visibility.Collapsed };
+            if (users != null && users.ContainsKey(uid))
+                ava.Source = (BitmapImage)users[uid][1];
+            ava.Tapped += (o, e) =>
+            {
+                if (can_tap) StaticObjects.RootFrame.Navigate(typeof(ProfilePage), uid);
+            };
+            CursorEffect.Set(ava);
+
+            var mesg = new Grid { Background = fill, VerticalAlignment = VerticalAlignment.Top, Padding = new Thickness(12, 8, 12, 10) };
+            mesg.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mesg.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mesg.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+            // Body children: 0 the time, 1 the text, 2 the photo block, 3 the other attachments,
+            // and 4 the unread mark of an outgoing message, which the long poll removes once the
+            // message is read.
+            mesg.Children.Add(new TextBlock { Text = MessagesPage.GetDate(date, true), FontSize = 12, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_139_143_148, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top });
+            body = new RichTextBlock { FontSize = 14.667, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_Black, TextWrapping = TextWrapping.Wrap, IsTextSelectionEnabled = false, IsColorFontEnabled = false, Margin = new Thickness(0, 0, 50, 0) };
+            RichTextParser.SetText(body, MessageText);
+            if (MessageText == "") body.Visibility = Visibility.Collapsed;
+            mesg.Children.Add(body);
+            photo_atts = new Grid { VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(0, 6, 0, 0), Visibility = Visibility.Collapsed };
+            Grid.SetRow(photo_atts, 1);
+            mesg.Children.Add(photo_atts);
+            var attachs = new StackPanel { VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(-20, 0, -20, 0) };
+            Grid.SetRow(attachs, 2);
+            mesg.Children.Add(attachs);
+            if (outgoing && (string)msg["read_state"] == "0" && fwd_parent == null)
+                mesg.Children.Add(new Windows.UI.Xaml.Shapes.Ellipse { Width = 8, Height = 8, Fill = Brushes.VK_93_128_168, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom, Margin = new Thickness(0, 0, -6, -4) });
+
+            var atts = msg["attachments"];
+            if (atts != null)
+            {
+                int cnt = atts.Count(a => (string)a["type"] == "photo" || (string)a["type"] == "video");
+                foreach (var a in atts)
+                    switch ((string)a["type"])
+                    {
+                        case "photo":
+                            NewsAttachments.AddPhotoAttach(a, photo_atts, this);
+                            break;
+                        case "video":
+                            NewsAttachments.AddVideoAttach(a, cnt, hoverPressed, attachs, photo_atts, "messages", this);
+                            break;
+                        case "audio":
+                            attachs.Children.Add(new NewsAudio().Get(a["audio"], null, false, "messages", this, this));
+                            break;
+                        case "doc":
+                            var doc = a["doc"];
+                            attachs.Children.Add(NewsAttachments.GetAttach("Attachments/doc", Functions.ToViewText((string)doc["title"], TextWrapping.NoWrap), Localizations.Document + ' ' + ((string)doc["ext"]).ToUpper() + ", " + Functions.GetFileSize((int)doc["size"]), () => Links.OpenLink(new Uri((string)doc["url"]), true, false), hoverPressed, this, null, doc));
+                            break;
+                        case "link":
+                            NewsAttachments.AddLinkAttach(a["link"], attachs, hoverPressed);
+                            break;
+                        case "wall":
+                            var post = a["wall"];
+                            string post_id = (string)(post["to_id"] ?? post["from_id"]) + "_" + (string)post["id"];
+                            attachs.Children.Add(NewsAttachments.GetAttach("Attachments/post", Localizations.Post, Functions.ToViewText((string)post["text"] ?? "", TextWrapping.NoWrap), () => Links.OpenLink(new Uri(Functions.CheckUrl(null) + "/wall" + post_id), false, false), hoverPressed, this));
+                            break;
+                        case "sticker":
+                            var sticker = a["sticker"];
+                            var image = new Image { Stretch = Stretch.Uniform, Height = 128, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(20, 0, 0, 0), Source = ImagesCache.Get((string)sticker["photo_" + (StaticObjects.Window.Scale != 100 ? "256" : "128")]) };
+                            // A sticker opens its set in the smiles panel of the page.
+                            image.Tapped += (o, e) => { if (can_tap) page.Emoji_button_OnTapped((string)sticker["product_id"]); };
+                            CursorEffect.Set(image);
+                            attachs.Children.Add(image);
+                            break;
+                        case "gift":
+                            var gift = a["gift"];
+                            attachs.Children.Add(new Image { Stretch = Stretch.Uniform, Height = 96, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(20, 0, 0, 0), Source = ImagesCache.Get((string)gift["thumb_" + (StaticObjects.Window.Scale != 100 ? "256" : "96")]) });
+                            break;
+                    }
+            }
+            if (msg["geo"] != null)
+                NewsAttachments.AddMap(msg["geo"], hoverPressed, this, attachs, null, atts == null);
+            if (msg["fwd_messages"] != null)
+                attachs.Children.Add(GetFwd(msg["fwd_messages"], users, mesid, hoverPressed));
+            if (photo_atts.Children.Count > 0)
+                photo_atts.Visibility = Visibility.Visible;
+
+            var left_tail = Tail(true, fill);
+            var right_tail = Tail(false, fill);
+            Children.Add(ava);
+            Children.Add(left_tail);
+            Children.Add(mesg);
+            Children.Add(right_tail);
+            Grid.SetColumn(left_tail, 1);
+            Grid.SetColumn(mesg, 2);
+            Grid.SetColumn(right_tail, 3);
+            left_tail.Visibility = outgoing || fwd_parent != null ? Visibility.Collapsed : Visibility.Visible;
+            right_tail.Visibility = outgoing && fwd_parent == null ? Visibility.Visible : Visibility.Collapsed;
+            Margin = new Thickness(chat ? 0 : 10, 0, 0, 0);
+
+            page.sizechanged += Sizechanged;
+            Sizechanged(null, null);
+        }
+
+        /// <summary>
+        /// The small triangle beside the body, pointing to the sender's side.
+        /// </summary>
+        private static Windows.UI.Xaml.Shapes.Path Tail(bool left, Brush fill)
+        {
+            var figure = new PathFigure { StartPoint = new Windows.Foundation.Point(left ? 10 : 0, 0), IsClosed = true };
+            figure.Segments.Add(new LineSegment { Point = new Windows.Foundation.Point(left ? 0 : 10, 0) });
+            figure.Segments.Add(new LineSegment { Point = new Windows.Foundation.Point(left ? 10 : 0, 12) });
+            var geometry = new PathGeometry();
+            geometry.Figures.Add(figure);
+            return new Windows.UI.Xaml.Shapes.Path { Fill = fill, Width = 10, Height = 12, VerticalAlignment = VerticalAlignment.Top, Data = geometry };
+        }
+
+        /// <summary>
+        /// Nudges the message sideways, so the messages of one sender can be found in the list.
+        /// </summary>
+        public void Push()
+        {
+            Animations.ScrollAnimation(this, fwd_parent == null && Children[3].Visibility == Visibility.Visible ? -12 : 12, 0);
+        }
 
         /// <summary>
         /// Fits the bubble to the window. For example, with ContentWidth 1200, conv_cont 300, a

@@ -284,7 +284,7 @@ namespace GALDELIX.Interface.Messages
                 page.viewer_conv.ViewChanging -= page.Viewer_conv_ViewChanging;
                 page.viewer_conv.ChangeView(0, page.viewer_conv_offsets[0], null, true);
                 page.proload_conv.Offset = 0;
-                import.Get_conv(page);
+                page.LoadConvs();
                 page.viewer_conv.ViewChanging += page.Viewer_conv_ViewChanging;
             }
             else
@@ -460,7 +460,7 @@ namespace GALDELIX.Interface.Messages
                         // avatar column.
                         Grid.SetColumnSpan(his, Int32.MaxValue);
                         her.Children.Add(his);
-                        Grid.SetColumn(her.Children[0], 0);
+                        Grid.SetColumn((FrameworkElement)her.Children[0], 0);
                         Grid.SetColumn(ava_onl, 1);
 
                         var link = new TextBlock()
@@ -546,7 +546,7 @@ namespace GALDELIX.Interface.Messages
                     StaticObjects.Window.Changed += Changed;
                     Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
                     Changed(null, null);
-                    Animations.FadeIn(back);
+                    Animations.FadeIn(back, 400);
                     Animations.PopupInAnimation(brd, 0, 5);
                 }
                 catch { }
@@ -810,7 +810,7 @@ namespace GALDELIX.Interface.Messages
                                 string r = await API.photos.getChatUploadServer(page.MessageId.Id);
                                 var rt = JToken.Parse(r)["response"];
 
-                                string response = await Uploader.Run(file, (s) => { }, Uploader.SizeLimits.none, (string)rt["upload_url"], "photo", new CancellationTokenSource());
+                                string response = await Uploader.Run(file, (s) => { }, Uploader.SizeLimits.none, (string)rt["upload_url"], "photo", new CancellationTokenSource(), true);
 
                                 var resp = JToken.Parse(response);
                                 var rp = await API.messages.setChatPhoto((string)resp["response"]);
@@ -1270,7 +1270,7 @@ namespace GALDELIX.Interface.Messages
                         0, 0);
 
                     await API.account.setSilenceMode((string)StaticObjects.AppSet["Account_PushToken"], (page.MessageId.Type != ConvType.Chat) ? page.MessageId.Id : null,
-                        ((page.MessageId.Type == ConvType.Chat) ? page.MessageId.Id : null), "-1");
+                        ((page.MessageId.Type == ConvType.Chat) ? page.MessageId.Id : null), "-1", null);
                 }
                 else if (hours > 0)
                 {
@@ -1400,7 +1400,7 @@ namespace GALDELIX.Interface.Messages
                 var list = ports.ToList();
                 list.RemoveAt(0);
                 list.RemoveAt(0);
-                var att = PublishingAttach.GetAtt(ports[0] == "" ? null : new BitmapImage(new Uri(ports[0])), ports[1], page.hoverPressed, list.ToArray());
+                var att = PublishingAttach.GetAtt(ports[0] == "" ? null : new BitmapImage(new Uri(ports[0])), ports[1], page.hoverPressed, list.ToArray(), false, false);
                 page.atts.Children.Add(att);
                 page.atts_cont.Visibility = page.atts.Children.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
                 page.CheckBodyScrollAfterAtts();
@@ -1641,6 +1641,151 @@ namespace GALDELIX.Interface.Messages
             string first = conv.Type == ConvType.Chat ? "c" : conv.Type == ConvType.User ? "d" : "e";
             string second = conv.Id;
             return page.cache.ContainsKey(first + second);
+        }
+
+        /// <summary>
+        /// Loads the next count conversations of the list, from page.proload_conv.Offset, with the
+        /// users they name, and moves the offset on. Returns null when the request fails (error gets
+        /// the exception) or when a search started meanwhile (session is no longer
+        /// page.search_session).
+        /// </summary>
+        public static async Task<MessagesConversation[]> GetConversations(MessagesPage page, int count, int session, Action<Exception> error)
+        {
+            try
+            {
+                var response = JToken.Parse(await API.execute.run("var a=API.messages.getDialogs({count:" + count + ",offset:" + page.proload_conv.Offset +
+                    ",preview_length:60});var b=API.users.get({user_ids:a.items@.message@.user_id+a.items@.message@.action_mid,fields:\"photo_50,photo_100,online,sex\"});return[a,b];"))["response"];
+                if (session != page.search_session)
+                    return null;
+
+                var users = new Dictionary<string, JToken>();
+                foreach (var user in response[1])
+                    users[(string)user["id"]] = user;
+
+                var items = response[0]["items"];
+                page.proload_conv.Offset += items.Count();
+                page.proload_conv.Can = (int)response[0]["count"] > page.proload_conv.Offset;
+                return items.Select(item => new MessagesConversation(item, users, page)).ToArray();
+            }
+            catch (Exception ex)
+            {
+                error(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Puts loaded rows into the conversation list: with clear the list is emptied first, with
+        /// top they go before the other rows, else after them. start is the Load_Id the load began
+        /// with; the rows of a load the page gave up meanwhile (its Load_Id changed) are dropped.
+        /// </summary>
+        public static void SetConversation(MessagesPage page, MessagesConversation[] convs, bool clear, bool top, int start)
+        {
+            page.conv_proload.Visibility = Visibility.Collapsed;
+            if (convs != null && page.proload_conv.Load_Id == start)
+            {
+                if (clear)
+                    page.items_conv.ClearItems();
+                // A conversation that moved up while the list was paged is already there.
+                var items = convs.Where(c => !page.items_conv.ItemsCollection.Any(i => SameConv((ConvId)i.Content.Tag, (ConvId)c.Tag)))
+                    .Select(c => new ItemsViewItem { Content = c, FixedHeight = 72, Tag = c.Tag }).ToList();
+                // The open conversation keeps its highlight in the new rows too.
+                foreach (var c in convs.Where(c => page.MessageId != null && SameConv((ConvId)c.Tag, page.MessageId)))
+                {
+                    ((Grid)c.Children[0]).Background = Brushes.VK_218_225_232;
+                    c.Children[0].Visibility = Visibility.Visible;
+                }
+                if (top)
+                    page.items_conv.InsertItems(0, items);
+                else
+                    page.items_conv.AddItems(items);
+                page.loaded = true;
+            }
+            page.CheckConvNuller();
+        }
+
+        private static bool SameConv(ConvId a, ConvId b)
+        {
+            return a.Id == b.Id && a.Type == b.Type;
+        }
+
+        /// <summary>
+        /// Reloads messages. Without a conversation the whole page is reloaded: the list, the open
+        /// conversation and the long poll. With one, that conversation is opened under title,
+        /// reloaded when refresh is set; offset is the page of older messages asked for.
+        /// </summary>
+        public static void RefreshMessages(MessagesPage page, string title = null, ConvId conv = null, int offset = 0, bool refresh = false)
+        {
+            if (conv == null)
+            {
+                page.NextTimeGenerateThis = false;
+                page.ClearAndLoadBody();
+                return;
+            }
+            page.SetBody(conv, title, false, refresh);
+        }
+
+        /// <summary>
+        /// Shows the name and picture of conversation id where the page shows them: in its rows
+        /// among convs, and with header set in the page header. photo, when given, replaces the
+        /// picture.
+        /// </summary>
+        public static void UpdateProfilesAndGroups(MessagesPage page, MessagesConversation[] convs, BitmapImage photo, ConvId id, bool header = true)
+        {
+            foreach (var conv in convs.Where(c => SameConv((ConvId)c.Tag, id)))
+            {
+                var ava = (ChatAva)conv.Children[1];
+                if (photo != null)
+                    ava.SetImages(photo, null, null, null);
+                if (header && page.MessageId != null && SameConv(page.MessageId, id))
+                {
+                    page.bio_our_name.Text = conv.Title;
+                    page.bio_our_ava.SetImages(ava.GetImages());
+                }
+            }
+            if (header && photo != null && page.MessageId != null && SameConv(page.MessageId, id))
+                page.bio_our_ava.SetImages(photo, null, null, null);
+        }
+
+        /// <summary>
+        /// Moves the attachments picked for the message (picker_obj) into the strip inside
+        /// atts_cont, leaving out those already there, and shows the strip while it holds any;
+        /// with save the draft is saved as well.
+        /// </summary>
+        public static void AddAttaches(ScrollViewer atts_cont, List<Grid> picked, bool save)
+        {
+            var page = StaticObjects.RootFrame.Pages.Select(p => p.Page).OfType<MessagesPage>().First(p => p.atts_cont == atts_cont);
+            var atts = (Panel)atts_cont.Content;
+            foreach (var p in picked.Where(p => p.Parent == null && !atts.Children.OfType<Grid>().Any(a => $"{a.Tag}_{a.Name}" == $"{p.Tag}_{p.Name}")).ToList())
+            {
+                atts.Children.Add(p);
+                PublishingAttach.AddAttachRemove(p, () =>
+                {
+                    atts.Children.Remove(p);
+                    atts_cont.Visibility = atts.Children.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
+                    SaveInputed(page);
+                }, page.hoverPressed, (string)p.Tag != null && ((string)p.Tag).StartsWith("photo"));
+            }
+            atts_cont.Visibility = atts.Children.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+            if (save)
+                SaveInputed(page);
+        }
+
+        /// <summary>
+        /// Closes the member overlay of Bio_OnTapped and removes its window and key handlers; with
+        /// anim the card and the shade fade out first.
+        /// </summary>
+        private static async void CloseManage(AdvancedPopup popup, Border brd, Grid back, bool anim)
+        {
+            StaticObjects.Window.Changed -= Changed;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            if (anim)
+            {
+                Animations.PopupOutAnimation(brd);
+                Animations.FadeOut(back, 200);
+                await Task.Delay(200);
+            }
+            popup.IsOpen = false;
         }
     }
 }

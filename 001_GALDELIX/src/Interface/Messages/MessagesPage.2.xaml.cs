@@ -19,7 +19,7 @@ namespace GALDELIX.Interface.Messages {
         /// after a failure. Any exception sets failed, and the method calls itself again after 500
         /// ms with repeat set, for as long as is_actual_page holds.
         /// </summary>
-        public async void SetBody(ConvId id, string title, bool updates, bool refresh, bool repeat = false) {
+        public async void SetBody(ConvId id, string title, bool updates, bool refresh = false, bool repeat = false) {
             bool failed = false;
             try {
                 // Reopening the conversation that is already shown on a narrow window (920 or
@@ -70,7 +70,7 @@ namespace GALDELIX.Interface.Messages {
                         // indicator state matches the emptied inputers.
                         if (need_update_input_global != null) { need_update_input_global(null, null); }
                         typing.Stop();
-                        CheckSelectionInputing();
+                        UpdateInputLabel();
                         selected_messages.Clear();
                         BottomAppBar.IsSticky = false;
                         Functions.CloseBars();
@@ -235,7 +235,7 @@ namespace GALDELIX.Interface.Messages {
                                     input_indicator_cont.Visibility = Visibility.Collapsed;
                                     if (need_update_input_global != null) { need_update_input_global(null, null); }
                                     typing.Stop();
-                                    CheckSelectionInputing();
+                                    UpdateInputLabel();
                                 }
 
                                 if (has_cache) {

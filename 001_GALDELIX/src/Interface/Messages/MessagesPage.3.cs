@@ -104,7 +104,7 @@ namespace GALDELIX.Interface.Messages {
 					att == "gift") {
 					if (att == null) return;
 					if (att == "gift")
-						new GiftsStore().Show(MessageId.Id, ((BImage) bio_our_ava.Children[0]).Source, bio_our_name.Text);
+						new GiftsStore().Show(MessageId.Id, ((BImage) bio_our_ava.Children[0]).Source, bio_our_name.Text, null);
 					else
 						PublishingAttach.FileUploader(att.Contains("photo") || att == "camera_file" ? "photo" : att.Contains("doc") ? "doc" : "video", hoverPressed, atts, API.UserId, new Grid(), new TextBox(), new Button(), null, this, att == "camera_file" || att == "videocamera_file", false, true, atts_cont, null);
 					return;

@@ -162,9 +162,10 @@ namespace GALDELIX.Interface.Messages
             CheckConvNuller();
             CheckNullerBody();
             
-            // Wait until the conversation list has loaded its first page, which moves its offset
-            // off zero, before reopening the current conversation.
-            while (proload_conv.Offset == 0)
+            // Wait until the conversation list has loaded its first page (LoadConvs puts Load_Id
+            // back to -1 when it is done, also when the list is empty or the load failed) before
+            // reopening the current conversation.
+            while (proload_conv.Load_Id >= 0)
                 await Task.Delay(100);
 
             if (this.MessageId != null)
@@ -266,7 +267,7 @@ namespace GALDELIX.Interface.Messages
                     input_indicators.Text = "      " + (inputers.Count == 1 ? (MessageId.Type != ConvType.Chat ?
                         bio_our_name.Text.Remove(bio_our_name.Text.IndexOf(' ') + 1) + Localizations.isTyping :
                         ((string)active_chat_info[inputers.Keys.ToArray()[0]][0]) + " " + Localizations.isTyping) :
-                        inputers.Keys.Aggregate("", avb).Replace(",", ", ") + " " + Localizations.areTyping) + "..";
+                        inputers.Keys.Aggregate("", AppendChatMemberName).Replace(",", ", ") + " " + Localizations.areTyping) + "..";
                     input_indicator_cont.Visibility = Visibility.Visible;
                     if (need_update_input_global != null)
                         need_update_input_global(null, MessageId);

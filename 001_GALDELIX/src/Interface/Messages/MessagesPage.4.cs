@@ -128,7 +128,7 @@ namespace GALDELIX.Interface.Messages
                                 if (!t["users"].HasValues) c[0] = ImagesCache.Get("Holders/group50");
                                 chatava.SetImages(c[0], c[1], c[2], c[3]);
                             }
-                            else chatava.SetImages(ImagesCache.Get("Holders/group50"));
+                            else chatava.SetImages(ImagesCache.Get("Holders/group50"), null, null, null);
                         }
                         // Without addNew, this is a refresh of the latest message and of the
                         // entry's list position.

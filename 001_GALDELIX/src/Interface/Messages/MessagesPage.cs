@@ -127,9 +127,9 @@ namespace GALDELIX.Interface.Messages
         }
         public async void Emoji_button_OnTapped(string set_id)
         {
-            // Get(1, 1, this) supplies the send target for the sticker; set_id is null when sent
-            // from the emoji button.
-            await MessagesOperations.SendSticker(Get(1, 1, this), set_id);
+            // Opens the smiles and stickers panel, whose stickers are sent through Send; set_id
+            // (null from the emoji button) opens that sticker set.
+            ShowSmilesAndStickers(set_id);
         }
         /// <summary>
         /// Keys in this list are not treated as text input.

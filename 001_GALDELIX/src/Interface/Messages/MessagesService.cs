@@ -1,3 +1,4 @@
+using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Documents;
@@ -110,6 +111,20 @@ namespace GALDELIX.Interface.Messages
             page.sizechanged += Sizechanged;
             // Called once here so the width is right before the first resize event.
             Sizechanged(null, null);
+        }
+
+        /// <summary>
+        /// The message this row stands before in the page's list (the first message below it), or
+        /// null when none follows.
+        /// </summary>
+        public MessagesMessage Message
+        {
+            get
+            {
+                var items = page.items_body.ItemsCollection;
+                int index = items.FindIndex(i => i.Content == this);
+                return index < 0 ? null : items.Skip(index + 1).Select(i => i.Content).OfType<MessagesMessage>().FirstOrDefault();
+            }
         }
 
         void Sizechanged(object sender, System.EventArgs e)
