@@ -1,5 +1,4 @@
 // Stand-in for the MAUI platform: starts the field app through MauiProgram.CreateMauiApp() with no screen and drives it from typed commands.
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -25,10 +24,10 @@ static class Program
         var app = MauiProgram.CreateMauiApp();
         var application = app.Services.GetRequiredService<IApplication>();
         var context = new MauiContext(app.Services);
-        // Elements joined to the window count as shown on the platform, so their dialogs are not held back.
         window = (Window)application.CreateWindow(new ActivationState(context));
         // The window's handler carries the services that pages are built from.
         window.Handler = new WindowHandler(context);
+        // Elements joined to the window count as shown on the platform, so their dialogs are not held back.
         window.DescendantAdded += (s, e) => { if (e.Element is VisualElement v) v.IsPlatformEnabled = true; };
         Platform.Attach(window);
         ((IWindow)window).Created();
