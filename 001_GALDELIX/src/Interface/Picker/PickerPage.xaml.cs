@@ -392,7 +392,7 @@ namespace GALDELIX.Interface.Picker
 				// Видео
 				if (mode == "video")
 				{
-					data = JToken.Parse(await API.video.get(API.UserId, partion + "", proload.Offset + ""))["response"];
+					data = JToken.Parse(await API.video.get(API.UserId, partion + "", proload.Offset + "", null, null, null, null))["response"];
 					foreach (var token in data["items"].Select(a => VideosVideo.Create(a, this, true, hoverPressed)))
 					{
 						new LongRightTapped(token.Content).Holding += delegate { OnHolding(token); };
@@ -404,7 +404,7 @@ namespace GALDELIX.Interface.Picker
 				// Аудио
 				if (mode == "audio")
 				{
-					data = JToken.Parse(await API.audio.get(API.UserId, partion + "", proload.Offset + ""))["response"];
+					data = JToken.Parse(await API.audio.get(API.UserId, partion + "", proload.Offset + "", null, null))["response"];
 					foreach (var token in data["items"].Select(a => AudiosAudio.GetAudio(a, false, hoverPressed)))
 					{
 						new LongRightTapped(token.Content).Holding += delegate { OnHolding(token); };
@@ -416,7 +416,7 @@ namespace GALDELIX.Interface.Picker
 				// Файлы
 				if (mode == "doc")
 				{
-					data = JToken.Parse(await API.docs.get(partion + "", proload.Offset + ""))["response"];
+					data = JToken.Parse(await API.docs.get(partion + "", proload.Offset + "", null))["response"];
 					foreach (var token in data["items"].Select(a => new ItemsViewItem { FixedWidth = 360, FixedHeight = 80, Content = DocumentsPage.GetDoc(a, hoverPressed, API.UserId) }))
 					{
 						new LongRightTapped(token.Content).Holding += delegate { OnHolding(token); };
