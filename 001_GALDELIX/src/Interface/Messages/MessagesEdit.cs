@@ -36,7 +36,7 @@ namespace GALDELIX.Interface.Messages
         public MessagesEdit(MessagesPage pg, ItemsViewItem item, bool any_age)
         {
             page = pg;
-            message = item.Content as MessagesMessage;
+            message = item?.Content as MessagesMessage;
             if (message == null || message.id == 0)
                 return;
             var tag = (object[])message.Tag;
