@@ -12,7 +12,7 @@ using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Shapes;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.AudioPlayer;
+using static GALDELIX.Common.Core.AudioPlayer;
 using GALDELIX.Common.Helpers;
 
 namespace GALDELIX.Interface.Audios

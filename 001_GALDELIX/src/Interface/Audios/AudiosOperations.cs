@@ -122,9 +122,9 @@ namespace GALDELIX.Interface.Audios
             content.Children.Add(tbx);
             content.Children.Add(btn);
 
-            // GetPopupMargin reassigns popup through its out parameter, so the popup must be
+            // GetPopupMargin reassigns popup through its ref parameter, so the popup must be
             // configured after this call, not before.
-            popup.Margin = new Thickness(Functions.GetPopupMargin(302, 166, Functions.GetRealRect(page.header_dop), out popup).Left, 87, 0, 0);
+            popup.Margin = new Thickness(Functions.GetPopupMargin(302, 166, Functions.GetRealRect(page.header_dop), ref popup).Left, 87, 0, 0);
 
             popup.Child = border;
             border.Child = content;
@@ -166,7 +166,7 @@ namespace GALDELIX.Interface.Audios
                 // local state changes.
                 string id = (string)JToken.Parse(r1)["response"]["album_id"];
 
-                Grid grid = FriendsObjects.GetList(title, id, null, page.hoverPressed, out count, false, null, true, page.ListTapped);
+                Grid grid = FriendsObjects.GetList(title, id, null, page.hoverPressed, ref count, false, null, true, page.ListTapped);
 
                 page.albums.Add(new JObject
                 {
@@ -180,7 +180,7 @@ namespace GALDELIX.Interface.Audios
 
                 // This re-evaluates the collapsed "more" section. It may hide the new grid, which
                 // is why the animation below is conditional.
-                FriendsCompress.CheckListsSpoiler(page.lists, page.uid, page.lists_morer, page.viewer, page.viewer_content, page.pluser_btn);
+                FriendsCompress.CheckListsSpoiler(page.lists, page.uid, page.lists_morer, page.viewer, page.viewer_content, page.pluser_btn, null, true);
 
                 if (grid.Visibility == Visibility.Visible)
                     Animations.AddingAnimation(grid);
@@ -232,7 +232,7 @@ namespace GALDELIX.Interface.Audios
                             break;
                         }
 
-                        FriendsCompress.CheckListsSpoiler(page.lists, page.uid, page.lists_morer, page.viewer, page.viewer_content, page.pluser_btn);
+                        FriendsCompress.CheckListsSpoiler(page.lists, page.uid, page.lists_morer, page.viewer, page.viewer_content, page.pluser_btn, null, true);
 
                         break;
                     }
@@ -808,7 +808,7 @@ namespace GALDELIX.Interface.Audios
 
             foreach (JToken a in page.albums)
             {
-                Grid grid = FriendsObjects.GetList(Functions.ToViewText((string)a["title"], TextWrapping.NoWrap), (string)a["id"], null, page.hoverPressed, out count, false, null, false);
+                Grid grid = FriendsObjects.GetList(Functions.ToViewText((string)a["title"], TextWrapping.NoWrap), (string)a["id"], null, page.hoverPressed, ref count, false, null, false);
 
                 col2.Add(new ItemsViewItem { Content = grid, FixedHeight = 50 });
                 grid.Tapped += (o, e) =>
@@ -925,7 +925,7 @@ namespace GALDELIX.Interface.Audios
         public static void PopularParameters(AudiosPage page)
         {
             AdvancedPopup popup = new AdvancedPopup { IsLightDismissEnabled = true };
-            popup.Margin = new Thickness(Functions.GetPopupMargin(250, 146, Functions.GetRealRect(page.filter_btn2), out popup).Left, 88, 0, 0);
+            popup.Margin = new Thickness(Functions.GetPopupMargin(250, 146, Functions.GetRealRect(page.filter_btn2), ref popup).Left, 88, 0, 0);
             popup.ChildTransitions = new TransitionCollection { new PopupThemeTransition { FromVerticalOffset = -5 } };
 
             Border border = new Border

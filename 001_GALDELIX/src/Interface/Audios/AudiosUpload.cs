@@ -29,7 +29,6 @@ using static GALDELIX.Common.Helpers.Animations;
 using static GALDELIX.Common.Helpers.CursorEffect;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.API;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
 using GALDELIX.Interface.Profile;

@@ -15,11 +15,9 @@ using Windows.UI.Xaml.Media.Imaging;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.API;
-using GALDELIX.Common.Core.Common;
+using static GALDELIX.Common.Core.API;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Interface.Profile;
-using GALDELIX.Interface.Server;
 using Animations = GALDELIX.Common.Helpers.Animations;
 
 namespace GALDELIX.Interface.Gifts

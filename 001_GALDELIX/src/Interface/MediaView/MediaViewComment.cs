@@ -13,7 +13,6 @@ using Windows.UI.Xaml.Media.Imaging;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.API;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
 using GALDELIX.Interface.Communities;

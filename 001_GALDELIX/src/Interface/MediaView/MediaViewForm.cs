@@ -10,8 +10,6 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Input;
 using GALDELIX.Common.Services;
-using GALDELIX.Interface.Public;
-using GALDELIX.Interface.Main;
 using Windows.UI.Popups;
 using Windows.UI;
 using Windows.UI.Xaml.Media;

@@ -171,7 +171,7 @@ namespace GALDELIX.Interface.Photos
                     // selection.
                     string[] selected = (string[])page.selected[0].Content.Tag;
                     PhotosAlbumOperations.UpdatePhotosAlbum(page);
-                    await API.photos.delete(selected[0], selected[1]);
+                    await API.photos.delete(selected[0], selected[1], null);
                 }
                 catch {}
             };

@@ -3,7 +3,6 @@ using System.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
-using GALDELIX.Interface.Misc;
 using Windows.UI;
 using Windows.UI.Text;
 using Windows.UI.Xaml;
@@ -42,7 +41,7 @@ namespace GALDELIX.Interface.Photos
         /// 64, so the grid is 264 high and the item 266. Otherwise the grid is 200 high and the
         /// item 202. In both cases the item is 2 larger than the grid.
         /// </summary>
-        public static ItemsViewItem GetAlbum(string title, int count, BitmapImage[] covers, string id, PhotosPage page, JToken json)
+        public static ItemsViewItem GetAlbum(string title, int count, BitmapImage[] covers, string id, PhotosPage page, JToken json = null)
         {
             var result = new Grid
             {

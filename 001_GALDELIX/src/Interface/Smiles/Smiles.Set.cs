@@ -243,7 +243,7 @@ namespace GALDELIX.Interface.Smiles
 									res = await SmilesStore.BuySet(id, stores.guid, (Grid) e,
 										(TextBlock) ((Grid) e).Children[2],
 										(TextBlock) ((Grid) e).Children[3], pages,
-										(Button) ((Grid) e).Children[4], (JToken) e.Tag);
+										(Button) ((Grid) e).Children[4], (JToken) e.Tag, null);
 									break;
 								}
 							}

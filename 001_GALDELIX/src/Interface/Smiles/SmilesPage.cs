@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
-using GALDELIX.Common.Helpers.Smiles;
+using static GALDELIX.Common.Helpers.Smiles;
 
 namespace GALDELIX.Interface.Smiles
 {

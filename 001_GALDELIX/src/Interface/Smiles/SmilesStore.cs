@@ -359,7 +359,7 @@ namespace GALDELIX.Interface.Smiles
             {
                 // The key is guid plus product id; guid is fixed per store instance, so repeating
                 // a purchase of the same pack in one session sends the same key.
-                var data = await API.store.buyProduct("stickers", id, "1", guid + id);
+                var data = await API.store.buyProduct("stickers", id, "1", guid + id, null);
 
                 JToken response;
                 response = JToken.Parse(data);

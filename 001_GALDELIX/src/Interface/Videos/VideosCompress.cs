@@ -6,7 +6,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Shapes;
-using GALDELIX.Common.Classes;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using Newtonsoft.Json;

@@ -188,64 +188,27 @@ namespace GALDELIX.Interface.Videos
             while (selected.Count > 0) VideosVideo.OnHolding(this, selected[0], false);
         }
 
-        public override async void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
+        public override void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
         {
-            StaticObjects.RightMenu.Visibility = Visibility.Collapsed;
-            progress_b.Visibility = Visibility.Visible;
-            while (id_input == null) await Task.Delay(10);
-            if (StaticObjects.GroupScreen != null)
+            Animations.FeatheredEnter(new List<FrameworkElement> { header_cont, searcher, filter_btn, viewer_content }, true);
+            // Loading happens only on the first visit, so coming back keeps the videos, albums and
+            // offsets as they were.
+            if (!loaded)
             {
-                // A different owner from the last visit means the page holds another owner's
-                // content, so videos and albums are cleared and loaded again.
-                if (StaticObjects.GroupScreen.info.uid != uid)
+                loaded = true;
+                // The parameter names another owner as {owner id, name}; without one the page
+                // shows the signed-in user's videos. Only the user's own page offers uploads.
+                var parameters = e.Parameter as string[];
+                if (parameters != null)
                 {
-                    viewer.Opacity = 0;
-                    viewer.Visibility = Visibility.Visible;
-                    uid = StaticObjects.GroupScreen.info.uid;
-                    items.ItemsCollection.Clear();
-                    lists.Children.Clear();
-                    CreateInfo();
+                    uid = parameters[0];
+                    proheader.Text = parameters[1];
                 }
-                else
-                {
-                    switch (e.Page)
-                    {
-                        case "camera":
-                            VideosUpload.CameraUpload("2");
-                            break;
-                        case "file":
-                            VideosUpload.FileUpload();
-                            break;
-                    }
-                }
+                header_dop.Visibility = uid == API.UserId ? Visibility.Visible : Visibility.Collapsed;
+                progress_b.Visibility = Visibility.Visible;
+                CreateInfo();
             }
-
-            else
-            {
-                // Upload actions run here only for the signed-in user's own videos when an upload
-                // is pending.
-                if (VideosUpload.shall_upload != 0 && uid == API.UserId)
-                {
-                    switch (e.Page)
-                    {
-                        case "camera":
-                            VideosUpload.CameraUpload("2");
-                            break;
-                        case "file":
-                            VideosUpload.FileUpload();
-                            break;
-                        default:
-                            VideosUpload.CameraUploadLoad("2");
-                            break;
-                    }
-                }
-            }
-
-            // Removing the handler before adding it keeps repeated visits from registering it more
-            // than once.
-            StaticObjects.Window.CurrentWindow.KeyDown -= VideosSearch.VideosPageKeyDown;
-            StaticObjects.Window.CurrentWindow.KeyDown += VideosSearch.VideosPageKeyDown;
-            ShowProToast.itemsPage = this;
+            CheckHeaderButton();
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace GALDELIX.Interface.Videos
         /// hover handlers address children by these indexes. When picker is true, no tap or hold
         /// handlers are attached.
         /// </summary>
-        public static ItemsViewItem Create(JToken v, AdvancedPage page, bool can_right, HoverPressed hoverPressed, string source, bool picker = false)
+        public static ItemsViewItem Create(JToken v, AdvancedPage page, bool can_right, HoverPressed hoverPressed, string source = "unknown", bool picker = false)
         {
             var result = new Grid
             {
