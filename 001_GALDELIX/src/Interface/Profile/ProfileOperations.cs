@@ -99,6 +99,11 @@ namespace GALDELIX.Interface.Profile
             };
 
             ProfilePage.current_popup = popup;
+            // The host dismisses the popup on a press outside its box. The host is kept here,
+            // because on Closed the popup has already left it.
+            var host = (Panel) popup.Parent;
+            host.AddHandler(UIElement.PointerPressedEvent, new PointerEventHandler(DismissLightDismissPopups), true);
+            ProfilePage.IsOpenPopup = true;
 
             // Both keyboard events call CheckPopupPane on whatever popup is current, so the popup
             // can be repositioned when the on-screen keyboard shows or hides.
@@ -107,10 +112,12 @@ namespace GALDELIX.Interface.Profile
             pane.Hiding += PaneOnHiding;
             popup.Closed += (o, e) =>
             {
-                if (popup != null || popup.Parent != null)
+                if (popup != null)
                 {
-                    var par = (Panel) popup.Parent;
+                    var par = host;
                     par.RemoveHandler(UIElement.PointerPressedEvent, new PointerEventHandler(DismissLightDismissPopups));
+                    pane.Showing -= PaneOnShowing;
+                    pane.Hiding -= PaneOnHiding;
                     ProfilePage.current_popup = null;
                     ProfilePage.IsOpenPopup = false;
                     popup = null;
@@ -121,6 +128,20 @@ namespace GALDELIX.Interface.Profile
             // popup is in the visual tree; focusing earlier can be lost.
             await Task.Delay(1);
             tbx.Focus(FocusState.Pointer);
+        }
+
+        /// <summary>
+        /// A press on the host outside the status box closes the status popup.
+        /// </summary>
+        private static void DismissLightDismissPopups(object sender, PointerRoutedEventArgs e)
+        {
+            var popup = ProfilePage.current_popup;
+            if (popup == null || !ProfilePage.IsOpenPopup || !popup.IsLightDismissEnabled)
+                return;
+            var box = popup.Child;
+            var p = e.GetCurrentPoint(box).Position;
+            if (p.X < 0 || p.Y < 0 || p.X > box.ActualWidth || p.Y > box.ActualHeight)
+                popup.IsOpen = false;
         }
 
         private static void PaneOnShowing(InputPane sender, InputPaneVisibilityEventArgs args)

@@ -786,7 +786,9 @@ namespace GALDELIX.Interface.Profile
 							if (answer[0] == Localizations.IWillBeThere &&
 								btn2_h.Text != Localizations.IWillBeThere)
 							{
-								await API.groups.join(uid.Remove(0, 1));
+								// A one-argument join sends not_sure=1, the "may attend" answer, so
+								// a sure answer passes no not_sure at all.
+								await API.groups.join(uid.Remove(0, 1), null);
 								btn2_h.Text = answer[0];
 							}
 							if (answer[0] == Localizations.IMayAttend &&
