@@ -99,6 +99,8 @@ namespace GALDELIX.Interface.Friends
             req_count.Foreground = Brushes.VK_71_116_168;
             CursorEffect.Set(req_count, null);
 
+            // The bar has the colour of the other pages' bars.
+            BottomAppBar.ContentBackground = Brushes.VK_231_234_237;
             btn_rename.Tag = Localizations.RenameList;
             btn_rename.Content = "\uE13E";
             btn_delete.Tag = Localizations.DeleteList;
