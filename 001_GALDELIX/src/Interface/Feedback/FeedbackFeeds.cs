@@ -90,22 +90,20 @@ namespace GALDELIX.Interface.Feedback
             });
             var photo = new BImage(true) { Width = 50, Height = 50, Source = ava, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(30, 0, 0, 0), IsTapEnabled = true };
             body.Children.Add(photo);
+            // The wording, the date and the others' avatars stack to the right of the avatar.
+            var line = new StackPanel { Orientation = Orientation.Vertical, Margin = new Thickness(91, -1, right, 0), VerticalAlignment = VerticalAlignment.Top };
             var action = new TextBlock
             {
                 FontSize = 14.667,
                 CharacterSpacing = 20,
                 FontWeight = FontWeights.SemiLight,
                 Foreground = Brushes.VK_Black,
-                TextWrapping = TextWrapping.Wrap,
-                Margin = new Thickness(91, -1, right, 0),
-                VerticalAlignment = VerticalAlignment.Top
+                TextWrapping = TextWrapping.Wrap
             };
             action.Inlines.Add(new Windows.UI.Xaml.Documents.Run { Text = name, FontWeight = FontWeights.SemiBold, Foreground = Brushes.VK_73_120_173 });
             action.Inlines.Add(new Windows.UI.Xaml.Documents.Run { Text = (others.Count > 0 ? " " + Localizations.andOther + " " + others.Count : "") + " " + (others.Count > 0 ? text_s : sex == 1 ? text_f : text_m) });
-            body.Children.Add(action);
-            action.UpdateLayout();
-            var line = new StackPanel { Orientation = Orientation.Vertical, Margin = new Thickness(91, 0, right, 0), VerticalAlignment = VerticalAlignment.Top };
-            line.Children.Add(new TextBlock { Text = Functions.CalcDateWas(date, false, true), FontSize = 12, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_139_143_148, Margin = new Thickness(0, Math.Max(action.ActualHeight, 20) + 2, 0, 0) });
+            line.Children.Add(action);
+            line.Children.Add(new TextBlock { Text = Functions.CalcDateWas(date, false, true), FontSize = 12, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_139_143_148, Margin = new Thickness(0, 4, 0, 0) });
             if (others.Count > 0)
             {
                 var avas = new WrapPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 8, 0, 0) };
