@@ -237,6 +237,100 @@ namespace GALDELIX.Interface
 			}
 		}
 
+		/// <summary>
+		/// Opens the viewer over the window at tag.Index: a flip view with one placeholder per
+		/// photo of the album (tag.AlbumCount), the back button at the top left and the zoom
+		/// buttons at the bottom right. Photos load around the selected one as it changes.
+		/// </summary>
+		public void Show(PhotoTag tag)
+		{
+			this.tag = tag;
+			popup = new AdvancedPopup();
+			back = new Canvas { Background = Brushes.GetOpacity(Brushes.VK_Black, 230) };
+			flip = new FlipView
+			{
+				Background = Brushes.VK_Transparent,
+				Margin = new Thickness(-3, -3, 0, 0)
+			};
+			back_btn = new ImageButton { Margin = new Thickness(40, 40, 0, 0) };
+			back_btn.Update(ImagesCache.Get("Buttons/Back/base"), ImagesCache.Get("Buttons/Back/hover"), ImagesCache.Get("Buttons/Back/pressed"), true);
+			CursorEffect.Set(back_btn);
+
+			// Two 19 px squares, zoom in and zoom out, side by side in the bottom right corner.
+			zoom_btns = new Grid { Width = 40, Height = 19 };
+			var zoom_in = GetZoomButton("+", HorizontalAlignment.Left);
+			var zoom_out = GetZoomButton("\u2212", HorizontalAlignment.Right);
+			zoom_btns.Children.Add(zoom_in);
+			zoom_btns.Children.Add(zoom_out);
+
+			back.Children.Add(flip);
+			back.Children.Add(back_btn);
+			back.Children.Add(zoom_btns);
+			popup.Child = back;
+
+			flip.SelectionChanged += OnFlipSelectionChanged;
+			flip.Tapped += OnPhotoTapped;
+			back_btn.Tapped += OnCloseTapped;
+			zoom_in.Tapped += OnZoomInTapped;
+			zoom_out.Tapped += OnZoomOutTapped;
+			// The back button fades with the info panels, so it follows the same switch.
+			Functions.CreateBinding(bind_blocks, back_btn, "Visibility", UIElement.VisibilityProperty);
+
+			StaticObjects.Window.Changed += CurrentOnSizeChanged;
+			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+			CurrentOnSizeChanged(null, null);
+			Open();
+
+			// CreateElements yields only past tag.Index + 100, so the selected item exists when
+			// it returns here.
+			CreateElements();
+			if (tag.Index < flip.Items.Count)
+				flip.SelectedIndex = tag.Index;
+		}
+
+		private Grid GetZoomButton(string sign, HorizontalAlignment side)
+		{
+			var button = new Grid
+			{
+				Width = 19,
+				Height = 19,
+				HorizontalAlignment = side,
+				IsTapEnabled = true,
+				Background = Brushes.GetOpacity(Brushes.VK_Black, 51),
+				Tag = false,
+				Children =
+				{
+					new TextBlock
+					{
+						Text = sign,
+						FontSize = 14.667,
+						FontWeight = FontWeights.SemiBold,
+						Foreground = Brushes.VK_White,
+						HorizontalAlignment = HorizontalAlignment.Center,
+						VerticalAlignment = VerticalAlignment.Center,
+						Margin = new Thickness(0, -3, 0, 0),
+						Tag = false
+					}
+				}
+			};
+			CursorEffect.Set(button);
+			hoverPressed.Set(button, SetButtonBackgroundHover, SetButtonBackgroundNormal, SetButtonBackgroundPressed);
+			return button;
+		}
+
+		/// <summary>
+		/// Ends the closing fade: the popup closes and the viewer lets go of the window's size,
+		/// key and share events.
+		/// </summary>
+		private void aqv(object sender, object e)
+		{
+			is_actual_page = false;
+			popup.IsOpen = false;
+			StaticObjects.Window.Changed -= CurrentOnSizeChanged;
+			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+			DataTransferManager.GetForCurrentView().DataRequested -= POnDataRequested;
+		}
+
 		/// <summary> Открыть </summary>
 		private void Open()
 		{

@@ -141,4 +141,20 @@ namespace GALDELIX.Interface.Audios
             page.AppBar_OnOpened(null, null);
         }
     }
+
+    /// <summary>
+    /// Pairs a list item with the Tag array read from its tile, so the track list can be built
+    /// from both in one query.
+    /// </summary>
+    public sealed class ab<TItem, TTag>
+    {
+        public readonly TItem a;
+        public readonly TTag tg;
+
+        public ab(TItem a, TTag tg)
+        {
+            this.a = a;
+            this.tg = tg;
+        }
+    }
 }

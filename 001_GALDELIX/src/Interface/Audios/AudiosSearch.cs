@@ -15,12 +15,12 @@ namespace GALDELIX.Interface.Audios
     public static class AudiosSearch
     {
         /// <summary>
-        /// sender is cast straight to string and used as the query, so callers must pass the search
-        /// text.
+        /// sender is the search box whose text is the query (typing and filter changes pass it);
+        /// a null sender, from scrolling, loads the next page of the current search.
         /// </summary>
         public async static void BoxOnTextChanged(AudiosPage page, object sender)
         {
-            await page.LoadData("20", null, "0", (string)sender, new Func<Newtonsoft.Json.Linq.JToken, ItemsViewItem>((Newtonsoft.Json.Linq.JToken v) => {
+            await page.LoadData("20", null, "0", (sender as TextBox)?.Text, new Func<Newtonsoft.Json.Linq.JToken, ItemsViewItem>((Newtonsoft.Json.Linq.JToken v) => {
                 return AudiosAudio.GetAudio(v, true, page.hoverPressed, page);
             }), new Func<Newtonsoft.Json.Linq.JToken, bool>((Newtonsoft.Json.Linq.JToken y) =>
             {

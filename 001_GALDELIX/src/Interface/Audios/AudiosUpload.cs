@@ -51,10 +51,10 @@ namespace GALDELIX.Interface.Audios
             page.upload_inited = false;
             var cts = new CancellationTokenSource();
             var popup = new AdvancedPopup { Tag = cts };
-            var back = new Canvas { Height = StaticObjects.Window.Height, Width = StaticObjects.Window.Width, Background = GetOpacity(VK_6_10_15, 102), Tag = true };
+            var back = new Canvas { Height = StaticObjects.Window.Height, Width = StaticObjects.Window.Width, Background = VK_6_10_15.GetOpacity(102), Tag = true };
             page.upload_popup = back;
             var brd = new Border
-            { Width = 490, BorderBrush = GetOpacity(VK_Black, 26), BorderThickness = new Thickness(2), Background = VK_White, Margin = new Thickness(Math.Round((StaticObjects.Window.Width - 490) / 2), Math.Round((StaticObjects.Window.Height - 624) / 2), 0, 0) };
+            { Width = 490, BorderBrush = VK_Black.GetOpacity(26), BorderThickness = new Thickness(2), Background = VK_White, Margin = new Thickness(Math.Round((StaticObjects.Window.Width - 490) / 2), Math.Round((StaticObjects.Window.Height - 624) / 2), 0, 0) };
             var panel = new StackPanel { HorizontalAlignment = HorizontalAlignment.Stretch, VerticalAlignment = VerticalAlignment.Stretch };
             panel.Children.Add(new TextBlock { Text = NewAudio, FontSize = 26.667, CharacterSpacing = 10, FontWeight = FontWeights.SemiLight, Foreground = VK_71_116_168, Margin = new Thickness(28, 28, 0, 0) });
             panel.Children.Add(new TextBlock { Text = ChooseAudioFileFromYourComputer, FontSize = 21.333, CharacterSpacing = 10, FontWeight = FontWeights.Light, Foreground = VK_71_116_168, LineHeight = 25, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(28, 12, 28, 0) });
@@ -63,7 +63,7 @@ namespace GALDELIX.Interface.Audios
             panel.Children.Add(btm);
             var btn2 = new Button
             {
-                Style = (Style)Application.Current.Resources["QButtonStyle"],
+                Style = (Style)Windows.UI.Xaml.Application.Current.Resources["QButtonStyle"],
                 HorizontalAlignment = HorizontalAlignment.Right,
                 VerticalAlignment = VerticalAlignment.Top,
                 Margin = new Thickness(0, 16, 25, 16),
@@ -143,7 +143,7 @@ namespace GALDELIX.Interface.Audios
             // pixels from the right edge.
             exist = new Image { Stretch = Stretch.None, Source = ImagesCache.Get("Others/closeOverlay", false), VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(back.Width - 60, 40, 0, 0), Opacity = 0.4 };
             page.hoverPressed.Set(exist, (e) => { exist.Opacity = 0.6; }, (e) => { exist.Opacity = 0.4; }, (e) => { exist.Opacity = 0.8; });
-            Set(exist);
+            exist.Set();
             back.Children.Add(exist);
             popup.IsOpen = true;
             // The layout is forced so ActualHeight is measured; the first margin uses an assumed
@@ -177,7 +177,7 @@ namespace GALDELIX.Interface.Audios
                     }
                 }
             };
-            Set(btn2);
+            btn2.Set();
             FadeIn(back);
             PopupInAnimation(brd);
             // The page is kept in a static field because the Escape and resize handlers are static
@@ -194,7 +194,7 @@ namespace GALDELIX.Interface.Audios
             {
                 // Escape only acts when this popup is the topmost one; the handler is left
                 // subscribed, so any exception after the popup is gone is swallowed.
-                if (e.EventType == CoreAcceleratorKeyEventType.KeyDown && e.VirtualKey == VirtualKey.Escape && IsTopPopup(pg.upload_popup.Parent as AdvancedPopup))
+                if (e.EventType == CoreAcceleratorKeyEventType.KeyDown && e.VirtualKey == VirtualKey.Escape && Functions.IsTopPopup(pg.upload_popup.Parent as AdvancedPopup))
                 {
                     e.Handled = true;
                     // The token source was stored in the popup's Tag so this static handler can

@@ -120,7 +120,9 @@ namespace GALDELIX.Interface.MediaView
             CursorEffect.Set(button_cont);
             button_cont.Children.Add(ic_right_button);
             hoverPressed.Set(button_cont, e => e.Opacity = 0.8, e => e.Opacity = 1, e => button_cont.Opacity = 0.4);
-            button_cont.Tapped += (o, e) => MediaViewManage.ButtonCont(parent);
+            button_cont.Tapped += ButtonContOnTapped;
+            // The viewer's menu is anchored to the page's button, which for a video is this one.
+            parent.button = ic_right_button;
             desc_cont.Children.Add(button_cont);
             Grid.SetRow(desc_cont, 0);
             Children.Add(desc_cont);
@@ -184,12 +186,8 @@ namespace GALDELIX.Interface.MediaView
                     };
                     full.Children.Add(full_btn = new Image {Stretch = Stretch.None, Source = ImagesCache.Get("Video/full")});
                     player.Children.Add(full);
-                    full.Tapped += (a, b) =>
-                    {
-                        full.Opacity = 0.01;
-                        FullOnTapped(null, null);
-                    };
-                    hoverPressed.Set(full, e => full.Opacity = 1, e => full.Opacity = 0.01, null);
+                    full.Tapped += FullButtonOnTapped;
+                    hoverPressed.Set(full, FullOnHover, FullOnLeave, null);
                     CursorEffect.Set(full, this);
                     // Other audio is paused while the embedded video is shown, and need_audio lets
                     // RunDestruction resume it.
@@ -364,27 +362,7 @@ namespace GALDELIX.Interface.MediaView
             last_line.Children.Add(views);
             Grid.SetRow(last_line, 2);
             Children.Add(last_line);
-            parent.NeedSizeChanged += async (o, e) =>
-            {
-                // Yields one tick so parent.brd.Width already holds the new width when it is read
-                // below.
-                await Task.Delay(1);
-                Width = parent.brd.Width;
-                player.Width = Width - 4;
-                // Keeps the 752:424 aspect of the default size as the card is resized, e.g. 1000
-                // wide gives Math.Round(424*1000/752) = 564.
-                player.Height = Math.Round(424*player.Width/752);
-                if (full_cont != null)
-                {
-                    full_cont.Width = StaticObjects.Window.Width;
-                    full_cont.Height = StaticObjects.Window.Height;
-                }
-                // Rotate() always advances one step, so stepping back 90 first and rotating again
-                // rebuilds the current angle with the new player size; at 0 nothing needs redoing.
-                if (current_rotation <= 0) return;
-                current_rotation -= 90;
-                Rotate();
-            };
+            parent.NeedSizeChanged += ParentOnNeedSizeChanged;
             if (autoplay && mediae)
                 PlayerOnTapped(files, data, pr, source);
         }

@@ -508,7 +508,7 @@ namespace GALDELIX.Interface.Videos
         {
             try
             {
-                await VideosOperations.MoveToAlbum(albums, selected, this, hoverPressed, btn_move.Column);
+                await VideosOperations.MoveToAlbum(albums, selected, this, hoverPressed, btn_move.Column, null);
             }
             catch
             {
