@@ -287,6 +287,26 @@ namespace GALDELIX.Interface.Gifts
 				((FrameworkElement) child).Margin = new Thickness(0, 0, m, m);
 		}
 
+		/// <summary>
+		/// Closes the category. With to_store the catalogue it was opened from shows again; without
+		/// it (a gift has been sent) the catalogue closes for good too.
+		/// </summary>
+		public void CloseManage(Border border, Grid back, bool to_store)
+		{
+			StaticObjects.Window.Changed -= Changed;
+			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated2;
+			Animations.PopupOutAnimation(border);
+			if (to_store)
+			{
+				popup.IsOpen = false;
+				store.mg_popup.IsOpen = true;
+				Animations.PopupInAnimation(store.manage_popup, 0, 5);
+				return;
+			}
+			Animations.FadeOut(back, 400).Completed += ClosePopup;
+			store.CloseManage(store.mg_popup, store.manage_popup, (Grid)((ScrollViewer)store.manage_popup.Parent).Parent);
+		}
+
 		private void ClosePopup(object o, object e)
 		{
 			popup.IsOpen = false;

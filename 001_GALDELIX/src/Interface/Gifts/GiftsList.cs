@@ -370,8 +370,9 @@ namespace GALDELIX.Interface.Gifts
 
             profile.Tapped += (object o, TappedRoutedEventArgs e) =>
             {
-                // Opens the sender's profile by id.
-                Locator.Show(id, null);
+                // Opens the sender's profile by id, leaving the list closed behind it.
+                CloseManage(mg_popup, manage_popup, manage_back, false);
+                StaticObjects.RootFrame.Navigate(typeof(ProfilePage), id);
             };
 
             // The delete menu is added only when the list belongs to the signed-in user.
@@ -426,6 +427,27 @@ namespace GALDELIX.Interface.Gifts
 
             grid.Children.Add(result);
             
+        }
+
+        /// <summary>
+        /// Closes the list for good: loading stops and the resize and key handlers go. With
+        /// animate the card leaves and the backdrop fades first; without it the popup closes at
+        /// once, as when a profile opens from the list.
+        /// </summary>
+        private void CloseManage(AdvancedPopup popup, Border brd, Grid back, bool animate)
+        {
+            is_actual_page = false;
+            StaticObjects.Window.Changed -= Changed;
+            StaticObjects.Window.Changed -= CurrentOnSizeChanged;
+            Windows.UI.Xaml.Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated2;
+            Windows.UI.Xaml.Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            if (!animate)
+            {
+                popup.IsOpen = false;
+                return;
+            }
+            GALDELIX.Common.Helpers.Animations.PopupOutAnimation(brd);
+            GALDELIX.Common.Helpers.Animations.FadeOut(back, 400).Completed += (o, e) => popup.IsOpen = false;
         }
 
         private void DispatcherOnAcceleratorKeyActivated2(CoreDispatcher sender, AcceleratorKeyEventArgs e)

@@ -466,7 +466,7 @@ namespace GALDELIX.Interface.Gifts
                             d2.Tapped += async (o, e) =>
                             {
                                 // The result of the gift dialog is not used here.
-                                var r = await new GiftsPage().Show(uid, g, this, null, bal, ava, name, profile, (string)g["name"]);
+                                var r = await new GiftsPage().Show(uid, g, this, null, bal, ava, name, profile, (string)list["name"]);
                             };
                         }
                         else
@@ -549,6 +549,19 @@ namespace GALDELIX.Interface.Gifts
             catch
             {
             }
+        }
+
+        /// <summary>
+        /// Closes the catalogue for good: its resize and key handlers go, then the card leaves and
+        /// the popup closes once the backdrop has faded.
+        /// </summary>
+        public void CloseManage(AdvancedPopup popup, Border brd, Grid back)
+        {
+            StaticObjects.Window.Changed -= Changed;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated2;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            Animations.PopupOutAnimation(brd);
+            Animations.FadeOut(back, 400).Completed += (o, e) => popup.IsOpen = false;
         }
 
         private void DispatcherOnAcceleratorKeyActivated2(CoreDispatcher sender, AcceleratorKeyEventArgs e)
