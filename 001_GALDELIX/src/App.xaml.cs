@@ -82,6 +82,8 @@ namespace GALDELIX
         {
             while(StaticObjects.Window == null) await Task.Delay(100);
 
+            InitializeHockeyApp();
+
             InputPane.GetForCurrentView().Showing += (o, e) => { e.EnsuredFocusedElementInView = true; }; //Сохранение фокуса поля при вызове сенсорной клавиатуры
             InputPane.GetForCurrentView().Hiding += (o, e) => { e.EnsuredFocusedElementInView = true; };  //Сохранение фокуса поля при скрытии сенсорной клавиатуры
 
@@ -91,11 +93,11 @@ namespace GALDELIX
 
             IsLaunched = true;
             SetLocalization();
-            ApplicationView.GetForCurrentView().Title = Localizations.AppName;
+            ApplicationView.GetForCurrentView().Title = Localizations.VKApp;
 
             SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
 
-            StaticObjects.RootFrame.Go.SetMenu();
+            Functions.SetMenuSelection("messages");
 
             // After a termination or a close by the user, the app only restarts the online loop
             // and skips navigating to the messages page.

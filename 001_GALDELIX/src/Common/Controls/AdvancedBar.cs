@@ -16,13 +16,9 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Media.Animation;
-using GALDELIX.Annotations;
-using GALDELIX.Common.Backend.DataObjects;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Enums;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
-using GALDELIX.Common.ViewModels;
 
 namespace GALDELIX.Common.Controls
 {

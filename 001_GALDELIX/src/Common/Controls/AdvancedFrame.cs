@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Navigation;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Services.Menu;
@@ -144,7 +145,7 @@ namespace GALDELIX.Common.Controls
             Bar.CheckTopButton();
         }
 
-        public async void Navigate(Type type, object parameter, AdvancedPage instance = null)
+        public async void Navigate(Type type, object parameter = null, AdvancedPage instance = null)
         {
             await Task.Delay(1);
             if (HasCurrentPage) Functions.CloseBars();

@@ -135,6 +135,40 @@ namespace GALDELIX.Common.Controls
             }
         }
 
+        public AdvancedPopup()
+        {
+            // The popup spans the whole root grid; its transparent background catches the presses
+            // that dismiss it while it is light-dismissible.
+            Grid.SetColumnSpan(this, int.MaxValue);
+            Grid.SetRowSpan(this, int.MaxValue);
+            HorizontalAlignment = HorizontalAlignment.Stretch;
+            VerticalAlignment = VerticalAlignment.Stretch;
+            Background = Brushes.VK_Transparent;
+
+            PointerPressed += BackgroundPointerPressed;
+            StaticObjects.Window.Changed += Changed;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+        }
+
+        /// <summary>
+        /// Detaches the popup's handlers and drops it from its page's overlays; with close set it is
+        /// also closed first.
+        /// </summary>
+        public void RunDestruction(bool close = true)
+        {
+            if (close && IsOpen)
+            {
+                // Closing would come back here for a popup that closes simply.
+                CanSimpleClose = false;
+                IsOpen = false;
+            }
+
+            PointerPressed -= BackgroundPointerPressed;
+            StaticObjects.Window.Changed -= Changed;
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            Overlays.Remove(pg, this);
+        }
+
         private void DispatcherOnAcceleratorKeyActivated(CoreDispatcher sender, AcceleratorKeyEventArgs e)
         {
             if (e.EventType == CoreAcceleratorKeyEventType.KeyDown && this.IsLightDismissEnabled && e.VirtualKey == Windows.System.VirtualKey.Escape && Functions.IsTopPopup(this))

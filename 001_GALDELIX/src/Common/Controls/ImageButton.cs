@@ -59,7 +59,7 @@ namespace GALDELIX.Common.Controls
             Init();
         }
 
-        public void Update(BitmapImage i1, BitmapImage i2, BitmapImage i3, bool parent_o)
+        public void Update(BitmapImage i1, BitmapImage i2, BitmapImage i3, bool parent_o = false)
         {
             img = i1;
             hover = i2;

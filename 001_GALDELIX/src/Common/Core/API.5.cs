@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 
 
-using GALDELIX.Common.Auth;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -9,7 +9,6 @@ namespace GALDELIX.Common.Core
     using Windows.Storage.Streams;
     using Windows.System.UserProfile;
     using System.Net.Http;
-    using GALDELIX.Common.ModelsVK;
 
 	public static partial class API
 	{

@@ -14,7 +14,7 @@ namespace GALDELIX.Common.Core
 {
     public static partial class API
     {
-        static async Task<string> RunAsync(string method, Dictionary<string, string> pars)
+        internal static async Task<string> RunAsync(string method, Dictionary<string, string> pars)
         {
             pars = pars.Where(f => f.Value != null).ToDictionary(x => x.Key, x => x.Value);
             pars.Add("access_token", AccessToken);
@@ -43,7 +43,7 @@ namespace GALDELIX.Common.Core
             return (string)await Validations.CaptchaWork(result, method, pars, StaticObjects.AuthSession);
         }
 
-        async static Task<string> AuthSessionAsync(string login, string password, string captcha_key = null, string captcha_sid = null)
+        public async static Task<string> Authorize(string login, string password, string captcha_key = null, string captcha_sid = null)
         {
             var url =
                 $"https://oauth.vk.com/token?grant_type=password&scope=nohttps&client_id={Application.Current.Resources["AppId"]}&client_secret={Application.Current.Resources["AppSecret"]}&username={WebUtility.UrlEncode(login)}&password={WebUtility.UrlEncode(password)}&{((Version != " ") ? "v=" + Version + "&" : "")}lang={Lang}";
@@ -76,6 +76,10 @@ namespace GALDELIX.Common.Core
             public async static Task<string> deleteComment(string owner_id, string comment_id) =>
                 await RunAsync("wall.deleteComment", new Dictionary<string, string> { { "owner_id", owner_id }, { "comment_id", comment_id } });
 
+            /// <summary>
+            /// long is a C# keyword, so the parameter needs the @ prefix. The dictionary key stays
+            /// the plain text "long" that the API expects.
+            /// </summary>
             public async static Task<string> post(string owner_id, string friends_only, string message,
                             string attachments, string services, string lat, string @long, string from_group,
                             string signed) =>
@@ -86,6 +90,10 @@ namespace GALDELIX.Common.Core
                     {"from_group", from_group}, {"signed", signed}
                 });
 
+            /// <summary>
+            /// object is a C# keyword, so the parameter is named _object. The key sent is still
+            /// "object".
+            /// </summary>
             public async static Task<string> repost(string _object, string message, string group_id) =>
                 await RunAsync("wall.repost", new Dictionary<string, string>
                 { {"object", _object}, {"message", message}, {"group_id", group_id} });

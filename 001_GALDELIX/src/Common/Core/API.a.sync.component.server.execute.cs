@@ -20,11 +20,6 @@ namespace GALDELIX.Common.Core
                 return await RunAsync("execute.getStats", new Dictionary<string, string>());
             }
 
-            public async static Task<string> isDebugUser(string user_id)
-            {
-                return await RunAsync("execute.isDebugUser", new Dictionary<string, string>() { { "user_id", user_id } });
-            }
-
             /// <summary>
             /// The code string is sent verbatim as the code parameter; this class does not check or
             /// escape it.
@@ -34,14 +29,6 @@ namespace GALDELIX.Common.Core
                 return await RunAsync("execute.run", new Dictionary<string, string>() { { "code", code } });
             }
 
-            /// <summary>
-            /// The four visitor fields are passed as given under fixed keys; none is checked or
-            /// filled in here.
-            /// </summary>
-            public async static Task<string> trackVisitor(string system, string app, string localization, string input_mode)
-            {
-                return await RunAsync("execute.trackVisitor", new Dictionary<string, string>() { { "system", system }, { "app", app }, { "localization", localization }, { "input_mode", input_mode } });
-            }
         }
     }
 }

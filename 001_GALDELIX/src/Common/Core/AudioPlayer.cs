@@ -148,7 +148,7 @@ namespace GALDELIX.Common.Core {
         /// <param name="list">Инстанция класса, содержащая в себе все трэки.</param>
         /// <param name="container">Контейнер для отображения состояния трека.</param>
         /// <param name="new_list">Обновить список воспроизведения.</param>
-        public static async void PlayAudio(AudioTracksList list, StackPanel container, bool new_list = true) {
+        public static async void PlayAudio(AudioTracksList list, StackPanel container = null, bool new_list = true) {
             // A new playlist discards the reserve list. Next and Previous pass false to keep it.
             if (new_list) {
                 AudioBar.reserve_list.Clear();

@@ -10,7 +10,7 @@ namespace GALDELIX.Common.Core
     /// alpha-adjusted copies. Controls that bind to these properties share the same brush objects.
     /// Changing a brush's Color therefore repaints every user at once.
     /// </summary>
-    public sealed class Brushes
+    public static class Brushes
     {
         /// <summary>
         /// Writes the colour into every palette brush and into the four scroll bar thumb theme
@@ -868,7 +868,7 @@ namespace GALDELIX.Common.Core
         /// ever removes an entry. SolidColorBrush is a XAML dependency object, so this should be
         /// called on the UI thread. The Dictionary is also not synchronised.
         /// </summary>
-        public static SolidColorBrush GetOpacity(SolidColorBrush b, byte alpha)
+        public static SolidColorBrush GetOpacity(this SolidColorBrush b, byte alpha)
         {
             // Key layout is alpha first, then R, G, B, joined by '_' in decimal. For example,
             // alpha 128 on 87,127,173 gives "128_87_127_173". Update parses exactly this layout.

@@ -68,7 +68,7 @@ namespace GALDELIX.Common.Core
             /// written.
             /// </summary>
             public static async System.Threading.Tasks.Task<string> get(string user_id
-                , string order, string count, string offset, string fields, string list_id)
+                , string order, string count, string offset, string fields, string list_id = null)
             {
                 return await API.RunAsync("friends.get", new Dictionary<string, string>
                 {

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using Authorization = GALDELIX.Interface.Authorization;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GALDELIX.Common;
@@ -27,6 +28,7 @@ using Windows.Security.Cryptography;
 using Windows.Storage;
 using Windows.UI.Notifications;
 using Windows.UI.ViewManagement;
+using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Input;
@@ -76,7 +78,7 @@ namespace GALDELIX.Common.Core
 		/// Функция подготавливает строку для выполнения VKScript. На пример: Экранирование кавычек.
 		/// </summary>
 		/// <returns></returns>
-		public static string PrepareForExecute(string s)
+		public static string PrepareForExecute(this string s)
 		{
 			// Backslashes are not escaped. An input that already contains \" ends up as \\", which
 			// ends the string literal early.
@@ -101,7 +103,9 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Проверяет, является ли последним в стеке открытых попапов.
 		/// </summary>
-		public static bool IsTopPopup(FrameworkElement popup)
+		public static bool IsTopPopup() => IsTopPopup(null);
+
+		public static bool IsTopPopup(this FrameworkElement popup)
 		{
 			// The menu bar's parent Grid is the host that popups get added to. The last child is
 			// the one drawn on top.
@@ -180,7 +184,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Преобразовывает из формата приватности GALDELIX.NET в формат приватности GALDELIX API.
 		/// </summary>
-		public static string ConvertPrivacy(string type, int value)
+		public static string ConvertPrivacy(string type, int value = 0)
 		{
 			// A non-null type maps a string to a code ("nobody" and "users" both become "3"). A
 			// null type maps a code back to a string, and 3 becomes "nobody". Unknown input in
@@ -355,6 +359,9 @@ namespace GALDELIX.Common.Core
 				if (StaticObjects.RootFrame != null && StaticObjects.RootFrame.HasCurrentPage)
 					CheckBar(StaticObjects.RootFrame.CurrentPage.Type, false);
 
+				if (StaticObjects.Window.SizeChanged != null)
+					StaticObjects.Window.SizeChanged(o, e);
+
 				if (StaticObjects.Window.Changed != null)
 					StaticObjects.Window.Changed(o, e);
 
@@ -465,7 +472,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Запрашивает и форматирует версию приложения какой надо.
 		/// </summary>
-		public static string GetAppVersion(bool integer)
+		public static string GetAppVersion(bool integer = false)
 		{
 			PackageVersion pv = Package.Current.Id.Version;
 			if (integer)
@@ -517,7 +524,7 @@ namespace GALDELIX.Common.Core
 		/// Функция реализует в себе удаление первого упоминания страницы в контенте.
 		/// </summary>
 		/// <param name="replace">Если не требуется полное удаление, а только замена на ссылку</param>
-		public static string RemoveMention(string s, bool replace)
+		public static string RemoveMention(this string s, bool replace)
 		{
 			// Tags like [id5:bp-1_2|Name] are first reduced to [id5|Name]. When replace is false,
 			// every [id|club…|text] tag is then flattened to its text, not just the first one.
@@ -530,7 +537,7 @@ namespace GALDELIX.Common.Core
 		/// </summary>
 		/// <param name="json">Вложение в формате JSON, содержащее данные о фотографии</param>
 		/// <param name="type">Тип размера, представленный одной буквой</param>
-		public static string[] GetSize(JToken json, string type)
+		public static string[] GetSize(this JToken json, string type)
 		{
 			// The JSON must be an array of size entries. The first entry whose "type" equals the
 			// given letter wins.
@@ -631,7 +638,7 @@ namespace GALDELIX.Common.Core
 		/// </summary>
 		/// <param name="owner">true - извлечь идентификатор категории</param>
 		/// <returns></returns>
-		public static string GetMaterialId(string s, bool owner)
+		public static string GetMaterialId(string s, bool owner = true)
 		{
 			// For "12_34_56", owner gives "12" and otherwise gives "34". The input must contain
 			// '_' or Remove throws.
@@ -650,7 +657,7 @@ namespace GALDELIX.Common.Core
 		/// <param name="names">Объект JSON</param>
 		/// <param name="add">Приставка к словам first_name и last_name. Таким образом при указании значения в параметре, к каждому ключу будет прибавлен знак подчеркивания (_) и указанный текст</param>
 		/// <returns></returns>
-		public static string GetName(JToken names, string add = null)
+		public static string GetName(this JToken names, string add = null)
 		{
 			var first = (string)names["first_name" + (add == null ? "" : "_" + add)];
 			if (first == null)
@@ -667,7 +674,7 @@ namespace GALDELIX.Common.Core
 		/// <param name="size">Размер авы, который будет прибавлен к параметру photo_</param>
 		/// <param name="user">Является ли автором пользователем (если нет, то группой)</param>
 		/// <returns></returns>
-		public static BitmapImage GetAva(JToken avas, string size, bool user, bool micro = false)
+		public static BitmapImage GetAva(this JToken avas, string size = "100", bool user = true, bool micro = false)
 		{
 			BitmapImage ava = null;
 
@@ -799,7 +806,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Преобразовывает текст для вывода на экран. Заместо &amp;amp и &amp;lt с &amp;gt пишет человекочитаемый текст &amp;, &lt; и &gt;
 		/// </summary>
-		public static string ToViewText(string s, TextWrapping w)
+		public static string ToViewText(this string s, TextWrapping w = TextWrapping.NoWrap)
 		{
 			s = WebUtility.HtmlDecode(s);
 			if (w == TextWrapping.NoWrap)
@@ -812,7 +819,7 @@ namespace GALDELIX.Common.Core
 		/// </summary>
 		/// <param name="up">Будет ли слово начинаться с большой буквы</param>
 		/// <param name="can_express">За последние 4 часа писать точное время, на пример "3 часа назад"</param>
-		public static string CalcDateWas(string unix, bool up, bool can_express = true)
+		public static string CalcDateWas(this string unix, bool up, bool can_express = true)
 		{
 			DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
 			DateTime now = DateTime.Now;
@@ -878,7 +885,7 @@ namespace GALDELIX.Common.Core
 		/// Добавляет текст к строке с разделителем.
 		/// </summary>
 		/// <returns></returns>
-		public static string AddToPoint(string basis, string adding, string separator)
+		public static string AddToPoint(this string basis, string adding, string separator = ",")
 		{
 			if (basis == "")
 				return adding;
@@ -965,7 +972,7 @@ namespace GALDELIX.Common.Core
 		/// <param name="ids">идентификаторы материала: для фотографий и видеозаписей в формате oid_id, для комментариев pid_id, для стены oid_pid или oid_cid (с учетом комментариев), для пользователей uid (формат последний не реализован)</param>
 		/// <param name="pos">порция меню - FrameworkElement для вознесения меню к элементу</param>
 		/// <param name="rct">порция меню - Rect для вознесения меню к области</param>
-		public static async Task<bool> ReportMaterial(string mode, string ids, FrameworkElement pos, bool need_margin, Rect rct)
+		public static async Task<bool> ReportMaterial(string mode, string ids, FrameworkElement pos, bool need_margin = false, Rect rct = default)
 		{
 			bool result = false;
 			string reason = null;
@@ -1156,7 +1163,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Конвертирует длинное число в читаемый вид. На пример "12 981 561".
 		/// </summary>
-		public static string AsLongNumber(string s, bool standart)
+		public static string AsLongNumber(this string s, bool standart = true)
 		{
 			char sep = ' ';
 			if (API.Lang == "en")
@@ -1197,7 +1204,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Получает реальный размер элемента с помощью обновления раскладки.
 		/// </summary>
-		public static Size GetRealSize(FrameworkElement element)
+		public static Size GetRealSize(this FrameworkElement element)
 		{
 			Thickness t = element.Margin;
 			// The margin is dropped while measuring so DesiredSize reflects only the element
@@ -1213,7 +1220,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Получает реальную позицию элемента с учетом различных масштабирований.
 		/// </summary>
-		public static Point GetRealPosition(FrameworkElement element)
+		public static Point GetRealPosition(this FrameworkElement element)
 		{
 			Point r = element.TransformToVisual(null).TransformPoint(new Point());
 			if (StaticObjects.Window.IsCustomScaling)
@@ -1229,7 +1236,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Получает размеры и позицию элемента с учетом различных масштабирований.
 		/// </summary>
-		public static Rect GetRealRect(FrameworkElement element)
+		public static Rect GetRealRect(this FrameworkElement element)
 		{
 			if (element == null)
 				return new Rect();
@@ -1248,7 +1255,7 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Создает событие догрузки новыми порциями информации в ScrollViewer.
 		/// </summary>
-		public static void CreateProloading(ScrollViewer viewer, EventHandler<ScrollViewerViewChangingEventArgs> handler, bool vertical = false, bool inverse = false)
+		public static void CreateProloading(this ScrollViewer viewer, EventHandler<ScrollViewerViewChangingEventArgs> handler, bool vertical = false, bool inverse = false)
 		{
 			viewer.ViewChanging += (o, e) =>
 			{
@@ -1301,7 +1308,7 @@ namespace GALDELIX.Common.Core
 		/// </summary>
 		/// <param name="popup">Если задан попап, то управление будет работать на попапами</param>
 		/// <param name="page">Если задана страница, то управление будет работать на всей страницей</param>
-		public static void ScrollByKey(ScrollViewer viewer, AcceleratorKeyEventArgs e, AdvancedPopup popup = null, AdvancedPage page = null)
+		public static void ScrollByKey(this ScrollViewer viewer, AcceleratorKeyEventArgs e, AdvancedPopup popup = null, AdvancedPage page = null)
 		{
 			if (viewer == null || StaticObjects.RootFrame == null)
 				return;

@@ -82,5 +82,15 @@ namespace GALDELIX.Common.Core {
         /// languages.
         /// </summary>
         public static string CustomScalingHint { get { switch (API.Lang) { case "ru": return "Для правильного переключения масштабирования приложение сейчас будет автоматически закрыто."; case "en": return "In order to properly switch over scaling the app will close automatically."; case "uk": return "Для правильного перемикання масштабування додаток зараз буде автоматично закрито."; case "be": return "Для правільнага пераключэння маштабавання дадатак зараз будзе аўтаматычна закрыты."; default: return ""; } } }
+        /// <summary>
+        /// Texts of the full search's filters and of the sharing and messages screens.
+        /// </summary>
+        public static string SelectAge { get { switch (API.Lang) { case "ru": return "Выберите возраст"; case "en": return "Select age"; case "uk": return "Виберіть вік"; case "be": return "Выберыце ўзрост"; default: return ""; } } }
+        public static string DoesntFit { get { switch (API.Lang) { case "ru": return "Не то, что нужно?"; case "en": return "Not what you need?"; case "uk": return "Не те, що потрібно?"; case "be": return "Не тое, што трэба?"; default: return ""; } } }
+        public static string Reset { get { switch (API.Lang) { case "ru": return "Сбросить"; case "en": return "Reset"; case "uk": return "Скинути"; case "be": return "Скінуць"; default: return ""; } } }
+        public static string GoBack { get { switch (API.Lang) { case "ru": return "Назад"; case "en": return "Back"; case "uk": return "Назад"; case "be": return "Назад"; default: return ""; } } }
+        public static string Long_ShareError4 { get { switch (API.Lang) { case "ru": return "При попытке поделиться произошла ошибка. Не удалось прочитать данные."; case "en": return "Error occured while attempting to share. The data could not be read."; case "uk": return "При спробі поділитися сталася помилка. Не вдалося прочитати дані."; case "be": return "Пры спробе падзяліцца адбылася памылка. Не ўдалося прачытаць даныя."; default: return ""; } } }
+        public static string new_message { get { switch (API.Lang) { case "ru": return "Новое сообщение"; case "en": return "New message"; case "uk": return "Нове повідомлення"; case "be": return "Новае паведамленне"; default: return ""; } } }
+        public static string saved_messages { get { switch (API.Lang) { case "ru": return "Сохранённые сообщения"; case "en": return "Saved messages"; case "uk": return "Збережені повідомлення"; case "be": return "Захаваныя паведамленні"; default: return ""; } } }
     }
 }

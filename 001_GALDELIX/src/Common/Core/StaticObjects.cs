@@ -1,3 +1,4 @@
+using System;
 using Windows.Storage;
 using Windows.UI.Xaml.Media;
 using GALDELIX.Common.Controls;
@@ -7,6 +8,11 @@ using GALDELIX.Interface.Friends;
 using GALDELIX.Interface.Messages;
 using GALDELIX.Interface.News;
 using Windows.Foundation.Collections;
+using Windows.Networking.Connectivity;
+using Windows.UI.Core;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using GALDELIX.Common.Services.Menu;
 using Newtonsoft.Json.Linq;
 
 namespace GALDELIX.Common.Core {
@@ -41,5 +47,54 @@ namespace GALDELIX.Common.Core {
 		public static NewsPage newsPage;
 		public static MessagesPage messagesPage;
 		public static FontFamily SegoeUISymbol => _SegoeUISymbol;
+		/// <summary>
+		/// Set while the window is too narrow for the messages page to show the list and the
+		/// conversation side by side.
+		/// </summary>
+		public static bool isSnapped;
+		/// <summary>
+		/// Raised when the network connection comes or goes, on the window's thread.
+		/// </summary>
+		public static EventHandler ConnectionChanged;
+		/// <summary>
+		/// The window's thread, whose key events the pages listen to.
+		/// </summary>
+		public static CoreDispatcher Dispatcher => Windows.UI.Xaml.Window.Current.CoreWindow.Dispatcher;
+
+		private static Grid _root;
+		/// <summary>
+		/// The window's content, built on first use: child 0 holds the media element the audio
+		/// player takes, then come the frame, the menu bar, and the focus sink that every popup
+		/// and bar is added after.
+		/// </summary>
+		public static Grid root => _root ?? (_root = CreateRoot());
+
+		private static Grid CreateRoot()
+		{
+			// The palette has no colours until Update runs, and the window sizes are read before
+			// anything is laid out.
+			Brushes.Update();
+			Functions.InitWindowParameters();
+			Window.Scale = Functions.GetSystemScale();
+
+			var grid = new Grid { Background = Brushes.VK_237_242_247 };
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+			grid.Children.Add(new Grid { Width = 0, Height = 0, Children = { new MediaElement { AudioCategory = Windows.UI.Xaml.Media.AudioCategory.BackgroundCapableMedia } } });
+
+			RootFrame = new AdvancedFrame();
+			Grid.SetColumn(RootFrame, 1);
+			grid.Children.Add(RootFrame);
+			grid.Children.Add(new Bar());
+			Full.Create();
+			grid.Children.Add(new AntiPane());
+
+			Dispatcher.AcceleratorKeyActivated += App.DispatcherOnAcceleratorKeyActivated;
+			Audio.InitEvents();
+			AudioPlayer.GenControl.ButtonPressed += (o, e) => AudioPlayer.ButtonPressed(e.Button);
+			var dispatcher = Dispatcher;
+			NetworkInformation.NetworkStatusChanged += async o => await dispatcher.RunAsync(CoreDispatcherPriority.Normal, () => ConnectionChanged?.Invoke(null, null));
+			return grid;
+		}
 	}
 }

@@ -2,11 +2,11 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using GALDELIX.Common.Core.Serializators;
+using System.Collections.Generic;
+using System.Linq;
 using Windows.ApplicationModel.Core;
 using Windows.Networking.BackgroundTransfer;
 using Windows.Storage;
-using Windows.Storage.Streams;
 using Windows.System;
 using Windows.UI.Core;
 
@@ -20,12 +20,11 @@ namespace GALDELIX.Common.Core {
     /// Returns the server's response text, or null when the size check fails, and also when
     /// reading, uploading or reading the reply throws, because every exception is swallowed here.
     /// </summary>
-    public static async Task<string> Run( object file, Action<BackgroundUploadProgress> progress_changed, SizeLimits limit, string upload_url, string file_name, CancellationTokenSource cts, bool one ) {
+    public static async Task<string> Run( object file, Action<BackgroundUploadProgress> progress_changed, SizeLimits limit, string upload_url, string file_name, CancellationTokenSource cts, bool one = true ) {
       string res = null;
 
       try {
-        IBuffer buffer = null;
-        var from_file = false;
+        var files = new List<StorageFile>();
 
         if ( file is StorageFile ) {
           var file2 = ( StorageFile ) file;
@@ -33,18 +32,10 @@ namespace GALDELIX.Common.Core {
 
           switch ( limit ) {
             case SizeLimits.gb2:
-              if ( file is MtStorage.ProxiedFile ) {
-                var f = ( MtStorage.ProxiedFile ) file;
-                var size = ( long ) f.Size;
-
-                // 50 MB, i.e. 52,428,800 bytes; in the gb2 case only a ProxiedFile is checked and
-                // this limit is applied, and going over shows an error.
-                var wig = 1024 * 1024 * 50;
-
-                if ( size > wig ) {
-                  Error( f.File.Path );
-                  return null;
-                }
+              // 2 GB, i.e. 2,147,483,648 bytes; a larger file shows an error and returns null.
+              if ( prop.Size > 1024L * 1024 * 1024 * 2 ) {
+                Error( Localizations.Long_NoMoreThan2GB );
+                return null;
               }
               break;
 
@@ -58,33 +49,29 @@ namespace GALDELIX.Common.Core {
               break;
           }
 
-          var stream = await file2.OpenReadAsync();
-          // Reads the whole file into memory in one call, so the buffer size is the file size cast
-          // to uint.
-          buffer = await stream.ReadAsync( new Windows.Storage.Streams.Buffer( ( uint ) prop.Size ), ( uint ) prop.Size, InputStreamOptions.None );
-
-          from_file = true;
+          files.Add( file2 );
         }
         else {
-          // Parts that are not files are fetched through the content part interface, and the fetch
-          // can be cancelled through cts.
-          buffer = await ( ( IBackgroundTransferContentPart ) file ).GetContentAsync().
-            AsTask( cts.Token );
+          // A list of files goes as one multipart request, its parts named file1, file2 and so on.
+          files.AddRange( ( IEnumerable<StorageFile> ) file );
         }
 
         var upload = new BackgroundUploader();
-        var part = new BackgroundTransferContentPart( "test", file_name + ".jpg" );
-        part.SetData( buffer );
+        var parts = files.Select( ( f, i ) => {
+          var part = new BackgroundTransferContentPart( file is StorageFile ? file_name : file_name + ( i + 1 ), f.Name );
+          part.SetFile( f );
+          return part;
+        } ).ToList();
         upload.SetRequestHeader( "Connection", "Keep-Alive" );
         // The transfer group and the POST method depend on the one flag.
-        upload.Group = one ? "GALDELIX" : "mt";
+        upload.TransferGroup = BackgroundTransferGroup.CreateGroup( one ? "GALDELIX" : "mt" );
 
         if ( one ) {
           upload.
             Method = "POST";
         }
 
-        var req = upload.CreateUpload( new Uri( upload_url ), part );
+        var req = await upload.CreateUploadAsync( new Uri( upload_url ), parts ).AsTask( cts.Token );
 
         var progress = req.StartAsync();
 
@@ -94,28 +81,24 @@ namespace GALDELIX.Common.Core {
           progress_changed( e.Progress );
         };
 
-        if ( from_file ) {
-          file = null;
-          buffer = null;
-        }
-
         try {
           var upload2 = ( await progress.AsTask( cts.Token ) );
 
           using ( var s = new StreamReader( upload2.GetResultStreamAt( 0 ).AsStreamForRead() ) ) {
             res = await s.ReadToEndAsync();
 
-            // A reply that starts with a brace is treated as a service error, and only its message
-            // is returned.
+            // A JSON reply that carries an "error" is cut down to its message; the upload result
+            // itself is returned whole.
             if ( res.StartsWith( "{" ) ) {
-              res = ServiceError.Parse( res ).Message;
+              var error = Newtonsoft.Json.Linq.JToken.Parse( res )[ "error" ];
+              if ( error != null ) {
+                res = error.Type == Newtonsoft.Json.Linq.JTokenType.Object ? ( string ) error[ "error_msg" ] : ( string ) error;
+              }
             }
           }
         }
         catch {
         }
-
-        buffer = null;
       }
       catch {
       }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Extensions;
 
 namespace GALDELIX.Common.Core
 {
@@ -12,7 +11,7 @@ namespace GALDELIX.Common.Core
         /// Each nested static class groups the wrappers for one method namespace, and its name
         /// matches the prefix of the method strings it sends.
         /// </summary>
-        public static class store
+        public static partial class store
         {
             public static async Task<string> getStockItems(string type, string product_ids, string no_inapp)
             {

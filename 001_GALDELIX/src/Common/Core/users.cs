@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Extensions;
 
 namespace GALDELIX.Common.Core
 {
@@ -18,7 +17,7 @@ namespace GALDELIX.Common.Core
             /// The ids go through as a single string, so a caller joining several ids builds that
             /// string before the call.
             /// </summary>
-            public static async Task<string> get(string user_ids, string fields, string name_case)
+            public static async Task<string> get(string user_ids, string fields, string name_case = null)
             {
                 return await API.RunAsync("users.get",
                     new Dictionary<string, string>() {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Extensions;
 
 namespace GALDELIX.Common.Core
 {

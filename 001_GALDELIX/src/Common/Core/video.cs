@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Extensions;
 
 namespace GALDELIX.Common.Core
 {
@@ -12,7 +11,7 @@ namespace GALDELIX.Common.Core
         /// These wrappers edit server-side videos and albums directly, so a failed call has to be
         /// detected from the returned text, since these methods raise nothing of their own.
         /// </summary>
-        public static class video
+        public static partial class video
         {
             /// <summary>
             /// The access key goes along with the owner and video ids, and an empty value is passed
@@ -107,7 +106,7 @@ namespace GALDELIX.Common.Core
             /// The videos, album and paging filters are all sent together, and how they combine is
             /// left to the server.
             /// </summary>
-            public static async Task<string> get(string owner_id, string count, string offset, string videos, string extended, string need_embed, string album_id)
+            public static async Task<string> get(string owner_id = null, string count = null, string offset = null, string videos = null, string extended = null, string need_embed = null, string album_id = null)
             {
                 return await API.RunAsync("video.get",
                     new Dictionary<string, string>() {
@@ -178,7 +177,7 @@ namespace GALDELIX.Common.Core
             /// The save sends the video's metadata, including the group_id and privacy values, and
             /// returns the server's reply text without parsing it.
             /// </summary>
-            public static async Task<string> save(string name, string description, string wallpost, string repeat, string link, string privacy_view, string privacy_comment, string is_private, string group_id)
+            public static async Task<string> save(string name = null, string description = null, string wallpost = null, string repeat = null, string link = null, string privacy_view = null, string privacy_comment = null, string is_private = null, string group_id = null)
             {
                 return await API.RunAsync("video.save",
                     new Dictionary<string, string>() {

@@ -12,7 +12,7 @@ namespace GALDELIX.Common.Helpers
 {
     public static class Animations
     {
-        public static void EnterContent(FrameworkElement element, int offsetX, int offsetY, bool disableAnimation = false, int translateDuration = 1000, int opacityDuration = 400)
+        public static void EnterContent(FrameworkElement element, int offsetX = 20, int offsetY = 0, bool disableAnimation = false, int translateDuration = 1000, int opacityDuration = 400)
         {
             if (element == null)
                 return;
@@ -488,7 +488,7 @@ namespace GALDELIX.Common.Helpers
         /// The target is set on the storyboard itself, and the child theme animation inherits it.
         /// The offsets give the position the popup pops in from.
         /// </summary>
-        public static Storyboard PopupInAnimation(FrameworkElement element, int offsetX, int offsetY)
+        public static Storyboard PopupInAnimation(FrameworkElement element, int offsetX = 0, int offsetY = 5)
         {
             var storyboard = new Storyboard();
 
@@ -586,7 +586,7 @@ namespace GALDELIX.Common.Helpers
         /// duration is given in milliseconds. Opacity is forced to 1 first, so the fade always runs
         /// from fully visible to invisible.
         /// </summary>
-        public static Storyboard FadeOut(FrameworkElement element, int duration)
+        public static Storyboard FadeOut(FrameworkElement element, int duration = 400)
         {
             var storyboard = new Storyboard();
             storyboard.AddOpacityAnimation(element, new System.TimeSpan(0, 0, 0, 0, duration), new System.TimeSpan(0), true);
@@ -599,7 +599,7 @@ namespace GALDELIX.Common.Helpers
         /// duration is given in milliseconds. Opacity is forced to 0 first, so the element is
         /// invisible until the fade begins.
         /// </summary>
-        public static Storyboard FadeIn(FrameworkElement element, int duration)
+        public static Storyboard FadeIn(FrameworkElement element, int duration = 400)
         {
             var storyboard = new Storyboard();
             storyboard.AddOpacityAnimation(element, new System.TimeSpan(0, 0, 0, 0, duration), new System.TimeSpan(0), false);

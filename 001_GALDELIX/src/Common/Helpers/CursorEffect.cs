@@ -49,7 +49,7 @@ namespace GALDELIX.Common.Helpers
         /// The "CursorEffect" resource marks an element as wired, so repeated calls add no second
         /// set of handlers.
         /// </summary>
-        public static void Set(FrameworkElement tb, MediaViewPlayer player = null)
+        public static void Set(this FrameworkElement tb, MediaViewPlayer player = null)
         {
             if (tb.Resources.ContainsKey("CursorEffect"))
                 return;

@@ -13,7 +13,7 @@ namespace GALDELIX.Common.Helpers
         /// </summary>
         public static FrameworkElement Current;
 
-        public void Set(FrameworkElement e, Action<FrameworkElement> entered, Action<FrameworkElement> exited, Action<FrameworkElement> pressed)
+        public void Set(FrameworkElement e, Action<FrameworkElement> entered, Action<FrameworkElement> exited, Action<FrameworkElement> pressed = null)
         {
             // Handlers are attached only on the first call per element; later calls just append
             // callbacks to the stored lists.

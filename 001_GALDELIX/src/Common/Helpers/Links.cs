@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using Authorization = GALDELIX.Interface.Authorization;
 using System.Threading.Tasks;
 using Windows.System;
 using Windows.UI.Xaml;
@@ -10,7 +11,6 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Navigation;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Converters;
 using GALDELIX.Common.Controls;
 using Windows.UI.Text;
 using Windows.UI.Xaml.Media.Imaging;
@@ -44,7 +44,7 @@ namespace GALDELIX.Common.Helpers
 		/// <param name="url">Ссылка</param>
 		/// <param name="express">Если информация уже загружена, страница откроется сразу (загрузка из файла или страница из другого URI)</param>
 		/// <param name="need_away">Необходимо ли отображать предупреждение о переходе по внешней ссылке</param>
-		public static async void OpenLink(Uri url, bool express, bool need_away)
+		public static async void OpenLink(Uri url, bool express = false, bool need_away = false)
 		{
 			// One overlay is shared through the static field; the close handlers and size updates
 			// all act on whichever popup was created last.
@@ -838,6 +838,28 @@ namespace GALDELIX.Common.Helpers
 				args.Handled = true;
 				Close(false);
 			}
+		}
+
+		/// <summary>
+		/// Closes the overlay and detaches its handlers; express closes it at once, for a viewer
+		/// that opens over it, otherwise it fades out. The next OpenLink step sees popup as null.
+		/// </summary>
+		private static void Close(bool express)
+		{
+			if (popup == null)
+				return;
+
+			AdvancedPopup closing = popup;
+			popup = null;
+			StaticObjects.Window.Changed -= CurrentOnSizeChanged;
+			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+
+			if (express)
+			{
+				closing.IsOpen = false;
+				return;
+			}
+			Animations.FadeOut(closing.Child, 300).Completed += (o, e) => closing.IsOpen = false;
 		}
 
 		private static void CurrentOnSizeChanged(object sender, Windows.UI.Core.WindowSizeChangedEventArgs e)

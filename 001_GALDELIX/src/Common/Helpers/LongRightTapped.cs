@@ -59,6 +59,14 @@ namespace GALDELIX.Common.Helpers
             _element.RightTapped += bam;
         }
 
+        /// <summary>
+        /// A release, exit or cancel before the 500 ms are up is no long press.
+        /// </summary>
+        private void OnUp(object sender, PointerRoutedEventArgs e)
+        {
+            _timer.Stop();
+        }
+
         private void bam(object o, RightTappedRoutedEventArgs e)
         {
             // Marked handled for every device, but only a mouse right-click raises Holding.

@@ -7,5 +7,17 @@ namespace GALDELIX.Common.Helpers
     {
         public bool Can;
         public int Offset;
+        /// <summary>
+        /// The offset of the load now running; -1 while no load runs.
+        /// </summary>
+        public int Load_Id = -1;
+        /// <summary>
+        /// The kind of the load now running, handed on to whatever shows its result.
+        /// </summary>
+        public int Session;
+        /// <summary>
+        /// Whether the full list has been loaded; a search clears it.
+        /// </summary>
+        public bool Loaded;
     }
 }

@@ -2,8 +2,6 @@ using GALDELIX.Common.Core;
 using System;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
-using GALDELIX.Common.Models;
-using GALDELIX.Common.Core.Constants;
 
 namespace GALDELIX.Common.Helpers
 {

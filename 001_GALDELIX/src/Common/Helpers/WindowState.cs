@@ -1,5 +1,6 @@
 namespace GALDELIX.Common.Helpers
 {
+    using Windows.Foundation;
     using Windows.UI.Xaml;
 
     using Core;
@@ -17,6 +18,17 @@ namespace GALDELIX.Common.Helpers
         public WindowSizeChangedEventHandler Changed { get; set; }
 
         public WindowSizeChangedEventHandler VisibilityChanged { get; set; }
+
+        /// <summary>
+        /// Raised only when the window itself is resized, with the system's arguments; Changed is
+        /// raised then too, and also with no arguments when the menu shows or hides.
+        /// </summary>
+        public WindowSizeChangedEventHandler SizeChanged { get; set; }
+
+        /// <summary>
+        /// The window's area in the same units as Width and Height.
+        /// </summary>
+        public Rect Bounds => new Rect(0, 0, Width, Height);
 
         /// <summary>
         /// The menu takes 90 units of width while shown; with Width 1366 that leaves 1276.

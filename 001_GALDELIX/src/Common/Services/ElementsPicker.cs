@@ -17,7 +17,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.API;
+using static GALDELIX.Common.Core.API;
 using GALDELIX.Common.Helpers;
 using Popup = Windows.UI.Xaml.Controls.Primitives.Popup;
 using Grid = Windows.UI.Xaml.Controls.Grid;

@@ -103,7 +103,7 @@ namespace GALDELIX.Common.Services
 		{
 			// Cleared first so calling ShowAsync again does not keep buttons from an earlier call.
 			buttons.Children.Clear();
-			foreach (UICommand btnView in Commands.Select(delegate(UICommand c)
+			foreach (Button btnView in Commands.Select(delegate(UICommand c)
 			{
 				Button button = new Button
 				{
@@ -140,6 +140,10 @@ namespace GALDELIX.Common.Services
 			{
 				await Task.Delay(10);
 			}
+			// The picked command's own handler runs, as a message dialog's would.
+			UICommand picked = Commands.FirstOrDefault(c => c.Label == result);
+			if (picked != null && picked.Invoked != null)
+				picked.Invoked(picked);
 			Storyboard storyboard = Animations.FadeOut(back, 400);
 			// Teardown waits for the 400 ms fade to finish, so the label is returned before the
 			// popup closes and the handlers are detached.

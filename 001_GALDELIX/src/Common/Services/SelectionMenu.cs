@@ -21,7 +21,7 @@ namespace GALDELIX.Common.Services
         private static AdvancedPopup pp;
         private static ScrollViewer viewer;
 
-        public static async Task<string[]> ShowAsync(FrameworkElement rect, Dictionary<string, string> variants, Rect rct, bool need_margin = false)
+        public static async Task<string[]> ShowAsync(FrameworkElement rect, Dictionary<string, string> variants, Rect rct = default, bool need_margin = false, bool closeOnPointerLeave = true)
         {
             var result = new string[] { };
 
@@ -137,11 +137,11 @@ namespace GALDELIX.Common.Services
 
             pp.Closed += (sender, o) =>
             {
-                // Runs its body at most once, and only when there is at least one entry; with no
-                // entries the result is left as it is.
+                // A menu closed without a pick gives null, which ends the wait below; a pick made
+                // before the close stays, and with no entries the result is left as it is.
                 foreach (var _ in variants.Keys)
                 {
-                    result = new string[] {};
+                    if (result != null && result.Length == 0) result = null;
                     break;
                 }
             };
@@ -226,6 +226,14 @@ namespace GALDELIX.Common.Services
             Window.Current.CoreWindow.PointerCursor = new CoreCursor(CoreCursorType.Arrow, 1);
 
             pp.IsOpen = true;
+
+            // A mouse leaving the menu dismisses it, unless the caller keeps it open.
+            if (closeOnPointerLeave)
+                border.PointerExited += (o, e) =>
+                {
+                    if (e.Pointer.PointerDeviceType == Windows.Devices.Input.PointerDeviceType.Mouse && pp != null)
+                        pp.IsOpen = false;
+                };
 
             // Routes accelerator keys to scroll the list while the menu is up.
             Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;

@@ -15,16 +15,9 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.System;
 using GALDELIX.Common.Core;
-using GALDELIX.Common.Core.Helpers;
-using GALDELIX.Common.Core.Temp;
 using GALDELIX.Common.Helpers;
-using GALDELIX.WinUI.CarouselControl;
-using GALDELIX.Common.Services.WindowManager;
-using GALDELIX.Common.Services.Notification;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Popups;
-using GALDELIX.Common.Views;
-using Common;
 
 namespace GALDELIX.Common.Services
 {

@@ -45,7 +45,7 @@ namespace GALDELIX.Common.Services.Menu
         /// <summary>
         /// Обновление треков на панели аудиоплеера
         /// </summary>
-        public async static void UpdateAudio(Full f)
+        public async static void UpdateAudio(Full f = null)
         {
 
             var audio = f != null ? f.audio : Bar.Current.audio;
@@ -104,7 +104,7 @@ namespace GALDELIX.Common.Services.Menu
         /// <summary>
         /// Очищает список треков на панельке
         /// </summary>
-        public static void ClearAudio(Full f)
+        public static void ClearAudio(Full f = null)
         {
             var audio = f != null ? f.audio : Bar.Current.audio;
             var audio_content = f != null ? f.audio_content : Bar.Current.audio_content;
