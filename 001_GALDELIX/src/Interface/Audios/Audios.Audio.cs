@@ -19,7 +19,7 @@ namespace GALDELIX.Interface.Audios
 {
     public static class AudiosAudio
     {
-        public static ItemsViewItem GetAudio(JToken f, bool search, HoverPressed hoverPressed, AudiosPage page)
+        public static ItemsViewItem GetAudio(JToken f, bool search, HoverPressed hoverPressed, AudiosPage page = null)
         {
             // Tag order is fixed and read by index when the track list is built: 0 owner, 1 id, 2
             // duration, 3 url, 4 lyrics id, which may be null.

@@ -186,7 +186,7 @@ namespace GALDELIX.Interface.MediaView
 						post = NewsPost.Get(data, info, null, hoverPressed, null, null, null, null, post_source, false, this).Content;
 						post.Width = double.NaN;
 						post.HorizontalAlignment = HorizontalAlignment.Stretch;
-						content.Children.Add(post);
+						content.Children.Add(new Grid { Children = { post, GetMenu(new Thickness(0, 0, 0, 0)) } });
 						post_pinned = data["is_pinned"] != null && (int)data["is_pinned"] == 1;
 						can_post = data["comments"] != null && (int?)data["comments"]["can_post"] == 1;
 						comments_count = data["comments"] != null ? (int)data["comments"]["count"] : 0;
@@ -300,31 +300,7 @@ namespace GALDELIX.Interface.MediaView
 			};
 			header.Children.Add(author);
 
-			header.Children.Add(pin = new Image
-			{
-				Stretch = Stretch.None,
-				Source = ImagesCache.Get("Others/pin"),
-				HorizontalAlignment = HorizontalAlignment.Right,
-				VerticalAlignment = VerticalAlignment.Top,
-				Margin = new Thickness(0, 8, 50, 0),
-				Visibility = Visibility.Collapsed
-			});
-			header.Children.Add(button_cont = new Grid
-			{
-				HorizontalAlignment = HorizontalAlignment.Right,
-				VerticalAlignment = VerticalAlignment.Top,
-				IsTapEnabled = true,
-				Background = Brushes.VK_Transparent,
-				Margin = new Thickness(0, -10, -20, 0),
-				Children = { (button = new Image { Stretch = Stretch.None, Source = ImagesCache.Get("Others/points"), Margin = new Thickness(20) }) }
-			});
-			CursorEffect.Set(button_cont);
-			hoverPressed.Set(button_cont, e => e.Opacity = 0.8, ButtonContNormal, e => e.Opacity = 0.4);
-			button_cont.Tapped += (o, e) =>
-			{
-				e.Handled = true;
-				ButtonContTapped(o, e);
-			};
+			header.Children.Add(GetMenu(new Thickness(0, -10, -20, 0)));
 
 			if (mode == "topic")
 			{
@@ -341,6 +317,42 @@ namespace GALDELIX.Interface.MediaView
 				header.Children.Add(title);
 			}
 			return header;
+		}
+
+		/// <summary>
+		/// The pin mark of a pinned post and the "more" button that opens the viewer's menu, at
+		/// the top right of the card.
+		/// </summary>
+		private StackPanel GetMenu(Thickness margin)
+		{
+			var menu = new StackPanel
+			{
+				Orientation = Orientation.Horizontal,
+				HorizontalAlignment = HorizontalAlignment.Right,
+				VerticalAlignment = VerticalAlignment.Top,
+				Margin = margin
+			};
+			menu.Children.Add(pin = new Image
+			{
+				Stretch = Stretch.None,
+				Source = ImagesCache.Get("Others/pin"),
+				VerticalAlignment = VerticalAlignment.Center,
+				Visibility = Visibility.Collapsed
+			});
+			menu.Children.Add(button_cont = new Grid
+			{
+				IsTapEnabled = true,
+				Background = Brushes.VK_Transparent,
+				Children = { (button = new Image { Stretch = Stretch.None, Source = ImagesCache.Get("Others/points"), Margin = new Thickness(20) }) }
+			});
+			CursorEffect.Set(button_cont);
+			hoverPressed.Set(button_cont, e => e.Opacity = 0.8, ButtonContNormal, e => e.Opacity = 0.4);
+			button_cont.Tapped += (o, e) =>
+			{
+				e.Handled = true;
+				ButtonContTapped(o, e);
+			};
+			return menu;
 		}
 
 		private static void AddText(Panel content, string text)
