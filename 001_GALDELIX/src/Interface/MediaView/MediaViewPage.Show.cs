@@ -145,7 +145,9 @@ namespace GALDELIX.Interface.MediaView
 		/// </summary>
 		private async Task LoadContent(bool autoplay, string post_source, string source)
 		{
-			var item = owner_id + "_" + id + (access_key != null ? "_" + access_key : "");
+			// The item goes into a quoted script string, so its access key is escaped as in
+			// LoadComments.
+			var item = EscapeScriptString(owner_id + "_" + id + (access_key != null ? "_" + access_key : ""));
 			var owner = owner_id[0] == '-' || mode == "topic"
 				? "API.groups.getById({group_ids:" + owner_id.TrimStart('-') + "})[0]"
 				: "API.users.get({user_ids:" + owner_id + ",fields:\"photo_50,photo_100\"})[0]";

@@ -549,8 +549,10 @@ namespace GALDELIX.Interface.MediaView
         {
             try
             {
-                media.Stop();
+                media?.Stop();
                 Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+                Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= OnAcceleratorKeyActivated;
+                StaticObjects.Window.VisibilityChanged -= VisibilityChanged;
                 // need_audio is set only when this player paused a playing audio track, so that
                 // track alone is resumed.
                 if (need_audio)
