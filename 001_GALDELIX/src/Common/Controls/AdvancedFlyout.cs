@@ -8,6 +8,8 @@ using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Input;
+using Windows.UI.Xaml.Media.Animation;
+using GALDELIX.Common.Helpers;
 
 namespace GALDELIX.Common.Controls {
   public class AdvancedFlyout : AdvancedPopup {
@@ -18,6 +20,40 @@ namespace GALDELIX.Common.Controls {
     public bool FromRight;
     public TappedEventHandler BackClick;
     public Type type;
+
+    /// <summary>
+    /// The panel at the right edge: a header with the back arrow and the title over the content,
+    /// sliding in from the right. A press beside it, Escape, a resize or the settings charm hides
+    /// it.
+    /// </summary>
+    public AdvancedFlyout() {
+      header = new TextBlock { FontSize = 26.667, CharacterSpacing = 10, Foreground = Brushes.VK_White, VerticalAlignment = VerticalAlignment.Center, TextTrimming = TextTrimming.CharacterEllipsis, Margin = new Thickness( 66, 0, 20, 0 ) };
+      var back = new TextBlock { Text = "\uE112", FontFamily = StaticObjects.SegoeUISymbol, FontSize = 20, Foreground = Brushes.VK_White, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness( 26, 0, 0, 0 ), IsTapEnabled = true };
+      back.Tapped += BackButtonTapped;
+      CursorEffect.Set( back );
+
+      border = new Border { Margin = new Thickness( 0, 80, 0, 0 ) };
+      body = new Grid { Height = StaticObjects.Window.Height, Background = Brushes.VK_White, HorizontalAlignment = HorizontalAlignment.Left };
+      body.Transitions = new TransitionCollection { new RepositionThemeTransition() };
+      body.Children.Add( new Grid { Height = 80, VerticalAlignment = VerticalAlignment.Top, Background = Brushes.VK_58_72_89, Children = { back, header } } );
+      body.Children.Add( border );
+
+      // A press on the popup's own background, beside the panel, hides it.
+      type = GetType();
+      Child = body;
+      Width = 346;
+
+      PointerPressed += BackgroundPointerPressed;
+      StaticObjects.Window.Changed += Changed;
+      Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+      SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
+      Closed += ( o, e ) => {
+        PointerPressed -= BackgroundPointerPressed;
+        StaticObjects.Window.Changed -= Changed;
+        Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+        SettingsPane.GetForCurrentView().CommandsRequested -= RightBarOpened;
+      };
+    }
 
     private void RightBarOpened( SettingsPane sender, SettingsPaneCommandsRequestedEventArgs e ) {
       Hide();

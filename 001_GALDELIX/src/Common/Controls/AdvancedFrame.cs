@@ -173,6 +173,20 @@ namespace GALDELIX.Common.Controls
             Bar.CheckTopButton();
         }
 
+        /// <summary>
+        /// Drops the entry before the current page from the history, so Back skips it.
+        /// </summary>
+        public void RemoveBackEntry()
+        {
+            if (CurrentIndex <= 0)
+                return;
+
+            Pages[CurrentIndex - 1].Page?.RunDestruction();
+            Pages.RemoveAt(CurrentIndex - 1);
+            CurrentIndex--;
+            Bar.CheckTopButton();
+        }
+
         private bool CallOnNavigatingFrom(AdvancedPage.Description description, NavigationMode mode, object par, Type newpagetype)
         {
             var args = new NavigatingCancelEventArgs()

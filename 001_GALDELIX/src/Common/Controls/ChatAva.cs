@@ -1,12 +1,37 @@
 using System;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using GALDELIX.Common.Core;
 using Windows.UI.Xaml.Media.Imaging;
 
 namespace GALDELIX.Common.Controls
 {
+    /// <summary>
+    /// How a ChatAva is drawn besides its pictures.
+    /// </summary>
+    public enum Additional_Types
+    {
+        None,
+        /// <summary>
+        /// Framed by a light line, as it stands on the dark header of a page's bar.
+        /// </summary>
+        Appbar
+    }
+
     public sealed class ChatAva : Grid
     {
+        private Additional_Types additional;
+        public Additional_Types Additional
+        {
+            get { return additional; }
+            set
+            {
+                additional = value;
+                BorderThickness = new Thickness(value == Additional_Types.Appbar ? 2 : 0);
+                BorderBrush = value == Additional_Types.Appbar ? Core.Brushes.VK_White.GetOpacity(26) : null;
+            }
+        }
+
         public ChatAva()
         {
             this.HorizontalAlignment = HorizontalAlignment.Left;

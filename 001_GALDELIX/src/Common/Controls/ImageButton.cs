@@ -3,6 +3,7 @@ using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 
@@ -19,6 +20,59 @@ namespace GALDELIX.Common.Controls
         public BitmapImage pressed;
         public readonly Image Source;
         bool ParentOnly;
+        TextBlock icon;
+
+        /// <summary>
+        /// A Segoe UI Symbol glyph shown in place of the picture; null shows the picture again.
+        /// </summary>
+        public string Icon
+        {
+            get { return icon?.Text; }
+            set
+            {
+                if (icon == null)
+                {
+                    icon = new TextBlock { FontFamily = StaticObjects.SegoeUISymbol, FontSize = FontSize, Foreground = Brushes.VK_White, Margin = IconMargin, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
+                    Children.Add(icon);
+                }
+                icon.Text = value ?? "";
+                icon.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
+                Source.Visibility = value == null ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private double fontSize = 14.667;
+        public double FontSize
+        {
+            get { return fontSize; }
+            set
+            {
+                fontSize = value;
+                if (icon != null) icon.FontSize = value;
+            }
+        }
+
+        private Thickness iconMargin;
+        public Thickness IconMargin
+        {
+            get { return iconMargin; }
+            set
+            {
+                iconMargin = value;
+                if (icon != null) icon.Margin = value;
+            }
+        }
+
+        /// <summary>
+        /// When set, a tap on the button stays with it and does not reach the element under it.
+        /// </summary>
+        public bool CatchClicker { get; set; }
+
+        private void CatchTap(object sender, TappedRoutedEventArgs e)
+        {
+            if (CatchClicker)
+                e.Handled = true;
+        }
 
         public ImageButton()
         {
@@ -32,6 +86,7 @@ namespace GALDELIX.Common.Controls
             };
 
             Children.Add(Source);
+            Tapped += CatchTap;
         }
 
         /// <summary>
@@ -53,6 +108,7 @@ namespace GALDELIX.Common.Controls
             };
 
             Children.Add(Source);
+            Tapped += CatchTap;
 
             // Init runs only from this constructor and Update, so the parameterless constructor
             // never hooks hover or press.

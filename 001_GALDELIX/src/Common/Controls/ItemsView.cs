@@ -49,6 +49,19 @@ namespace GALDELIX.Common.Controls
     }
     public double DeltaOffset { get; set; }
 
+    /// <summary>
+    /// The items seen as a list's containers: by index and back.
+    /// </summary>
+    public ItemsViewContainers ItemsControlObject => new ItemsViewContainers(_itemsCollection);
+
+    /// <summary>
+    /// The item showing the message with the given id, or null.
+    /// </summary>
+    public ItemsViewItem GetByContent(int id)
+    {
+      return _itemsCollection.FirstOrDefault(i => i.Content is GALDELIX.Interface.Messages.MessagesMessage m && m.id == id);
+    }
+
     void InitScr(ScrollViewer viewer)
     {
       InitializeWithScrollViewer(viewer);
@@ -651,8 +664,44 @@ namespace GALDELIX.Common.Controls
 
   }
 
+  public sealed class ItemsViewContainers
+  {
+    private readonly List<ItemsViewItem> items;
+
+    public ItemsViewContainers(List<ItemsViewItem> items)
+    {
+      this.items = items;
+    }
+
+    /// <summary>
+    /// Null outside the list.
+    /// </summary>
+    public ItemsViewItem ContainerFromIndex(int index)
+    {
+      return index >= 0 && index < items.Count ? items[index] : null;
+    }
+
+    /// <summary>
+    /// -1 for an item not in the list.
+    /// </summary>
+    public int IndexFromContainer(ItemsViewItem item)
+    {
+      return items.IndexOf(item);
+    }
+  }
+
   public class ItemsViewItem
   {
+    /// <summary>
+    /// What the item stands for, e.g. a conversation's ConvId.
+    /// </summary>
+    public object Tag { get; set; }
+    /// <summary>
+    /// Set while the item's content is still loading; such items are kept when a list is
+    /// cleared.
+    /// </summary>
+    public object AsyncTag { get; set; }
+    public double ActualHeight => View.ActualHeight;
     public Grid View { get; set; }
     public Thickness Margin;
     public virtual object ItemSource { get; set; }

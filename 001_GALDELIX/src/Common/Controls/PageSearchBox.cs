@@ -42,6 +42,40 @@ namespace GALDELIX.Common.Controls
         }
 
         /// <summary>
+        /// Child 0 is the box's frame, child 1 the box, child 2 the search button with the glass
+        /// picture in it; a tap on the frame or the button focuses the box, Enter in the box takes
+        /// the focus away.
+        /// </summary>
+        public PageSearchBox()
+        {
+            Height = 40;
+            Width = 292;
+            HorizontalAlignment = HorizontalAlignment.Left;
+            VerticalAlignment = VerticalAlignment.Top;
+
+            var frame = new Border { BorderThickness = new Thickness(2), BorderBrush = Brushes.VK_196_200_204, Background = Brushes.VK_White, IsTapEnabled = true };
+            Box = new TextBox { BorderThickness = new Thickness(0), Background = Brushes.VK_Transparent, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(2, 0, 42, 0) };
+            var btn = new Grid { Width = 40, HorizontalAlignment = HorizontalAlignment.Right, Background = Brushes.VK_White, IsTapEnabled = true };
+            btn.Children.Add(new Image { Stretch = Stretch.None, Source = ImagesCache.Get("Others/searchGrey", false) });
+            Children.Add(frame);
+            Children.Add(Box);
+            Children.Add(btn);
+
+            var handler = new ButtonHoverHandler { btn = btn, hint = (Image)btn.Children[0], btn_brd = frame, owner = this };
+            btn.PointerEntered += handler.OnPointerEntered;
+            btn.PointerExited += handler.OnPointerExited;
+            new Helpers.HoverPressed().Set(btn, handler.ReleaseFeedback, handler.ExitFeedback, handler.PressFeedback);
+            Helpers.CursorEffect.Set(btn);
+            frame.Tapped += BoxAreaTapped;
+            btn.Tapped += BoxAreaTapped;
+            Box.GotFocus += (o, e) => { handler.OnFocusEntered(Box); CheckDesign(); };
+            Box.LostFocus += (o, e) => { handler.OnFocusLost(Box); CheckDesign(); };
+            Box.KeyDown += EnterKeyHandler.KeyHandler ?? (EnterKeyHandler.KeyHandler = EnterKeyHandler.Instance.OnKeyDown);
+
+            CheckDesign();
+        }
+
+        /// <summary>
         /// Chooses one of three looks from IsSnapped and Box focus. It also writes the bool Tag on
         /// the button grid that the press handlers unbox, so it has to run before any press
         /// feedback fires.

@@ -243,6 +243,23 @@ namespace GALDELIX.Common.Core
                 return await API.RunAsync("messages.setChatPhoto", new Dictionary<string, string>
                 { { "file", file } });
             }
+
+            /// <summary>
+            /// Ищет сообщения текущего пользователя по строке.
+            /// </summary>
+            /// <param name="q">Строка поиска.</param>
+            /// <param name="offset">Смещение от первого найденного сообщения.</param>
+            /// <param name="count">Сколько сообщений вернуть; 0 оставляет число по умолчанию.</param>
+            /// <returns></returns>
+            public static async Task<string> search(
+                string q,
+                int offset,
+                int count)
+            {
+                // A null value is dropped by RunAsync, so a count of 0 is not sent at all.
+                return await API.RunAsync("messages.search", new Dictionary<string, string>
+                { { "q", q }, { "offset", offset.ToString() }, { "count", count > 0 ? count.ToString() : null } });
+            }
             #endregion
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Windows.Security.Cryptography;
@@ -41,6 +42,51 @@ namespace GALDELIX.Common.Core
                 result = await response.Content.ReadAsStringAsync();
             }
             return (string)await Validations.CaptchaWork(result, method, pars, StaticObjects.AuthSession);
+        }
+
+        /// <summary>
+        /// Runs a method whose reply is only a success: true when the reply carries no error.
+        /// The error's text is shown while the page that asked is still the one on screen.
+        /// </summary>
+        public static async Task<bool> Execute(Controls.AdvancedPage page, Dictionary<string, string> pars, string method)
+        {
+            string error;
+            try
+            {
+                var reply = Newtonsoft.Json.Linq.JToken.Parse(await RunAsync(method, pars));
+                if (reply["error"] == null)
+                    return true;
+                error = (string)reply["error"]["error_msg"];
+            }
+            catch
+            {
+                error = Localizations.ServerConnectionError;
+            }
+
+            if (StaticObjects.RootFrame.HasCurrentPage && StaticObjects.RootFrame.CurrentPage.Page == page)
+                await Functions.GetSimpleMessage(error).ShowAsync();
+            return false;
+        }
+
+        /// <summary>
+        /// Uploads a picture, such as the clipboard's bitmap, as a message photo: the upload
+        /// server, the upload, photos.saveMessagesPhoto. The result holds the saved photo under
+        /// "photo" (owner_id, id, access_key).
+        /// </summary>
+        public static async Task<Newtonsoft.Json.Linq.JObject> PhotoCopy(Windows.Foundation.IAsyncOperation<Windows.Storage.Streams.RandomAccessStreamReference> bitmap)
+        {
+            var picture = await bitmap;
+            var file = await Windows.Storage.ApplicationData.Current.TemporaryFolder.CreateFileAsync("clipboard.png", Windows.Storage.CreationCollisionOption.GenerateUniqueName);
+            using (var input = await picture.OpenReadAsync())
+            using (var output = await file.OpenStreamForWriteAsync())
+                await input.AsStreamForRead().CopyToAsync(output);
+
+            var server = Newtonsoft.Json.Linq.JToken.Parse(await photos.getMessagesUploadServer())["response"];
+            var uploaded = await Uploader.Run(file, p => { }, Uploader.SizeLimits.mb200, (string)server["upload_url"], "photo", new System.Threading.CancellationTokenSource());
+            var result = Newtonsoft.Json.Linq.JToken.Parse(uploaded);
+            var saved = Newtonsoft.Json.Linq.JToken.Parse(await photos.saveMessagesPhoto((string)result["server"], (string)result["photo"], (string)result["hash"], null));
+            await file.DeleteAsync();
+            return new Newtonsoft.Json.Linq.JObject { ["photo"] = saved["response"][0] };
         }
 
         public async static Task<string> Authorize(string login, string password, string captcha_key = null, string captcha_sid = null)

@@ -81,6 +81,9 @@ namespace GALDELIX.Common.Core
             _VK_235_94_94.Color = Color.FromArgb((byte)255, (byte)235, (byte)94, (byte)94);
             _VK_237_241_245.Color = Color.FromArgb((byte)255, (byte)237, (byte)241, (byte)245);
             _VK_237_242_247.Color = Color.FromArgb((byte)255, (byte)237, (byte)242, (byte)247);
+            _VK_29_33_36.Color = Color.FromArgb((byte)255, (byte)29, (byte)33, (byte)36);
+            _VK_93_104_117.Color = Color.FromArgb((byte)255, (byte)93, (byte)104, (byte)117);
+            _VK_207_213_220.Color = Color.FromArgb((byte)255, (byte)207, (byte)213, (byte)220);
             _VK_239_241_243.Color = Color.FromArgb((byte)255, (byte)239, (byte)241, (byte)243);
             _VK_240_240_240.Color = Color.FromArgb((byte)255, (byte)240, (byte)240, (byte)240);
             _VK_240_242_245.Color = Color.FromArgb((byte)255, (byte)240, (byte)242, (byte)245);
@@ -227,6 +230,9 @@ namespace GALDELIX.Common.Core
             _VK_235_94_94 = new SolidColorBrush();
             _VK_237_241_245 = new SolidColorBrush();
             _VK_237_242_247 = new SolidColorBrush();
+            _VK_29_33_36 = new SolidColorBrush();
+            _VK_93_104_117 = new SolidColorBrush();
+            _VK_207_213_220 = new SolidColorBrush();
             _VK_239_241_243 = new SolidColorBrush();
             _VK_240_240_240 = new SolidColorBrush();
             _VK_240_242_245 = new SolidColorBrush();
@@ -559,6 +565,21 @@ namespace GALDELIX.Common.Core
         public static SolidColorBrush VK_237_241_245
         {
             get { return _VK_237_241_245; }
+        }
+
+        public static SolidColorBrush VK_29_33_36
+        {
+            get { return _VK_29_33_36; }
+        }
+
+        public static SolidColorBrush VK_93_104_117
+        {
+            get { return _VK_93_104_117; }
+        }
+
+        public static SolidColorBrush VK_207_213_220
+        {
+            get { return _VK_207_213_220; }
         }
 
         public static SolidColorBrush VK_237_242_247
@@ -949,6 +970,9 @@ namespace GALDELIX.Common.Core
         static SolidColorBrush _VK_235_94_94 = new SolidColorBrush();
         static SolidColorBrush _VK_237_241_245 = new SolidColorBrush();
         static SolidColorBrush _VK_237_242_247 = new SolidColorBrush();
+        static SolidColorBrush _VK_29_33_36 = new SolidColorBrush();
+        static SolidColorBrush _VK_93_104_117 = new SolidColorBrush();
+        static SolidColorBrush _VK_207_213_220 = new SolidColorBrush();
         static SolidColorBrush _VK_239_241_243 = new SolidColorBrush();
         static SolidColorBrush _VK_240_240_240 = new SolidColorBrush();
         static SolidColorBrush _VK_240_242_245 = new SolidColorBrush();

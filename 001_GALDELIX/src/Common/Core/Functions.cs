@@ -105,7 +105,7 @@ namespace GALDELIX.Common.Core
 		/// </summary>
 		public static bool IsTopPopup() => IsTopPopup(null);
 
-		public static bool IsTopPopup(this FrameworkElement popup)
+		public static bool IsTopPopup(FrameworkElement popup)
 		{
 			// The menu bar's parent Grid is the host that popups get added to. The last child is
 			// the one drawn on top.
@@ -1394,6 +1394,39 @@ namespace GALDELIX.Common.Core
 		}
 
 		/// <summary>
+		/// Runs the action on the object and hands the object back, so an object can be set up
+		/// inside the expression that makes it.
+		/// </summary>
+		public static T Apply<T>(this T e, Action<T> a)
+		{
+			a(e);
+			return e;
+		}
+
+		/// <summary>
+		/// Turns the window's input off while a request blocks it, and back on.
+		/// </summary>
+		public static void ChangeEnabling(bool enabled)
+		{
+			StaticObjects.root.IsHitTestVisible = enabled;
+			if (enabled)
+				AntiPane.Run();
+		}
+
+		/// <summary>
+		/// Stops the viewer's inertia, so a jump made by ChangeView lands at once.
+		/// </summary>
+		public static void DisableAnimation(this ScrollViewer viewer)
+		{
+			viewer.IsScrollInertiaEnabled = false;
+		}
+
+		public static void EnableAnimation(this ScrollViewer viewer)
+		{
+			viewer.IsScrollInertiaEnabled = true;
+		}
+
+		/// <summary>
 		/// Получить значение по ключу из словаря.
 		/// </summary>
 		public static TValue GetValueOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key)
@@ -1403,5 +1436,13 @@ namespace GALDELIX.Common.Core
 				return default(TValue);
 			return result;
 		}
+	}
+
+	/// <summary>
+	/// Functions.IsTopPopup in the form popup.IsTopPopup().
+	/// </summary>
+	public static class PopupExtensions
+	{
+		public static bool IsTopPopup(this FrameworkElement popup) => Functions.IsTopPopup(popup);
 	}
 }

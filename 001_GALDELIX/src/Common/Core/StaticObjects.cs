@@ -12,6 +12,7 @@ using Windows.Networking.Connectivity;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using GALDELIX.Common.Services;
 using GALDELIX.Common.Services.Menu;
 using Newtonsoft.Json.Linq;
 
@@ -52,6 +53,10 @@ namespace GALDELIX.Common.Core {
 		/// conversation side by side.
 		/// </summary>
 		public static bool isSnapped;
+		/// <summary>
+		/// Runs requests that show their progress in the window (see RequestsPoster).
+		/// </summary>
+		public static readonly RequestsPoster loader = new RequestsPoster();
 		/// <summary>
 		/// Raised when the network connection comes or goes, on the window's thread.
 		/// </summary>

@@ -123,6 +123,57 @@ namespace GALDELIX.Common.Helpers
         }
 
         /// <summary>
+        /// The way out of FeatheredEnter: the visible elements slide left and fade, each one 40 px
+        /// further than the one before, over 400 ms.
+        /// </summary>
+        public static Storyboard FeatheredExit(List<FrameworkElement> elements)
+        {
+            var storyboard = new Storyboard();
+            int offset = 0;
+
+            foreach (var element in elements.Where(element => element != null && element.Visibility == Visibility.Visible))
+            {
+                offset -= 40;
+                var transform = new TranslateTransform();
+                element.RenderTransform = transform;
+
+                var move = new DoubleAnimation { To = offset, Duration = new Duration(new System.TimeSpan(0, 0, 0, 0, 400)), EnableDependentAnimation = true };
+                Storyboard.SetTarget(move, transform);
+                Storyboard.SetTargetProperty(move, "X");
+                storyboard.Children.Add(move);
+                storyboard.AddOpacityAnimation(element, new System.TimeSpan(0, 0, 0, 0, 400), new System.TimeSpan(0), true);
+            }
+
+            storyboard.Begin();
+            return storyboard;
+        }
+
+        /// <summary>
+        /// Brings an edge panel in from where its margin hides it: the margin becomes offsetX,
+        /// offsetY and the panel slides there over 367 ms.
+        /// </summary>
+        public static Storyboard HidenEdgeUI(FrameworkElement element, int offsetX, int offsetY)
+        {
+            var from = element.Margin;
+            element.Margin = new Thickness(offsetX, offsetY, from.Right, from.Bottom);
+            return ShowEdgeUI(element, (int)(from.Left - offsetX), (int)(from.Top - offsetY));
+        }
+
+        /// <summary>
+        /// Takes the element's opacity from where it is to the given value over duration ms.
+        /// </summary>
+        public static Storyboard Fade(FrameworkElement element, int duration, double to)
+        {
+            var storyboard = new Storyboard();
+            var animation = new DoubleAnimation { To = to, Duration = new Duration(new System.TimeSpan(0, 0, 0, 0, duration)), EnableDependentAnimation = true };
+            Storyboard.SetTarget(animation, element);
+            Storyboard.SetTargetProperty(animation, "Opacity");
+            storyboard.Children.Add(animation);
+            storyboard.Begin();
+            return storyboard;
+        }
+
+        /// <summary>
         /// Slides an edge panel in from the given offset over 367 ms. The storyboard is returned so
         /// the caller can stop it or react when it completes.
         /// </summary>

@@ -27,7 +27,7 @@ namespace GALDELIX.Common.Services
     /// </summary>
     public class Training
     {
-        public static async void Show(string text, Thickness p, string key, VerticalAlignment v, bool heightMinus = false, HorizontalAlignment h = HorizontalAlignment.Left)
+        public static async void Show(string text, Thickness p, string key, VerticalAlignment v = VerticalAlignment.Top, bool heightMinus = false, HorizontalAlignment h = HorizontalAlignment.Left)
         {
             if (CanNext(key))
             {
