@@ -97,12 +97,14 @@ namespace GALDELIX
 
             SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
 
-            Functions.SetMenuSelection("messages");
+            Functions.SetMenuSelection(API.AccessToken != null ? "messages" : null);
 
-            // After a termination or a close by the user, the app only restarts the online loop
-            // and skips navigating to the messages page.
-            if (args.PreviousExecutionState == ApplicationExecutionState.Terminated || args.PreviousExecutionState == ApplicationExecutionState.ClosedByUser) SetOnliner(true);
-            else StaticObjects.RootFrame.Navigate(typeof(MessagesPage));
+            // However the app was left before, a signed-in user gets the online loop and the
+            // messages page; without a token the sign-in page opens.
+            if (API.AccessToken != null) SetOnliner(true);
+            // A launch from a notification opens what it points at instead.
+            if (API.AccessToken != null && !string.IsNullOrEmpty(args.Arguments) && await Notifications.ToastClickedWork(args.Arguments, 1, true)) return;
+            StaticObjects.RootFrame.Navigate(API.AccessToken != null ? typeof(MessagesPage) : typeof(Authorization));
         }
         protected async override void OnSearchActivated(SearchActivatedEventArgs args)
         {

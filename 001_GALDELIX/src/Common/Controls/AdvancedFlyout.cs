@@ -117,6 +117,8 @@ namespace GALDELIX.Common.Controls {
     public void Show() {
       body.Margin = new Thickness( StaticObjects.Window.Width - Width, 0, 0, 0 );
       IsOpen = true;
+      // The popup's background takes the presses beside the panel, which hide it.
+      Background = Brushes.VK_Transparent;
     }
 
     private async void BackButtonTapped( object o, TappedRoutedEventArgs e ) {

@@ -62,6 +62,7 @@ namespace GALDELIX.Common.Controls
                 if (value)
                 {
                     AntiPane.Run();
+                    Background = IsLightDismissEnabled ? Brushes.VK_Transparent : null;
                     parent.Children.Add(this);
                 }
                 else
@@ -137,13 +138,12 @@ namespace GALDELIX.Common.Controls
 
         public AdvancedPopup()
         {
-            // The popup spans the whole root grid; its transparent background catches the presses
-            // that dismiss it while it is light-dismissible.
+            // The popup spans the whole root grid; while it is light-dismissible its transparent
+            // background (set when it opens) catches the presses that dismiss it.
             Grid.SetColumnSpan(this, int.MaxValue);
             Grid.SetRowSpan(this, int.MaxValue);
             HorizontalAlignment = HorizontalAlignment.Stretch;
             VerticalAlignment = VerticalAlignment.Stretch;
-            Background = Brushes.VK_Transparent;
 
             PointerPressed += BackgroundPointerPressed;
             StaticObjects.Window.Changed += Changed;

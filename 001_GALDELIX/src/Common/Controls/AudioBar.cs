@@ -134,6 +134,8 @@ namespace GALDELIX.Common.Controls
             Current.fullPopup.Child = Current;
             Current.fullPopup.Closed += (o, e) =>
             {
+                // The bar leaves the closed popup, so the next Show can host it again.
+                Current.fullPopup.Children.Remove(Current);
                 Current.fullPopup = null;
                 Current.Visibility = Visibility.Collapsed;
             };
