@@ -102,21 +102,7 @@ namespace GALDELIX.Common.Services.Menu
                 Margin = new Thickness(0, 0, 0, 82)
             });
 
-            // The mini player; Audio.UpdateAudio fills it while a track plays.
-            audio = new ScrollViewer
-            {
-                Height = 82,
-                VerticalAlignment = VerticalAlignment.Bottom,
-                Background = Brushes.VK_45_56_69,
-                HorizontalScrollMode = ScrollMode.Enabled,
-                HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
-                VerticalScrollMode = ScrollMode.Disabled,
-                VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
-                Visibility = Visibility.Collapsed,
-                Content = new StackPanel { Orientation = Orientation.Horizontal }
-            };
-            audio.ViewChanged += Audio.viewChanged;
-            Children.Add(audio);
+            Children.Add(audio = GetAudioViewer());
 
             Current = this;
             CheckAva();
@@ -180,6 +166,27 @@ namespace GALDELIX.Common.Services.Menu
                 texts[1].AppendChild(xml.CreateTextNode(string.Join(", ", list.Select(u => Functions.GetName(u)))));
                 ToastNotificationManager.CreateToastNotifier().Show(new ToastNotification(xml));
             }
+        }
+
+        /// <summary>
+        /// The mini player at the bottom of a menu; Audio.UpdateAudio fills it while a track plays.
+        /// </summary>
+        internal static ScrollViewer GetAudioViewer()
+        {
+            var audio = new ScrollViewer
+            {
+                Height = 82,
+                VerticalAlignment = VerticalAlignment.Bottom,
+                Background = Brushes.VK_45_56_69,
+                HorizontalScrollMode = ScrollMode.Enabled,
+                HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
+                VerticalScrollMode = ScrollMode.Disabled,
+                VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
+                Visibility = Visibility.Collapsed,
+                Content = new StackPanel { Orientation = Orientation.Horizontal }
+            };
+            audio.ViewChanged += Audio.viewChanged;
+            return audio;
         }
 
         /// <summary>

@@ -74,20 +74,7 @@ namespace GALDELIX.Common.Services.Menu
             foreach (var section in Bar.Sections)
                 gen.Children.Add(GetButton(section));
 
-            audio = new ScrollViewer
-            {
-                Height = 82,
-                VerticalAlignment = VerticalAlignment.Bottom,
-                Background = Brushes.VK_45_56_69,
-                HorizontalScrollMode = ScrollMode.Enabled,
-                HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
-                VerticalScrollMode = ScrollMode.Disabled,
-                VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
-                Visibility = Visibility.Collapsed,
-                Content = new StackPanel { Orientation = Orientation.Horizontal }
-            };
-            audio.ViewChanged += Audio.viewChanged;
-            Children.Add(audio);
+            Children.Add(audio = Bar.GetAudioViewer());
 
             SetAva();
             SetInds();
