@@ -103,8 +103,6 @@ namespace GALDELIX.Common.Core
 		/// <summary>
 		/// Проверяет, является ли последним в стеке открытых попапов.
 		/// </summary>
-		public static bool IsTopPopup() => IsTopPopup(null);
-
 		public static bool IsTopPopup(FrameworkElement popup)
 		{
 			// The menu bar's parent Grid is the host that popups get added to. The last child is
@@ -122,6 +120,11 @@ namespace GALDELIX.Common.Core
 
 			return false;
 		}
+
+		/// <summary>
+		/// Whether the page itself, with no popup over it, is on top.
+		/// </summary>
+		public static bool IsTopPopup() => IsTopPopup(null);
 
 		/// <summary>
 		/// Добавляет хинт к основным элементам пользовательского интерфейса.
