@@ -230,10 +230,9 @@ namespace GALDELIX.Common.Controls
                 Width = StaticObjects.Window.Width;
 
                 var st = new Windows.UI.Xaml.Media.ScaleTransform();
-                // Scale is divided by 100, so 150 becomes a factor of 1.5 if Scale is a double;
-                // with an integer type, 150 / 100 gives 1.
-                st.ScaleX = StaticObjects.Window.Scale / 100;
-                st.ScaleY = StaticObjects.Window.Scale / 100;
+                // Scale is in percent, so 140 becomes a factor of 1.4.
+                st.ScaleX = StaticObjects.Window.Scale / 100.0;
+                st.ScaleY = StaticObjects.Window.Scale / 100.0;
 
                 RenderTransform = st;
             }
