@@ -78,14 +78,13 @@ namespace GALDELIX.Interface.Friends
 
             // The tree of FriendsPage.xaml, element by element, in document order.
             var __appBar = new global::GALDELIX.Common.Controls.AdvancedBar { ParentPage = this };
-            var __appBarPanel = new global::Windows.UI.Xaml.Controls.StackPanel { Orientation = global::Windows.UI.Xaml.Controls.Orientation.Horizontal };
-            __appBarPanel.Children.Add(this.btn_rename = new global::GALDELIX.Common.Controls.BarButton());
-            __appBarPanel.Children.Add(this.btn_delete = new global::GALDELIX.Common.Controls.BarButton());
-            __appBarPanel.Children.Add(this.btn_remove = new global::GALDELIX.Common.Controls.BarButton());
-            __appBarPanel.Children.Add(this.btn_add = new global::GALDELIX.Common.Controls.BarButton());
+            var __appBarPanel = new global::Windows.UI.Xaml.Controls.Grid();
+            __appBarPanel.Children.Add(this.btn_rename = new global::GALDELIX.Common.Controls.BarButton { Column = 0 });
+            __appBarPanel.Children.Add(this.btn_delete = new global::GALDELIX.Common.Controls.BarButton { Column = 1 });
+            __appBarPanel.Children.Add(this.btn_remove = new global::GALDELIX.Common.Controls.BarButton { Column = 1 });
+            __appBarPanel.Children.Add(this.btn_add = new global::GALDELIX.Common.Controls.BarButton { Column = 0 });
             __appBarPanel.Children.Add(this.btn_clear = new global::GALDELIX.Common.Controls.BarButton());
-            // AdvancedBar hosts a Grid, so the panel of the XAML goes into one.
-            __appBar.Content = new global::Windows.UI.Xaml.Controls.Grid { Children = { __appBarPanel } };
+            __appBar.Content = __appBarPanel;
 
             var __root = new global::Windows.UI.Xaml.Controls.Grid { Background = global::GALDELIX.Common.Core.Brushes.VK_237_242_247 };
 
