@@ -1393,7 +1393,9 @@ namespace GALDELIX.Interface.Messages
 
             for (int i = 1; i < re.Length && i < 11; i++)
             {
-                if (re[i] == "") continue;
+                // A card without a draft form (a pasted photo card) was saved as null and is not
+                // restored.
+                if (string.IsNullOrEmpty(re[i])) continue;
                 // Each attachment string is split on U+E22C: [0] image URI or empty, [1] type, and
                 // the rest extra data.
                 var ports = re[i].Split('\uE22C');
