@@ -141,7 +141,7 @@ namespace GALDELIX.Interface.Search
                 age1 = new ComboBox
                 {
                     Width = 265,
-                    Header = Localizations.AgeFrom,
+                    Header = Localizations.From,
                     Foreground = Brushes.VK_139_143_148,
                     PlaceholderText = Localizations.SelectAge,
                     BorderThickness = new Thickness(0),
@@ -154,7 +154,7 @@ namespace GALDELIX.Interface.Search
                 age2 = new ComboBox
                 {
                     Width = 265,
-                    Header = Localizations.AgeTo,
+                    Header = Localizations.To,
                     Foreground = Brushes.VK_139_143_148,
                     PlaceholderText = Localizations.SelectAge,
                     BorderThickness = new Thickness(0),
@@ -167,7 +167,7 @@ namespace GALDELIX.Interface.Search
                 relations = new ComboBox
                 {
                     Width = 265,
-                    Header = Localizations.RelationsStatus,
+                    Header = Localizations.RelationshipStatus,
                     Foreground = Brushes.VK_139_143_148,
                     PlaceholderText = Localizations.ChooseStatus,
                     BorderThickness = new Thickness(0),
@@ -184,10 +184,10 @@ namespace GALDELIX.Interface.Search
                 sex2.Checked += (o, e) => SexChanged("m");
                 sex3 = new RadioButton { Content = Localizations.Female, Width = 120, Style = (Style)Application.Current.Resources["RadioButtonClear"] };
                 sex3.Checked += (o, e) => SexChanged("f");
-                online = new CheckBox() { Content = Localizations.OnlineOnly };
-                photos = new CheckBox() { Content = Localizations.PhotosOnly, Margin = new Thickness(0, 24, 0, 0) };
+                online = new CheckBox() { Content = Localizations.OnlineNow };
+                photos = new CheckBox() { Content = Localizations.WithPhoto, Margin = new Thickness(0, 24, 0, 0) };
                 counter = new TextBlock { IsColorFontEnabled = false, FontSize = 14.667, CharacterSpacing = 20, FontWeight = FontWeights.SemiLight, Foreground = Brushes.VK_White, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(10, 0, 20, 0) };
-                TextBlock btn1_t = new TextBlock { Text = Localizations.SearchForPeople, Foreground = Brushes.VK_White, Margin = new Thickness(5, 8, 0, 0) };
+                TextBlock btn1_t = new TextBlock { Text = Localizations.People, Foreground = Brushes.VK_White, Margin = new Thickness(5, 8, 0, 0) };
                 TextBlock btn1_t_hnt = new TextBlock { Text = Localizations.DoesntFit, FontSize = 14.667, CharacterSpacing = 20, FontWeight = FontWeights.Light, Foreground = Brushes.VK_93_104_117, Margin = new Thickness(5, 34, 0, 0) };
                 btn1 = new Grid { Width = 148, Height = 57, Background = Brushes.VK_87_127_173, Margin = new Thickness(0, 0, 2, 0) };
                 btn1.Children.Add(btn1_t);
@@ -217,7 +217,7 @@ namespace GALDELIX.Interface.Search
                     searcher.PlaceholderText = Localizations.StartTypingTheName;
                     scr.MinHeight = 0;
                 };
-                TextBlock btn2_t = new TextBlock { Text = Localizations.SearchForCommunities, Foreground = Brushes.VK_White, Margin = new Thickness(5, 8, 0, 0) };
+                TextBlock btn2_t = new TextBlock { Text = Localizations.Communities, Foreground = Brushes.VK_White, Margin = new Thickness(5, 8, 0, 0) };
                 TextBlock btn2_t_hnt = new TextBlock { Text = Localizations.DoesntFit, FontSize = 14.667, CharacterSpacing = 20, FontWeight = FontWeights.Light, Foreground = Brushes.VK_93_104_117, Margin = new Thickness(5, 34, 0, 0) };
                 btn2 = new Grid { Width = 148, Height = 57, Background = Brushes.VK_78_91_106, Margin = new Thickness(2, 0, 0, 0) };
                 btn2.Children.Add(btn2_t);

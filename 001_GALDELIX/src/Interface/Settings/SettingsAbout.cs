@@ -122,14 +122,14 @@ namespace GALDELIX.Interface.Settings
 			};
 			var tbl_DevSM = new TextBlock
 			{
-				Text = Localizations.Dev_SergeyMoskvin, CharacterSpacing = 20,
+				Text = Localizations.Dev_SergeySysaren, CharacterSpacing = 20,
 				Margin = new Thickness(0, 93, 0, 0),
 				FontWeight = FontWeights.SemiLight, VerticalAlignment = VerticalAlignment.Top, IsTapEnabled = true,
 				LineHeight = 20, FontSize = 14.667, Foreground = (Brush) Brushes.VK_71_116_168
 			};
 			var tbl_DevML = new TextBlock
 			{
-				Text = Localizations.Dev_MikhailLikhachyov, CharacterSpacing = 20,
+				Text = Localizations.Dev_MikhailCyvonix, CharacterSpacing = 20,
 				Margin = new Thickness(0, 113, 0, 0),
 				FontWeight = FontWeights.SemiLight, VerticalAlignment = VerticalAlignment.Top, IsTapEnabled = true,
 				LineHeight = 20, FontSize = 14.667, Foreground = (Brush) Brushes.VK_71_116_168
