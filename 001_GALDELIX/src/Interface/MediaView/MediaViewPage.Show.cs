@@ -478,7 +478,10 @@ namespace GALDELIX.Interface.MediaView
 				Visibility = Visibility.Collapsed
 			});
 
-			items = new ItemsView { Padding = new Thickness(10, 0, 20, 0) };
+			// The comments scroll with the whole card, so the list loads its items by the viewer's
+			// offset, not by the non-scrolling comments_viewer around it.
+			items = new ItemsView { Orientation = Orientation.Vertical, Padding = new Thickness(10, 0, 20, 0) };
+			items.InitializeWithScrollViewer(viewer);
 			bck_progr = new Grid { Children = { items } };
 			comments.Children.Add(comments_viewer = new ScrollViewer
 			{
