@@ -35,6 +35,18 @@ namespace GALDELIX.Common.Controls
         public readonly List<string> tagss = new List<string>();
         public int session;
 
+        /// <summary>
+        /// Typed smile codes become emoji as they are typed, a word ended by a space or Enter is
+        /// checked for a link to attach, and a paste brings pictures and files in as attachments.
+        /// </summary>
+        public EmojiTextBox()
+        {
+            TextChanged += bat;
+            // KeyUp, since the box keeps the KeyDown of a space or Enter to itself.
+            KeyUp += bau;
+            Paste += bav;
+        }
+
         public static async void Pasted(Panel atts, MessagesPage page, MediaViewPage media, TextControlPasteEventArgs e, HoverPressed hoverPressed, PublishingPage publishing, EmojiTextBox em)
         {
             try
@@ -455,13 +467,16 @@ namespace GALDELIX.Common.Controls
         }
         private void bau(object o, KeyRoutedEventArgs e)
         {
-            // A link is checked only once a space or Enter ends the word.
-            if (e.Key == VirtualKey.Space || e.Key == VirtualKey.Enter)
+            // A link is checked only once a space or Enter ends the word, and only in a box given
+            // a panel for its attachments.
+            if (atts != null && (e.Key == VirtualKey.Space || e.Key == VirtualKey.Enter))
                 CheckAttachs(this, hoverPressed);
         }
         private void bav(object o, TextControlPasteEventArgs e)
         {
-            Pasted(atts, page, media, e, hoverPressed, null, this);
+            // A host that takes pastes itself gives the box no attachments panel.
+            if (atts != null)
+                Pasted(atts, page, media, e, hoverPressed, null, this);
         }
         #endregion
     }

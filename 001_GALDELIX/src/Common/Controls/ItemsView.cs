@@ -62,6 +62,35 @@ namespace GALDELIX.Common.Controls
       return _itemsCollection.FirstOrDefault(i => i.Content is GALDELIX.Interface.Messages.MessagesMessage m && m.id == id);
     }
 
+    /// <summary>
+    /// An empty horizontal list. The ScrollViewer it loads by is the one handed to
+    /// InitializeWithScrollViewer, or else, once it is loaded, the nearest one around it.
+    /// </summary>
+    public ItemsView()
+    {
+      _itemsCollection = new List<ItemsViewItem>();
+      _virtColumns = new List<ItemsViewColumn>();
+      _thresholdPointIndexes = new Dictionary<int, int>();
+      _loadedSegment = new ItemsViewSegment();
+      Orientation = Orientation.Horizontal;
+      CheckVirtWidth();
+
+      SizeChanged += OnSizeChanged;
+      Loaded += (o, e) =>
+      {
+        if (ScrollViewer != null)
+        {
+          PerformLoadUnload2(true);
+          return;
+        }
+        DependencyObject parent = VisualTreeHelper.GetParent(this);
+        while (parent != null && !(parent is ScrollViewer))
+          parent = VisualTreeHelper.GetParent(parent);
+        if (parent != null)
+          InitScr((ScrollViewer)parent);
+      };
+    }
+
     void InitScr(ScrollViewer viewer)
     {
       InitializeWithScrollViewer(viewer);
