@@ -1,0 +1,59 @@
+using GALDELIX.Common.Core;
+using GALDELIX.Common.Helpers;
+using Newtonsoft.Json.Linq;
+using Windows.UI.Xaml;
+
+namespace GALDELIX.Client.Tests;
+
+// The client's pure rules that its jobs rest on. Nothing here touches the API class or
+// Localizations: their static state reads the app's settings through Windows, absent here.
+public class TextRulesTests
+{
+    [Fact]
+    public void ConversationIdsKeepTheirKindThroughTheTextForm()
+    {
+        // Links, the profile and the caches hand conversations on in this form.
+        Assert.Equal(new ConvId { Id = "7", Type = ConvType.Chat }, ConvId.Parse("c7"));
+        Assert.Equal(new ConvId { Id = "7", Type = ConvType.Email }, ConvId.Parse("e7"));
+        Assert.Equal(new ConvId { Id = "7", Type = ConvType.Dialog }, ConvId.Parse("d7"));
+        Assert.Equal(new ConvId { Id = "12345", Type = ConvType.Dialog }, ConvId.Parse("12345"));
+        Assert.Equal("c7", ConvId.Parse("c7").ToString());
+        Assert.NotEqual(ConvId.Parse("c7"), ConvId.Parse("d7"));
+    }
+
+    [Fact]
+    public void ExecuteScriptsGetQuotesAndLineBreaksEscaped()
+    {
+        Assert.Equal("say \\\"hi\\\"\\nnext\\r", "say \"hi\"\nnext\r".PrepareForExecute());
+    }
+
+    [Fact]
+    public void TextIsDecodedAndFlattenedForOneLine()
+    {
+        Assert.Equal("a & b <c> d", "a &amp; b &lt;c&gt;\nd".ToViewText());
+        Assert.Equal("a\nb", "a\nb".ToViewText(TextWrapping.Wrap));
+    }
+
+    [Fact]
+    public void MentionsAreReducedOrFlattened()
+    {
+        Assert.Equal("[id5|Ann] and [club7|Club]", "[id5:bp-1_2|Ann] and [club7|Club]".RemoveMention(true));
+        Assert.Equal("Ann and Club", "[id5:bp-1_2|Ann] and [club7|Club]".RemoveMention(false));
+    }
+
+    [Fact]
+    public void MaterialIdsSplitIntoOwnerAndItem()
+    {
+        Assert.Equal("-12", Functions.GetMaterialId("-12_34_56"));
+        Assert.Equal("34", Functions.GetMaterialId("-12_34_56", false));
+        Assert.Equal("34", Functions.GetMaterialId("-12_34", false));
+    }
+
+    [Fact]
+    public void PhotoSizeIsPickedByItsLetter()
+    {
+        var sizes = JToken.Parse("[{type:'s',src:'s.jpg',width:75,height:50},{type:'x',src:'x.jpg',width:604,height:402}]");
+        Assert.Equal(new[] { "x.jpg", "604", "402" }, sizes.GetSize("x"));
+        Assert.Null(sizes.GetSize("z"));
+    }
+}
