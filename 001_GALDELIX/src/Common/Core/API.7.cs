@@ -82,7 +82,7 @@ namespace GALDELIX.Common.Core
                 await input.AsStreamForRead().CopyToAsync(output);
 
             var server = Newtonsoft.Json.Linq.JToken.Parse(await photos.getMessagesUploadServer())["response"];
-            var uploaded = await Uploader.Run(file, p => { }, Uploader.SizeLimits.mb200, (string)server["upload_url"], "photo", new System.Threading.CancellationTokenSource());
+            var uploaded = await Uploader.Run(file, p => { }, Uploader.SizeLimits.mb200, (string)server["upload_url"], "photo", new System.Threading.CancellationTokenSource(), true);
             var result = Newtonsoft.Json.Linq.JToken.Parse(uploaded);
             var saved = Newtonsoft.Json.Linq.JToken.Parse(await photos.saveMessagesPhoto((string)result["server"], (string)result["photo"], (string)result["hash"], null));
             await file.DeleteAsync();
