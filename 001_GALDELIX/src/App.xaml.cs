@@ -97,7 +97,7 @@ namespace GALDELIX
 
             SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
 
-            Functions.SetMenuSelection(API.AccessToken != null ? "messages" : null);
+            StaticObjects.RootFrame.Go.SetMenu();
 
             // However the app was left before, a signed-in user gets the online loop and the
             // messages page; without a token the sign-in page opens.

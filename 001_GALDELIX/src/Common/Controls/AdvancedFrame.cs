@@ -118,6 +118,11 @@ namespace GALDELIX.Common.Controls
 
         public bool HasCurrentPage => CurrentPage != null && CurrentPage.Page != null;
 
+        /// <summary>
+        /// The frame's moves as the menu follows them.
+        /// </summary>
+        public Moves Go => new Moves(this);
+
         //Методы
         public async void GoBack()
         {
@@ -243,6 +248,31 @@ namespace GALDELIX.Common.Controls
         {
             public NavigationMode NavigationMode { get; internal set; }
             public object Parameter { get; internal set; }
+        }
+
+        public sealed class Moves
+        {
+            private readonly AdvancedFrame frame;
+
+            internal Moves(AdvancedFrame frame)
+            {
+                this.frame = frame;
+            }
+
+            /// <summary>
+            /// Marks in the menu the section of the page the frame shows next; a page that is no
+            /// section of the menu (the sign-in page) leaves no mark.
+            /// </summary>
+            public void SetMenu()
+            {
+                EventHandler<AdvancedPage> next = null;
+                next = (o, page) =>
+                {
+                    frame.OnNavigation -= next;
+                    Functions.SetMenuSelection((string)Bar.Sections.FirstOrDefault(s => (Type)s[3] == page.GetType())?[0]);
+                };
+                frame.OnNavigation += next;
+            }
         }
 
         public sealed class NavigatingCancelEventArgs
