@@ -42,9 +42,11 @@ namespace GALDELIX.Common.Controls
         public EmojiTextBox()
         {
             TextChanged += bat;
-            // KeyUp, since the box keeps the KeyDown of a space or Enter to itself.
-            KeyUp += bau;
-            Paste += bav;
+            // KeyUp, since the box keeps the KeyDown of a space or Enter to itself. Links and
+            // pastes are looked at only in a box given a panel for its attachments; a host that
+            // takes pastes itself gives it none.
+            KeyUp += (o, e) => { if (atts != null) bau(o, e); };
+            Paste += (o, e) => { if (atts != null) bav(o, e); };
         }
 
         public static async void Pasted(Panel atts, MessagesPage page, MediaViewPage media, TextControlPasteEventArgs e, HoverPressed hoverPressed, PublishingPage publishing, EmojiTextBox em)
@@ -467,16 +469,13 @@ namespace GALDELIX.Common.Controls
         }
         private void bau(object o, KeyRoutedEventArgs e)
         {
-            // A link is checked only once a space or Enter ends the word, and only in a box given
-            // a panel for its attachments.
-            if (atts != null && (e.Key == VirtualKey.Space || e.Key == VirtualKey.Enter))
+            // A link is checked only once a space or Enter ends the word.
+            if (e.Key == VirtualKey.Space || e.Key == VirtualKey.Enter)
                 CheckAttachs(this, hoverPressed);
         }
         private void bav(object o, TextControlPasteEventArgs e)
         {
-            // A host that takes pastes itself gives the box no attachments panel.
-            if (atts != null)
-                Pasted(atts, page, media, e, hoverPressed, null, this);
+            Pasted(atts, page, media, e, hoverPressed, null, this);
         }
         #endregion
     }

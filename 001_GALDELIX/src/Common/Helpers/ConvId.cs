@@ -1,9 +1,9 @@
 namespace GALDELIX.Common.Helpers
 {
     /// <summary>
-    /// Pairs a conversation id with its kind. Two ids are equal when both the id and the kind are;
-    /// the text form is the kind's letter and the id ("c5" a chat, "e5" an email, "d5" a dialog),
-    /// as the caches key them.
+    /// Pairs a conversation id with its kind.
+    /// Two ids are equal when both the id and the kind are; the text form is the kind's letter and
+    /// the id ("c5" a chat, "e5" an email, "d5" a dialog), as the caches key them.
     /// </summary>
     public sealed class ConvId
     {

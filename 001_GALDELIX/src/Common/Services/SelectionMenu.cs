@@ -137,8 +137,10 @@ namespace GALDELIX.Common.Services
 
             pp.Closed += (sender, o) =>
             {
+                // Runs its body at most once, and only when there is at least one entry; with no
+                // entries the result is left as it is.
                 // A menu closed without a pick gives null, which ends the wait below; a pick made
-                // before the close stays, and with no entries the result is left as it is.
+                // before the close stays.
                 foreach (var _ in variants.Keys)
                 {
                     if (result != null && result.Length == 0) result = null;
