@@ -1,10 +1,9 @@
-// Stand-in for the Bing.Maps map control (Map, MapLayer, Location, MapType), which no registry here serves: a panel that shows the static Bing imagery of its centre and arranges children at their MapLayer positions.
+// Stand-in for the Bing.Maps map control (Map, MapLayer, Location, MapType), which no registry here serves: a plain panel that keeps a centre and zoom and arranges children at their MapLayer positions; it draws no imagery and fetches nothing.
 using System;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Media.Imaging;
 
 namespace Bing.Maps
 {
@@ -46,8 +45,8 @@ namespace Bing.Maps
     }
 
     /// <summary>
-    /// Shows the Bing REST imagery of the centre at the whole zoom level and keeps children on
-    /// their positions with the Web Mercator projection of that imagery (256 pixels a tile).
+    /// A plain map surface: it keeps its centre and zoom and keeps children on their positions
+    /// with the Web Mercator projection (256 pixels a tile at the whole zoom level).
     /// </summary>
     public class Map : Panel, IDisposable
     {
@@ -56,23 +55,13 @@ namespace Bing.Maps
 
         private Location center = new Location(0, 0);
         private double zoom = 1;
-        private MapType mapType = MapType.Road;
-        private bool disposed;
 
         public Map()
         {
             Background = new SolidColorBrush(Windows.UI.Color.FromArgb(255, 229, 227, 223));
-            SizeChanged += (o, e) => Refresh();
         }
 
-        /// <summary>
-        /// The Bing Maps key sent with imagery requests.
-        /// </summary>
-        public string Credentials { get; set; }
-
-        public string Culture { get; set; }
-
-        public bool UseHttps { get; set; } = true;
+        public MapType MapType { get; set; }
 
         public double MinZoomLevel => 1;
 
@@ -80,27 +69,19 @@ namespace Bing.Maps
 
         public double ZoomLevel => zoom;
 
-        public Location Center => center;
-
-        public MapType MapType
-        {
-            get { return mapType; }
-            set { mapType = value; Refresh(); }
-        }
-
         public void SetView(Location location) => SetView(location, zoom);
 
         public void SetView(Location location, double zoomLevel)
         {
             center = new Location(location.Latitude, location.Longitude);
             zoom = Clamp(zoomLevel, MinZoomLevel, MaxZoomLevel);
-            Refresh();
+            InvalidateArrange();
         }
 
         public void SetZoomLevel(double zoomLevel)
         {
             zoom = Clamp(zoomLevel, MinZoomLevel, MaxZoomLevel);
-            Refresh();
+            InvalidateArrange();
         }
 
         /// <summary>
@@ -162,24 +143,8 @@ namespace Bing.Maps
 
         public void Dispose()
         {
-            disposed = true;
             Children.Clear();
             Background = null;
-        }
-
-        private void Refresh()
-        {
-            if (disposed)
-                return;
-            InvalidateArrange();
-            if (ActualWidth <= 0 || ActualHeight <= 0 || string.IsNullOrEmpty(Credentials))
-                return;
-            var uri = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                "http{0}://dev.virtualearth.net/REST/v1/Imagery/Map/{1}/{2},{3}/{4}?mapSize={5},{6}&key={7}{8}",
-                UseHttps ? "s" : "", mapType == MapType.Road ? "Road" : "AerialWithLabels", center.Latitude, center.Longitude,
-                (int)Math.Round(zoom), (int)Math.Min(ActualWidth, 2000), (int)Math.Min(ActualHeight, 1500), Credentials,
-                string.IsNullOrEmpty(Culture) ? "" : "&culture=" + Culture);
-            Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(uri)), Stretch = Stretch.None };
         }
 
         private double WorldSize() => TileSize * Math.Pow(2, Math.Round(zoom));

@@ -47,7 +47,7 @@ namespace GALDELIX.Interface {
             // The saved mode picks the starting view, as the attachment previews do: a missing or
             // "scheme" mode is the road map.
             var maptype = (string)StaticObjects.AppSet["Settings_MapMode"];
-            map = new Bing.Maps.Map { Credentials = (string)Application.Current.Resources["MapsKey"], Culture = Windows.Globalization.ApplicationLanguages.PrimaryLanguageOverride, UseHttps = API.Https, MapType = maptype == null || maptype == "scheme" ? MapType.Road : MapType.Aerial };
+            map = new Bing.Maps.Map { MapType = maptype == null || maptype == "scheme" ? MapType.Road : MapType.Aerial };
             map_cont = new Grid { Margin = new Thickness(0, 108, 0, 0), Children = { map } };
             modes = new ComboBox { Header = Localizations.MapsMode, Width = 200, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 40, 60, 0), Style = (Style)Application.Current.Resources["ComboBoxStyleLight"] };
             Functions.SetupComboBox(modes, new[] { Localizations.Scheme, Localizations.Satellite }, maptype == null || maptype == "scheme" ? 0 : 1);
