@@ -44,6 +44,23 @@ namespace GALDELIX.Common.Core
             return (string)await Validations.CaptchaWork(result, method, pars, StaticObjects.AuthSession);
         }
 
+        async static Task<string> AuthSessionAsync(string login, string password, string captcha_key = null, string captcha_sid = null)
+        {
+            var url =
+                $"https://oauth.vk.com/token?grant_type=password&scope=nohttps&client_id={Application.Current.Resources["AppId"]}&client_secret={Application.Current.Resources["AppSecret"]}&username={WebUtility.UrlEncode(login)}&password={WebUtility.UrlEncode(password)}&{((Version != " ") ? "v=" + Version + "&" : "")}lang={Lang}";
+            if (captcha_key != null)
+                url += $"&captcha_sid={captcha_sid}&captcha_key={captcha_key}";
+            var response = await Client.GetAsync(url);
+            var requestresult = await response.Content.ReadAsStringAsync();
+            return requestresult;
+        }
+
+        /// <summary>
+        /// Signs in with a login and password; the reply holds the token or the error (see
+        /// AuthSessionAsync).
+        /// </summary>
+        public static Task<string> Authorize(string login, string password, string captcha_key = null, string captcha_sid = null) => AuthSessionAsync(login, password, captcha_key, captcha_sid);
+
         /// <summary>
         /// Runs a method whose reply is only a success: true when the reply carries no error.
         /// The error's text is shown while the page that asked is still the one on screen.
@@ -87,17 +104,6 @@ namespace GALDELIX.Common.Core
             var saved = Newtonsoft.Json.Linq.JToken.Parse(await photos.saveMessagesPhoto((string)result["server"], (string)result["photo"], (string)result["hash"], null));
             await file.DeleteAsync();
             return new Newtonsoft.Json.Linq.JObject { ["photo"] = saved["response"][0] };
-        }
-
-        public async static Task<string> Authorize(string login, string password, string captcha_key = null, string captcha_sid = null)
-        {
-            var url =
-                $"https://oauth.vk.com/token?grant_type=password&scope=nohttps&client_id={Application.Current.Resources["AppId"]}&client_secret={Application.Current.Resources["AppSecret"]}&username={WebUtility.UrlEncode(login)}&password={WebUtility.UrlEncode(password)}&{((Version != " ") ? "v=" + Version + "&" : "")}lang={Lang}";
-            if (captcha_key != null)
-                url += $"&captcha_sid={captcha_sid}&captcha_key={captcha_key}";
-            var response = await Client.GetAsync(url);
-            var requestresult = await response.Content.ReadAsStringAsync();
-            return requestresult;
         }
 
         public static partial class wall
