@@ -688,7 +688,7 @@ namespace GALDELIX.Interface.News
                     tip = tip.Insert(40, Environment.NewLine);
                 if (tip.Length > 100)
                     tip = tip.Substring(0, 100) + "...";
-                tip += Environment.NewLine + Functions.GetPadegedPhrase((int)a["votes"], Localizations.vote1, Localizations.vote2, Localizations.vote3) + " (" + Math.Round((double)a["rate"], 2) + "%)";
+                tip += Environment.NewLine + (int)a["votes"] + " " + Declination.GetDeclination((int)a["votes"], DeclinationCase.Human, Declination.DeclinationWord.Vote) + " (" + Math.Round((double)a["rate"], 2) + "%)";
                 ToolTipService.SetToolTip(result, tip);
                 // With a null poll token, rows are shown as plain text with no tap handler.
                 if (json == null)
