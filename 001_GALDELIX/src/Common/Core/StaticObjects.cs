@@ -47,6 +47,10 @@ namespace GALDELIX.Common.Core {
 		public static string NewStickers;
 		public static NewsPage newsPage;
 		public static MessagesPage messagesPage;
+		/// <summary>
+		/// The messages page the frame shows, else the shared one (messagesPage).
+		/// </summary>
+		public static MessagesPage MessagesPage => (RootFrame != null && RootFrame.HasCurrentPage ? RootFrame.CurrentPage.Page as MessagesPage : null) ?? messagesPage;
 		public static FontFamily SegoeUISymbol => _SegoeUISymbol;
 		/// <summary>
 		/// Set while the window is too narrow for the messages page to show the list and the
@@ -65,6 +69,19 @@ namespace GALDELIX.Common.Core {
 		/// The window's thread, whose key events the pages listen to.
 		/// </summary>
 		public static CoreDispatcher Dispatcher => Windows.UI.Xaml.Window.Current.CoreWindow.Dispatcher;
+		/// <summary>
+		/// The window's key events (Dispatcher.AcceleratorKeyActivated). Pages add their handler on
+		/// every visit; a handler added again is held once.
+		/// </summary>
+		public static event Windows.Foundation.TypedEventHandler<CoreDispatcher, AcceleratorKeyEventArgs> AcceleratorKeyActivated
+		{
+			add { Dispatcher.AcceleratorKeyActivated -= value; Dispatcher.AcceleratorKeyActivated += value; }
+			remove { Dispatcher.AcceleratorKeyActivated -= value; }
+		}
+		/// <summary>
+		/// Shows the back arrow of the bar while there is a page to go back to.
+		/// </summary>
+		public static void ActivateBackButtons(Bar bar) => Bar.CheckTopButton();
 
 		private static Grid _root;
 		/// <summary>
