@@ -55,6 +55,41 @@ namespace GALDELIX.Common.Controls
     public ItemsViewContainers ItemsControlObject => new ItemsViewContainers(_itemsCollection);
 
     /// <summary>
+    /// The shown items as one collection (a copy). Setting a collection of items shows them in
+    /// place of the present ones; anything else, e.g. an empty string, leaves the view empty.
+    /// </summary>
+    public object ItemsSource
+    {
+      get { return _itemsCollection.ToList(); }
+      set
+      {
+        ClearItems();
+        var items = value as IEnumerable<ItemsViewItem>;
+        if (items != null)
+          AddItems(items.ToList());
+      }
+    }
+
+    /// <summary>
+    /// Makes the item of an index, for ItemsCount.
+    /// </summary>
+    public Func<int, ItemsViewItem> ItemGetter { get; set; }
+
+    /// <summary>
+    /// The number of items. Setting it shows ItemGetter's items 0 .. value - 1 in place of the
+    /// present ones.
+    /// </summary>
+    public int ItemsCount
+    {
+      get { return _itemsCollection.Count; }
+      set
+      {
+        ClearItems();
+        AddItems(Enumerable.Range(0, value).Select(ItemGetter).ToList());
+      }
+    }
+
+    /// <summary>
     /// The item showing the message with the given id, or null.
     /// </summary>
     public ItemsViewItem GetByContent(int id)

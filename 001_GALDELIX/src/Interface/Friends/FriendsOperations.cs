@@ -164,6 +164,7 @@ namespace GALDELIX.Interface.Friends
                 // plays.
                 await Task.Delay(200);
                 page.list.RemoveItems(items);
+                items.ForEach(i => page.current_list.Remove((string)i.Content.Tag));
                 page.CheckNuller();
                 // The server call comes after the local removal, so the rows are gone even if the
                 // request fails; errors are swallowed and not restored.

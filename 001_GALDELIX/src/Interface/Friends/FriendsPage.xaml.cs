@@ -26,8 +26,8 @@ namespace GALDELIX.Interface.Friends
         public int search_session;
         public int current_list_session;
 
-        private string _current_list = "_all";
-        public string current_list
+        private FriendsList _current_list = "_all";
+        public FriendsList current_list
         {
             set
             {
@@ -48,6 +48,16 @@ namespace GALDELIX.Interface.Friends
         public string suggestions;
         public TextBlock online_list_count;
 
+        // The names FriendsSearch gives the parts of the page: the box, the lists a query stands
+        // in place of, the view of its results and their list, and the query and count shown
+        // after the header while it runs.
+        public TextBox search_box => searcher.Box;
+        public ScrollViewer search_home_menu => viewer;
+        public ScrollViewer search_header => viewer_search;
+        public ItemsView search_list => list_search;
+        public readonly TextBlock search_result_status = new TextBlock { Visibility = Visibility.Collapsed };
+        public readonly TextBlock search_result_total = new TextBlock { Visibility = Visibility.Collapsed };
+
         private bool loaded;
 
         public FriendsPage()
@@ -65,7 +75,6 @@ namespace GALDELIX.Interface.Friends
         private void InitializeContent()
         {
             header_s.Text = Localizations.Friends;
-            nuller_search.Text = Localizations.NoResults;
             searcher.Hint = Localizations.StartTypingTheName;
             // The fixed tiles get no list id, so GetList gives them no ListSelected tap and
             // ActualListsSelection skips them.
@@ -111,6 +120,21 @@ namespace GALDELIX.Interface.Friends
             btn_add.Content = "\uE109";
             btn_clear.Tag = Localizations.ClearSelection;
             btn_clear.Content = "\uE26A";
+
+            // The query and its count of friends stand after the header, where the sub header is
+            // while no search runs.
+            search_result_status.Margin = new Thickness(20, 14, 0, 0);
+            search_result_status.FontSize = 21.333;
+            search_result_status.CharacterSpacing = 10;
+            search_result_status.FontWeight = FontWeights.Light;
+            search_result_status.Foreground = Brushes.VK_139_143_148;
+            search_result_total.Margin = new Thickness(20, 20, 0, 0);
+            search_result_total.FontSize = 14.667;
+            search_result_total.CharacterSpacing = 20;
+            search_result_total.FontWeight = FontWeights.SemiBold;
+            search_result_total.Foreground = Brushes.VK_139_143_148;
+            ((Panel)header_s.Parent).Children.Add(search_result_status);
+            ((Panel)header_s.Parent).Children.Add(search_result_total);
 
             viewer_content.Height = viewer_search_content.Height = StaticObjects.Window.Height - 144;
             searcher.Box.TextChanged += SearcherBoxOnTextChanged;
@@ -292,6 +316,17 @@ namespace GALDELIX.Interface.Friends
 
         private void SearcherBoxOnTextChanged(object o, TextChangedEventArgs e)
         {
+            // A query puts the search view in place of the lists and titles the header Search;
+            // BoxOnTextChanged brings the lists back once the box is emptied.
+            var searching = searcher.Box.Text.Trim() != "";
+            if (searching)
+            {
+                search_home_menu.Visibility = Visibility.Collapsed;
+                search_header.Visibility = Visibility.Visible;
+            }
+            header_s.Text = searching ? Localizations.Search : Localizations.Friends;
+            proheader.Visibility = searching ? Visibility.Collapsed : Visibility.Visible;
+            CheckHeaderButton();
             FriendsSearch.BoxOnTextChanged(this, o);
         }
 
@@ -413,6 +448,7 @@ namespace GALDELIX.Interface.Friends
                     // A response from users.get is a bare array, while friends.get wraps its users
                     // in "items". Both shapes are accepted.
                     list.AddItems(((JArray)(parsed[top].Type == JTokenType.Array ? parsed[top] : parsed[top]["items"])).Select(f => new ItemsViewItem { FixedWidth = 360, FixedHeight = 120, Content = FriendsObjects.GetFriend(f, current_list, hoverPressed, selected_friends, uid, this, true, true) }).ToList());
+                    current_list.AddRange(parsed[top].Type == JTokenType.Array ? parsed[top] : parsed[top]["items"]);
                     progress_b.Visibility = Visibility.Collapsed;
                     CheckNuller();
                     proload.Offset += partion;
@@ -555,7 +591,7 @@ namespace GALDELIX.Interface.Friends
                             {
                                 // The phone book is fetched whole, with no count or offset.
                                 // count_l = 1 then turns paging off after this first page.
-                                var runlist = await GALDELIX.Common.Core.API.friends.get(null, "hints", null, null, "contacts,photo_100,photo_max", null);
+                                var runlist = await GALDELIX.Common.Core.API.friends.get(null, "hints", null, null, "contacts,photo_100,photo_max");
                                 res = Newtonsoft.Json.Linq.JToken.Parse(runlist)["response"]["items"];
                                 count_l = 1;
                                 // Friends are kept only if at least one phone field holds a digit.
@@ -614,6 +650,7 @@ namespace GALDELIX.Interface.Friends
 
                 if (sgidss != current_list_session) return;
                 list.AddItems(((JArray)(res)).Select(f => new ItemsViewItem { FixedWidth = 360, FixedHeight = 120, Content = FriendsObjects.GetFriend(f, current_list, hoverPressed, selected_friends, uid, this, true, true) }).ToList());
+                current_list.AddRange(res);
                 progress_b.Visibility = Visibility.Collapsed;
                 // The first load of another user's followers animates all three columns, like
                 // CreateInfo does. Otherwise a first page enters as new content, and later pages
@@ -818,6 +855,7 @@ namespace GALDELIX.Interface.Friends
                             GALDELIX.Common.Helpers.Animations.ElementRemovedAnimation(new List<ItemsViewItem> { item_content });
                             await Task.Delay(200);
                             page_w.ein.list.RemoveItem(item_content);
+                            page_w.ein.current_list.Remove((string)(page_w.r.Type == JTokenType.Integer ? page_w.r : page_w.r["user_id"]));
                             if (fol_counter != null)
                                 fol_counter.Text = (int.Parse(fol_counter.Text) - 1).ToString();
                             FriendsRequests.CheckHeights(page_w.ein.list);
@@ -835,6 +873,8 @@ namespace GALDELIX.Interface.Friends
                 {
                     list_cont.Visibility = Visibility.Visible;
                     list.AddItems(list_i);
+                    // The users of the cards, without the mutual friends loaded beside them.
+                    current_list.AddRange(j1.Where(us => j0["items"].Any(r => (string)(r.Type == JTokenType.Integer ? r : r["user_id"]) == (string)us["id"])));
                     FriendsRequests.CheckHeights(list);
                     progress_b.Visibility = Visibility.Collapsed;
                     if (list_before == 0) GALDELIX.Common.Helpers.Animations.EnterContent(list_cont);
@@ -883,7 +923,7 @@ namespace GALDELIX.Interface.Friends
                 var list_i = new List<ItemsViewItem>();
                 if (json == null)
                 {
-                    var resp = await API.friends.get(null, null, null, null, "photo_100,photo_max,bdate", null);
+                    var resp = await API.friends.get(null, null, null, null, "photo_100,photo_max,bdate");
                     var t_json = Newtonsoft.Json.Linq.JToken.Parse(resp);
                     json = t_json["response"];
                 }
@@ -982,6 +1022,7 @@ namespace GALDELIX.Interface.Friends
                     }
                     list_cont.Visibility = Visibility.Visible;
                     list.AddItems(list_i);
+                    current_list.AddRange(items);
                     GALDELIX.Common.Helpers.Animations.EnterContent(list_cont);
                     progress_b.Visibility = Visibility.Collapsed;
                     CheckNuller();

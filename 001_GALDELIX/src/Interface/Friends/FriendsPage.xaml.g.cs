@@ -78,19 +78,19 @@ namespace GALDELIX.Interface.Friends
 
             // The tree of FriendsPage.xaml, element by element, in document order.
             var __appBar = new global::GALDELIX.Common.Controls.AdvancedBar { ParentPage = this };
-            var __appBarPanel = new global::Windows.UI.Xaml.Controls.Grid();
-            __appBarPanel.Children.Add(this.btn_rename = new global::GALDELIX.Common.Controls.BarButton { Column = 0 });
-            __appBarPanel.Children.Add(this.btn_delete = new global::GALDELIX.Common.Controls.BarButton { Column = 1 });
-            __appBarPanel.Children.Add(this.btn_remove = new global::GALDELIX.Common.Controls.BarButton { Column = 1 });
-            __appBarPanel.Children.Add(this.btn_add = new global::GALDELIX.Common.Controls.BarButton { Column = 0 });
+            var __appBarPanel = new global::Windows.UI.Xaml.Controls.StackPanel { Orientation = global::Windows.UI.Xaml.Controls.Orientation.Horizontal };
+            __appBarPanel.Children.Add(this.btn_rename = new global::GALDELIX.Common.Controls.BarButton());
+            __appBarPanel.Children.Add(this.btn_delete = new global::GALDELIX.Common.Controls.BarButton());
+            __appBarPanel.Children.Add(this.btn_remove = new global::GALDELIX.Common.Controls.BarButton());
+            __appBarPanel.Children.Add(this.btn_add = new global::GALDELIX.Common.Controls.BarButton());
             __appBarPanel.Children.Add(this.btn_clear = new global::GALDELIX.Common.Controls.BarButton());
-            __appBar.Content = __appBarPanel;
+            // AdvancedBar hosts a Grid, so the panel of the XAML goes into one.
+            __appBar.Content = new global::Windows.UI.Xaml.Controls.Grid { Children = { __appBarPanel } };
 
-            var __root = new global::Windows.UI.Xaml.Controls.Grid { Background = global::GALDELIX.Common.Core.Brushes.VK_237_242_247 };
+            var __root = new global::Windows.UI.Xaml.Controls.Grid();
 
             this.viewer = new global::Windows.UI.Xaml.Controls.ScrollViewer
             {
-                Margin = new global::Windows.UI.Xaml.Thickness(0, 110, 0, 0),
                 HorizontalScrollMode = global::Windows.UI.Xaml.Controls.ScrollMode.Enabled,
                 HorizontalScrollBarVisibility = global::Windows.UI.Xaml.Controls.ScrollBarVisibility.Auto,
                 VerticalScrollMode = global::Windows.UI.Xaml.Controls.ScrollMode.Disabled,
@@ -99,14 +99,12 @@ namespace GALDELIX.Interface.Friends
             this.viewer_content = new global::Windows.UI.Xaml.Controls.Grid
             {
                 HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left,
-                Margin = new global::Windows.UI.Xaml.Thickness(80, 0, 60, 38),
                 Visibility = global::Windows.UI.Xaml.Visibility.Collapsed
             };
             this.column1 = new global::Windows.UI.Xaml.Controls.Grid
             {
                 HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left,
-                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Stretch,
-                Width = 274
+                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top
             };
             this.lists = new global::Windows.UI.Xaml.Controls.StackPanel();
             this.lists.Children.Add(this.search_friends = new global::Windows.UI.Xaml.Controls.Grid());
@@ -118,30 +116,17 @@ namespace GALDELIX.Interface.Friends
             this.requs = new global::Windows.UI.Xaml.Controls.Grid
             {
                 HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left,
-                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top,
-                Width = 400,
-                Margin = new global::Windows.UI.Xaml.Thickness(284, 2, 0, 0),
-                Visibility = global::Windows.UI.Xaml.Visibility.Collapsed
+                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top
             };
             this.requs.Children.Add(this.req_count = new global::Windows.UI.Xaml.Controls.TextBlock());
             this.requs.Children.Add(this.requests = new global::Windows.UI.Xaml.Controls.StackPanel());
             this.list_cont = new global::Windows.UI.Xaml.Controls.Grid
             {
                 HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left,
-                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Stretch,
-                Margin = new global::Windows.UI.Xaml.Thickness(694, 2, 0, 0),
-                Background = global::GALDELIX.Common.Core.Brushes.VK_White
+                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top
             };
             this.list_cont.Children.Add(this.list = new global::GALDELIX.Common.Controls.ItemsView());
-            this.list_cont.Children.Add(this.nuller = new global::Windows.UI.Xaml.Controls.TextBlock
-            {
-                Visibility = global::Windows.UI.Xaml.Visibility.Collapsed,
-                Margin = new global::Windows.UI.Xaml.Thickness(20, 21, 20, 0),
-                FontSize = 21.333,
-                CharacterSpacing = 10,
-                FontWeight = global::Windows.UI.Text.FontWeights.Light,
-                Foreground = global::GALDELIX.Common.Core.Brushes.VK_139_143_148
-            });
+            this.list_cont.Children.Add(this.nuller = new global::Windows.UI.Xaml.Controls.TextBlock { Visibility = global::Windows.UI.Xaml.Visibility.Collapsed });
             this.viewer_content.Children.Add(this.column1);
             this.viewer_content.Children.Add(this.requs);
             this.viewer_content.Children.Add(this.list_cont);
@@ -150,27 +135,14 @@ namespace GALDELIX.Interface.Friends
             this.viewer_search = new global::Windows.UI.Xaml.Controls.ScrollViewer
             {
                 Visibility = global::Windows.UI.Xaml.Visibility.Collapsed,
-                Margin = new global::Windows.UI.Xaml.Thickness(0, 110, 0, 0),
                 HorizontalScrollMode = global::Windows.UI.Xaml.Controls.ScrollMode.Enabled,
                 HorizontalScrollBarVisibility = global::Windows.UI.Xaml.Controls.ScrollBarVisibility.Auto,
                 VerticalScrollMode = global::Windows.UI.Xaml.Controls.ScrollMode.Disabled,
                 VerticalScrollBarVisibility = global::Windows.UI.Xaml.Controls.ScrollBarVisibility.Disabled
             };
-            this.viewer_search_content = new global::Windows.UI.Xaml.Controls.Grid
-            {
-                HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left,
-                Background = global::GALDELIX.Common.Core.Brushes.VK_White
-            };
+            this.viewer_search_content = new global::Windows.UI.Xaml.Controls.Grid { HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Left };
             this.viewer_search_content.Children.Add(this.list_search = new global::GALDELIX.Common.Controls.ItemsView());
-            this.viewer_search_content.Children.Add(this.nuller_search = new global::Windows.UI.Xaml.Controls.TextBlock
-            {
-                Visibility = global::Windows.UI.Xaml.Visibility.Collapsed,
-                Margin = new global::Windows.UI.Xaml.Thickness(20, 21, 20, 0),
-                FontSize = 21.333,
-                CharacterSpacing = 10,
-                FontWeight = global::Windows.UI.Text.FontWeights.Light,
-                Foreground = global::GALDELIX.Common.Core.Brushes.VK_139_143_148
-            });
+            this.viewer_search_content.Children.Add(this.nuller_search = new global::Windows.UI.Xaml.Controls.TextBlock { Visibility = global::Windows.UI.Xaml.Visibility.Collapsed });
             this.viewer_search.Content = this.viewer_search_content;
 
             this.header_cont = new global::Windows.UI.Xaml.Controls.Grid
@@ -180,37 +152,19 @@ namespace GALDELIX.Interface.Friends
                 Margin = new global::Windows.UI.Xaml.Thickness(80, 47, 0, 0)
             };
             var __headerPanel = new global::Windows.UI.Xaml.Controls.StackPanel { Orientation = global::Windows.UI.Xaml.Controls.Orientation.Horizontal };
-            __headerPanel.Children.Add(this.header_s = new global::Windows.UI.Xaml.Controls.TextBlock
-            {
-                FontSize = 36.667,
-                CharacterSpacing = 10,
-                FontWeight = global::Windows.UI.Text.FontWeights.Light,
-                Foreground = global::GALDELIX.Common.Core.Brushes.VK_58_72_89
-            });
-            __headerPanel.Children.Add(this.proheader = new global::Windows.UI.Xaml.Controls.TextBlock
-            {
-                Margin = new global::Windows.UI.Xaml.Thickness(20, 14, 0, 0),
-                TextTrimming = global::Windows.UI.Xaml.TextTrimming.CharacterEllipsis,
-                FontSize = 21.333,
-                CharacterSpacing = 10,
-                FontWeight = global::Windows.UI.Text.FontWeights.Light,
-                Foreground = global::GALDELIX.Common.Core.Brushes.VK_139_143_148
-            });
+            __headerPanel.Children.Add(this.header_s = new global::Windows.UI.Xaml.Controls.TextBlock());
+            __headerPanel.Children.Add(this.proheader = new global::Windows.UI.Xaml.Controls.TextBlock());
             this.header_cont.Children.Add(__headerPanel);
 
             this.searcher = new global::GALDELIX.Common.Controls.PageSearchBox
             {
                 HorizontalAlignment = global::Windows.UI.Xaml.HorizontalAlignment.Right,
-                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top,
-                Margin = new global::Windows.UI.Xaml.Thickness(80, 51, 60, 0)
+                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top
             };
             this.progress_b = new global::Windows.UI.Xaml.Controls.ProgressBar
             {
                 IsIndeterminate = true,
-                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top,
-                MinHeight = 5,
-                Margin = new global::Windows.UI.Xaml.Thickness(0, 2, 0, 0),
-                Style = (global::Windows.UI.Xaml.Style)global::Windows.UI.Xaml.Application.Current.Resources["ProgressBarStyleCustom"]
+                VerticalAlignment = global::Windows.UI.Xaml.VerticalAlignment.Top
             };
 
             __root.Children.Add(this.viewer);
