@@ -8,7 +8,7 @@ namespace GALDELIX.Common.Controls
     /// <summary>
     /// Button of an AdvancedBar: Content is the Segoe UI Symbol glyph and Tag the label written
     /// under it. Column places the button in the bar, 100 units to a column, so a page moves a
-    /// button into the place of one it hides.
+    /// button into the place of one it hides (not in a StackPanel, which places it itself).
     /// </summary>
     public sealed class BarButton : Button
     {
@@ -34,7 +34,10 @@ namespace GALDELIX.Common.Controls
             set
             {
                 column = value;
-                Margin = new Thickness(value * ColumnWidth, Margin.Top, Margin.Right, Margin.Bottom);
+                // A StackPanel already stands its buttons side by side: there the column moves
+                // nothing.
+                if (!(Parent is StackPanel))
+                    Margin = new Thickness(value * ColumnWidth, Margin.Top, Margin.Right, Margin.Bottom);
             }
         }
 
