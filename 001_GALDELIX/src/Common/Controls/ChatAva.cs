@@ -84,6 +84,15 @@ namespace GALDELIX.Common.Controls
             this.SetImages(b[0], b[1], b[2], b[3]);
         }
 
+        /// <summary>
+        /// The first picture; set, it is shown alone (SetImages with one picture).
+        /// </summary>
+        public BitmapImage Source
+        {
+            get { return GetImages()[0]; }
+            set { SetImages(value, null, null, null); }
+        }
+
         public BitmapImage[] GetImages()
         {
             var b = new BitmapImage[4];

@@ -1476,6 +1476,33 @@ namespace GALDELIX.Interface.Messages
             catch { }
         }
 
+        /// <summary>
+        /// A message typed and not sent: the conversation it is typed in and its text.
+        /// </summary>
+        public sealed class NewMessage
+        {
+            public ConvId ConversationId;
+            public string Clipboard;
+        }
+
+        /// <summary>
+        /// The drafts SaveInputed keeps, one for each conversation that has one.
+        /// </summary>
+        public static IEnumerable<NewMessage> GetNewMessages()
+        {
+            foreach (var pair in StaticObjects.AppSet.Where(p => p.Key.StartsWith("Account_Inputing") && p.Value is string[]))
+            {
+                // The rest of the key is ConvIdToString's "chat_", "dialog_" or "email_" and the id.
+                string key = pair.Key.Substring("Account_Inputing".Length);
+                string kind = key.Remove(key.IndexOf('_'));
+                yield return new NewMessage
+                {
+                    ConversationId = new ConvId { Id = key.Substring(kind.Length + 1), Type = kind == "chat" ? ConvType.Chat : kind == "dialog" ? ConvType.Dialog : ConvType.Email },
+                    Clipboard = ((string[])pair.Value)[0]
+                };
+            }
+        }
+
         private static string ConvIdToString(ConvId id)
         {
             // The key has the form "chat_", "dialog_" or "email_" followed by the id. It is used

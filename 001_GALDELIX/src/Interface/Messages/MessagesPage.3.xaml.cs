@@ -21,7 +21,12 @@ namespace GALDELIX.Interface.Messages
 {
     public sealed partial class MessagesPage: AdvancedPage
     {
-        public async void LoadBody()
+        /// <summary>
+        /// Loads the next page of older messages of the open conversation (UpdateBody).
+        /// </summary>
+        public void LoadBody() => UpdateBody();
+
+        public async void UpdateBody()
         {
             bool failed = false;
             try

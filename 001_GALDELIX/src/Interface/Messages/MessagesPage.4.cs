@@ -21,7 +21,12 @@ namespace GALDELIX.Interface.Messages
     public sealed partial class MessagesPage : Common.Controls.AdvancedPage
     {
         #region Conversation
-        public async void UpdateConversation(ConvId convId, bool addNew = true, bool cached = false)
+        /// <summary>
+        /// Refreshes a conversation: its row in the list and, when it is open, its header (UploadConversation).
+        /// </summary>
+        public void UpdateConversation(ConvId convId, bool addNew = true, bool cached = false) => UploadConversation(convId, addNew, cached);
+
+        private async void UploadConversation(ConvId convId, bool addNew = true, bool cached = false)
         {
             // Redraws the open conversation's body when this refresh is for it and adds it anew,
             // or whenever cached data is requested.
