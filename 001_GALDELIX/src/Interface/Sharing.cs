@@ -26,6 +26,7 @@ using Windows.UI.Core;
 using Windows.Storage.FileProperties;
 using System.Threading;
 using Windows.UI.ViewManagement;
+using GALDELIX.UI;
 
 namespace GALDELIX.Interface
 {
@@ -59,7 +60,8 @@ namespace GALDELIX.Interface
                 Background = Brushes.VK_Transparent,
                 Foreground = Brushes.VK_29_33_36,
                 BorderThickness = new Thickness(0),
-                Style = (Style)Application.Current.Resources["TboxMessage"]
+                Style = StaticObjects.RootPage.Resources
+                    .Get<Style>("TboxMessage", Strings.Styles)
             };
             this.send = new Button()
             {
@@ -177,15 +179,14 @@ namespace GALDELIX.Interface
                 // The share window shows the form over its whole width.
                 this.fly = new AdvancedFlyout
                 {
-                    Content = content,
-                    Width = StaticObjects.Window.Width
+                    UIContent = content,
+                    IsFullWindow = true
                 };
             }
             else
             {
                 // In the app the form stands in a flyout of its own, which a tap outside closes.
-                this.fly = new AdvancedFlyout { Content = content, Width = StaticObjects.Window.Width >= 500 ? 480 : StaticObjects.Window.Width };
-                AdvancedFlyout current = this.fly;
+                AdvancedFlyout current = new AdvancedFlyout { UIContent = content, Width = StaticObjects.Window.Width >= 500 ? 480 : StaticObjects.Window.Width };
                 // Blocks the UI thread for 250 ms before changing the hosting popup.
                 Task.Delay(250).Wait();
                 current.IsLightDismissEnabled = true;
@@ -197,6 +198,7 @@ namespace GALDELIX.Interface
                         this.completed = true;
                 };
                 InputPane.GetForCurrentView().Showing += PaneOnShowing;
+                this.fly = (content.GetParent() as Grid).GetParent() as AdvancedFlyout;
             }
             // Back leaves the form without sending.
             fly.BackClick += are;

@@ -104,6 +104,33 @@ namespace GALDELIX.Common.Controls {
     }
 
     /// <summary>
+    /// Content held by the body itself, in the place of the bordered Content under the header.
+    /// </summary>
+    public FrameworkElement UIContent {
+      get {
+        return body.Children[1] as FrameworkElement;
+      }
+
+      set {
+        value.Margin = border.Margin;
+        body.Children[1] = value;
+      }
+    }
+
+    /// <summary>
+    /// The panel spans the whole window; off, it takes the width it is built with.
+    /// </summary>
+    public bool IsFullWindow {
+      get {
+        return Width >= StaticObjects.Window.Width;
+      }
+
+      set {
+        Width = value ? StaticObjects.Window.Width : 346;
+      }
+    }
+
+    /// <summary>
     /// Slides the body off screen and closes the popup only after the delay, so the slide can
     /// finish first.
     /// </summary>

@@ -54,6 +54,32 @@ namespace GALDELIX.Common.Core
 		}
 
 		/// <summary>
+		/// The element holding this one: its logical parent, else its parent in the visual tree.
+		/// </summary>
+		public static FrameworkElement GetParent(this FrameworkElement element)
+		{
+			return element.Parent as FrameworkElement ?? VisualTreeHelper.GetParent(element) as FrameworkElement;
+		}
+
+		/// <summary>
+		/// The resource under key, looked up as XAML does, from these resources out to the app's;
+		/// at each level the merged dictionary named dictionary (its Source ends with
+		/// "/dictionary.xaml") is searched first. Null when no level holds it.
+		/// </summary>
+		public static T Get<T>(this ResourceDictionary resources, string key, string dictionary) where T : class
+		{
+			foreach (var level in new[] { resources, Application.Current.Resources })
+			{
+				var named = level.MergedDictionaries.FirstOrDefault(d => d.Source != null && d.Source.AbsolutePath.EndsWith("/" + dictionary + ".xaml", StringComparison.OrdinalIgnoreCase));
+				if (named != null && named.ContainsKey(key))
+					return named[key] as T;
+				if (level.ContainsKey(key))
+					return level[key] as T;
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Returns the display scale in percent. With custom scaling on, the ResolutionScale enum's
 		/// numeric value is used directly ("D" format), e.g. Scale140Percent gives 140. Otherwise
 		/// only 100 and 140 are recognised, and every other scale falls through to 180.

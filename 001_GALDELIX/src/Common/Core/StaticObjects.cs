@@ -90,6 +90,10 @@ namespace GALDELIX.Common.Core {
 		/// and bar is added after.
 		/// </summary>
 		public static Grid root => _root ?? (_root = CreateRoot());
+		/// <summary>
+		/// The window's root, which holds the pages: its resources are the ones every page sees.
+		/// </summary>
+		public static Grid RootPage => root;
 
 		private static Grid CreateRoot()
 		{

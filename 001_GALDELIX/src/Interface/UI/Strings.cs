@@ -10,6 +10,11 @@ namespace GALDELIX.UI
     public static class Strings
     {
         /// <summary>
+        /// The name of the app's dictionary of styles, for ResourceDictionary.Get.
+        /// </summary>
+        public const string Styles = "Styles";
+
+        /// <summary>
         /// The query as a search matches it against lower-cased names: trimmed, lower case, each
         /// run of white space made one space. "  Ivan   Pe " gives "ivan pe"; a blank box gives "".
         /// </summary>
