@@ -773,6 +773,26 @@ namespace GALDELIX.Common.Controls
     public virtual double FixedHeight { get; set; }
     public virtual bool IsDecorative { get; set; }
     private Grid _content = new Grid();
+    private Helpers.LongRightTapped _hold;
+
+    /// <summary>
+    /// A tap on the item's content (the content it has when the handler is added).
+    /// </summary>
+    public event Windows.UI.Xaml.Input.TappedEventHandler Tapped
+    {
+      add { _content.Tapped += value; }
+      remove { _content.Tapped -= value; }
+    }
+
+    /// <summary>
+    /// A long press or a right click on the item's content (the content it has when the first
+    /// handler is added).
+    /// </summary>
+    public event RoutedEventHandler Holding
+    {
+      add { (_hold ?? (_hold = new Helpers.LongRightTapped(_content))).Holding += value; }
+      remove { if (_hold != null) _hold.Holding -= value; }
+    }
 
     public Grid Content
     {

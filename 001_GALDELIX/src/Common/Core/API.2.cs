@@ -8,6 +8,25 @@ using System.Threading.Tasks;
 
 namespace GALDELIX.Common.Core {
     public static partial class API {
+        /// <summary>
+        /// Methods whose reply comes back read: the items of its response.
+        /// </summary>
+        public static class g {
+            public static class audio {
+                public static async Task<GALDELIX.Common.Types.ApiItems> searchAsync(string q) {
+                    return new GALDELIX.Common.Types.ApiItems(Newtonsoft.Json.Linq.JToken.Parse(await RunAsync("audio.search", new Dictionary<string, string> {
+                                     { "q", q },
+                    }))["response"]);
+                }
+            }
+            public static class video {
+                public static async Task<GALDELIX.Common.Types.ApiItems> searchAsync(string q) {
+                    return new GALDELIX.Common.Types.ApiItems(Newtonsoft.Json.Linq.JToken.Parse(await RunAsync("video.search", new Dictionary<string, string> {
+                                     { "q", q },
+                    }))["response"]);
+                }
+            }
+        }
         public static partial class audio {
             /// <summary>
             /// Every method here passes its arguments to RunAsync unchanged and returns its reply

@@ -54,6 +54,11 @@ namespace GALDELIX.Interface.Picker
 		private bool comment;
 		public PageSearchBox searcher;
 
+		/// <summary>
+		/// The list the search fills.
+		/// </summary>
+		public ItemsView mediaList_Search => list_search;
+
 		public readonly Proload proload = new Proload();
 		public readonly Proload proload_search = new Proload();
 

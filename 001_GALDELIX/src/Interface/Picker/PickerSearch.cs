@@ -7,9 +7,9 @@ using GALDELIX.Common.Controls;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
 using Windows.Storage;
-using System.Collections.Generic;
 using System.Linq;
 using GALDELIX.Common;
+using GALDELIX.Common.Types;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Interface.Audios;
@@ -26,8 +26,7 @@ namespace GALDELIX.Interface.Picker
         /// </summary>
         public static async void BoxOnTextChanged(PickerPage page, object se)
         {
-            // Further pages of the same search come with no sender, and read the search box.
-            var box = se as TextBox ?? page.searcher.Box;
+            var box = se as TextBox;
 
             var text = box.Text;
             // Queries longer than two characters wait 20 ms, shorter ones 200 ms.
@@ -39,23 +38,20 @@ namespace GALDELIX.Interface.Picker
             // the newer text.
             if (box.Text != text) return;
 
-            // A new query starts over; an empty one goes back to the user's own list.
-            var session = se != null ? ++page.search_session : page.search_session;
-            if (se != null)
-            {
-                page.list_search.ClearItems();
-                page.proload_search.Offset = 0;
-            }
+            // An empty query goes back to the user's own list; a reply that comes after a newer
+            // query started is dropped.
+            var session = ++page.search_session;
             page.viewer.Visibility = text == "" ? Visibility.Visible : Visibility.Collapsed;
             page.viewer_search.Visibility = text == "" ? Visibility.Collapsed : Visibility.Visible;
             page.progress_b.Visibility = text == "" ? Visibility.Collapsed : Visibility.Visible;
             if (text == "")
             {
+                page.mediaList_Search.ItemsSource = null;
                 page.CheckNuller();
                 return;
             }
-
-            var search = JToken.Parse(await API.execute.run("return API." + (page.mode == "audio" ? "audio" : "video") + ".search({q:\"" + Functions.PrepareForExecute(text) + "\",count:" + page.partion + ",offset:" + page.proload_search.Offset + "});"))["response"];
+            
+            var search = page.mode == "video" ? await API.g.video.searchAsync(text) : await API.g.audio.searchAsync(text);
             if (session != page.search_session) return;
 
             // The recent-search type follows page.mode: "audio" is recorded as Audio, any other
@@ -67,39 +63,28 @@ namespace GALDELIX.Interface.Picker
             al.DoParse = token => page.mode == "video" ? (ItemsViewItem)VideosVideo.Create(token, page, false, page.hoverPressed, "unknown", true) : AudiosAudio.GetAudio(token, false, page.hoverPressed, null);
                 
 
-            for (var i = 0; i < search["items"].Count(); i++)
+            for (var i = 0; i < search.items.Count; i++)
             {
-                var jt = search["items"][i];
+                var jt = search.items[i];
 
-                ItemsViewItem cc = al.DoParse(jt);
+                ItemsViewItem cc = page.mode=="video"? (ItemsViewItem)VideosVideo.Create(jt, page, false, page.hoverPressed, "unknown", true): AudiosAudio.GetAudio(jt, false, page.hoverPressed);
 
                 // Tapping and holding both go to page.OnHolding, so either gesture selects the
                 // entry.
-                cc.Content.Tapped += (o, e) => page.OnHolding(cc);
-                new LongRightTapped(cc.Content).Holding += (o, e) => page.OnHolding(cc);
+                cc.Tapped += (o, e) => page.OnHolding(cc);
+                cc.Holding += (o, e) => page.OnHolding(cc);
                 al.Add(cc);
             }
 
-            var count = page.list_search.ItemsCollection.Count;
-            page.list_search.AddItems(al);
+            page.mediaList_Search.ItemsSource = al;
             if (page.mode == "video")
                 VideosCompress.CheckHeights(page.list_search, "items", page.viewer.Margin.Top, page.viewer_content.Margin.Bottom + page.viewer.Margin.Bottom, true, 206, 208);
             else
                 VideosCompress.CheckHeights(page.list_search, "items", page.viewer.Margin.Top, page.viewer_content.Margin.Bottom + 120, false, 73, 75);
-            Animations.ItemsViewAdding(page.list_search, count == 0 ? -1 : count);
-            page.proload_search.Offset += page.partion;
-            page.proload_search.Can = (int)search["count"] > page.proload_search.Offset;
+            Animations.ItemsViewAdding(page.list_search, -1);
             page.progress_b.Visibility = Visibility.Collapsed;
             page.CheckNuller();
         }
-    }
-
-    /// <summary>
-    /// Items of an API list, made from their JSON by DoParse.
-    /// </summary>
-    public sealed class ApiList<T> : List<T>
-    {
-        public Func<JToken, T> DoParse;
     }
 
     /// <summary>
