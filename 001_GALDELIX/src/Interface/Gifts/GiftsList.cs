@@ -370,9 +370,9 @@ namespace GALDELIX.Interface.Gifts
 
             profile.Tapped += (object o, TappedRoutedEventArgs e) =>
             {
-                // Opens the sender's profile by id, leaving the list closed behind it.
+                // Opens the sender's profile by id.
                 CloseManage(mg_popup, manage_popup, manage_back, false);
-                StaticObjects.RootFrame.Navigate(typeof(ProfilePage), id);
+                Locator.Show(id, null);
             };
 
             // The delete menu is added only when the list belongs to the signed-in user.
