@@ -248,6 +248,11 @@ namespace GALDELIX.Common.Controls
         {
             public NavigationMode NavigationMode { get; internal set; }
             public object Parameter { get; internal set; }
+            /// <summary>
+            /// The part of the page a navigation asks for by name, when its parameter is text
+            /// (e.g. "camera" or "file" on the videos page); null otherwise.
+            /// </summary>
+            public string Page => Parameter as string;
         }
 
         public sealed class Moves

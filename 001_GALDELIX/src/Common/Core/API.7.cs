@@ -106,6 +106,33 @@ namespace GALDELIX.Common.Core
             return new Newtonsoft.Json.Linq.JObject { ["photo"] = saved["response"][0] };
         }
 
+        /// <summary>
+        /// Calls a method written as in an address: "name.json?" and then the parameters of value
+        /// ("q=rock&count=30"). The form execute("name.json")?id=… runs the method inside execute
+        /// code with the same parameters, those after the ? among them.
+        /// </summary>
+        public static async Task<string> Call(string url, string value)
+        {
+            var method = url.Remove(url.IndexOf('?')).Replace(".json", "");
+            var pars = new Dictionary<string, string>();
+            foreach (var par in (url.Substring(url.IndexOf('?') + 1) + "&" + value).Split('&').Where(p => p.Contains("=")))
+                pars[par.Remove(par.IndexOf('='))] = par.Substring(par.IndexOf('=') + 1);
+            if (!method.StartsWith("execute(\""))
+                return await RunAsync(method, pars);
+            // execute("video.search") names video.search.
+            method = method.Substring(9, method.Length - 11);
+            return await execute.run("return API." + method + "({" + string.Join(",", pars.Select(p => p.Key + ":\"" + p.Value.PrepareForExecute() + "\"")) + "});");
+        }
+
+        /// <summary>
+        /// Reads a reply that holds a page of videos: the total count and this page's items.
+        /// </summary>
+        public static Models.video_model ParseVideo(string json)
+        {
+            var response = Newtonsoft.Json.Linq.JToken.Parse(json)["response"];
+            return new Models.video_model { count = (int)response["count"], items = (Newtonsoft.Json.Linq.JArray)response["items"] };
+        }
+
         public static partial class wall
         {
             public async static Task<string> reportPost(string owner_id, string post_id, string reason)
@@ -157,6 +184,21 @@ namespace GALDELIX.Common.Core
             public async static Task<string> unpin(string owner_id, string post_id) =>
                 await RunAsync("wall.unpin", new Dictionary<string, string>
                 { {"owner_id", owner_id},{"post_id", post_id}});
+        }
+    }
+
+    /// <summary>
+    /// Replies of the API read into types (see API.ParseVideo).
+    /// </summary>
+    public static class Models
+    {
+        /// <summary>
+        /// A page of videos: how many there are in all, and the items of this page.
+        /// </summary>
+        public sealed class video_model
+        {
+            public int count;
+            public Newtonsoft.Json.Linq.JArray items;
         }
     }
 }

@@ -94,5 +94,9 @@ namespace GALDELIX.Common.Core {
         public static string Fail { get { switch (API.Lang) { case "ru": return "Не удалось загрузить"; case "en": return "Failed to load"; case "uk": return "Не вдалося завантажити"; case "be": return "Не ўдалося загрузіць"; default: return ""; } } }
         public static string new_message { get { switch (API.Lang) { case "ru": return "Новое сообщение"; case "en": return "New message"; case "uk": return "Нове повідомлення"; case "be": return "Новае паведамленне"; default: return ""; } } }
         public static string saved_messages { get { switch (API.Lang) { case "ru": return "Сохранённые сообщения"; case "en": return "Saved messages"; case "uk": return "Збережені повідомлення"; case "be": return "Захаваныя паведамленні"; default: return ""; } } }
+        /// <summary>
+        /// The number of results a search found, put in place of {0}.
+        /// </summary>
+        public static string Results { get { switch (API.Lang) { case "ru": return "Результатов: {0}"; case "en": return "Results: {0}"; case "uk": return "Результатів: {0}"; case "be": return "Вынікаў: {0}"; default: return ""; } } }
     }
 }

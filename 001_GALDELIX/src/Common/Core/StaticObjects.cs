@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Windows.Storage;
 using Windows.UI.Xaml.Media;
 using GALDELIX.Common.Controls;
@@ -82,6 +83,17 @@ namespace GALDELIX.Common.Core {
 		/// Shows the back arrow of the bar while there is a page to go back to.
 		/// </summary>
 		public static void ActivateBackButtons(Bar bar) => Bar.CheckTopButton();
+		/// <summary>
+		/// The panels at the right edge of the window (AdvancedFlyout: the settings and the like)
+		/// as one element: Visible while one is open. Set to Collapsed it hides every one of them;
+		/// set to Visible it opens the settings charm, the right bar.
+		/// </summary>
+		public static readonly RightMenu RightMenu = new RightMenu();
+		/// <summary>
+		/// The screen of another owner (a community or another user) that the page on screen was
+		/// opened for, read from its navigation parameter {owner id, name}; null on your own.
+		/// </summary>
+		public static GroupScreen GroupScreen => RootFrame != null && RootFrame.HasCurrentPage && RootFrame.CurrentPage.Parameter is string[] owner && owner.Length > 1 ? new GroupScreen(owner[0]) : null;
 
 		private static Grid _root;
 		/// <summary>
@@ -121,6 +133,40 @@ namespace GALDELIX.Common.Core {
 			var dispatcher = Dispatcher;
 			NetworkInformation.NetworkStatusChanged += async o => await dispatcher.RunAsync(CoreDispatcherPriority.Normal, () => ConnectionChanged?.Invoke(null, null));
 			return grid;
+		}
+	}
+
+	/// <summary>
+	/// The panels open at the right edge of the window (StaticObjects.RightMenu).
+	/// </summary>
+	public sealed class RightMenu {
+		public Visibility Visibility {
+			get { return Panels().Any() ? Visibility.Visible : Visibility.Collapsed; }
+			set {
+				if (value == Visibility.Visible)
+					Windows.UI.ApplicationSettings.SettingsPane.Show();
+				else
+					foreach (var panel in Panels().ToList())
+						panel.Hide();
+			}
+		}
+
+		private static System.Collections.Generic.IEnumerable<AdvancedFlyout> Panels() => StaticObjects.root.Children.OfType<AdvancedFlyout>();
+	}
+
+	/// <summary>
+	/// The screen of an owner whose content a page shows (StaticObjects.GroupScreen): info.uid is
+	/// the owner's id.
+	/// </summary>
+	public sealed class GroupScreen {
+		public sealed class Info {
+			public string uid;
+		}
+
+		public readonly Info info;
+
+		public GroupScreen(string uid) {
+			info = new Info { uid = uid };
 		}
 	}
 }

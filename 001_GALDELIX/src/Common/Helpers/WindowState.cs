@@ -31,6 +31,11 @@ namespace GALDELIX.Common.Helpers
         public Rect Bounds => new Rect(0, 0, Width, Height);
 
         /// <summary>
+        /// The window itself, whose key events a page listens to while it is shown.
+        /// </summary>
+        public Windows.UI.Core.CoreWindow CurrentWindow => Window.Current.CoreWindow;
+
+        /// <summary>
         /// The menu takes 90 units of width while shown; with Width 1366 that leaves 1276.
         /// </summary>
         public double ContentWidth => Width - (StaticObjects.Window.MenuShowed ? 90 : 0);

@@ -51,6 +51,10 @@ namespace GALDELIX.Interface.Videos
         }
 
         public bool upload_inited;
+        /// <summary>
+        /// The page's text input, its search box; OnNavigatedTo waits until it is built.
+        /// </summary>
+        private TextBox id_input => searcher?.Box;
         public ScrollViewer viewer_search;
         public ScrollViewer viewer;
         private Grid header_cont, viewer_search_content;
@@ -188,27 +192,69 @@ namespace GALDELIX.Interface.Videos
             while (selected.Count > 0) VideosVideo.OnHolding(this, selected[0], false);
         }
 
-        public override void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
+        public override async void OnNavigatedTo(AdvancedFrame.NavigationEventArgs e)
         {
-            Animations.FeatheredEnter(new List<FrameworkElement> { header_cont, searcher, filter_btn, viewer_content }, true);
-            // Loading happens only on the first visit, so coming back keeps the videos, albums and
-            // offsets as they were.
-            if (!loaded)
+            StaticObjects.RightMenu.Visibility = Visibility.Collapsed;
+            progress_b.Visibility = Visibility.Visible;
+            while (id_input == null) await Task.Delay(10);
+            if (StaticObjects.GroupScreen != null)
             {
-                loaded = true;
-                // The parameter names another owner as {owner id, name}; without one the page
-                // shows the signed-in user's videos. Only the user's own page offers uploads.
-                var parameters = e.Parameter as string[];
-                if (parameters != null)
+                // A different owner from the last visit means the page holds another owner's
+                // content, so videos and albums are cleared and loaded again.
+                if (StaticObjects.GroupScreen.info.uid != uid)
                 {
-                    uid = parameters[0];
-                    proheader.Text = parameters[1];
+                    viewer.Opacity = 0;
+                    viewer.Visibility = Visibility.Visible;
+                    uid = StaticObjects.GroupScreen.info.uid;
+                    items.ItemsCollection.Clear();
+                    lists.Children.Clear();
+                    CreateInfo();
                 }
-                header_dop.Visibility = uid == API.UserId ? Visibility.Visible : Visibility.Collapsed;
-                progress_b.Visibility = Visibility.Visible;
-                CreateInfo();
+                else
+                {
+                    switch (e.Page)
+                    {
+                        case "camera":
+                            VideosUpload.CameraUpload("2");
+                            break;
+                        case "file":
+                            VideosUpload.FileUpload();
+                            break;
+                    }
+                }
             }
-            CheckHeaderButton();
+
+            else
+            {
+                // Upload actions run here only for the signed-in user's own videos when an upload
+                // is pending.
+                if (VideosUpload.shall_upload != 0 && uid == API.UserId)
+                {
+                    switch (e.Page)
+                    {
+                        case "camera":
+                            VideosUpload.CameraUpload("2");
+                            break;
+                        case "file":
+                            VideosUpload.FileUpload();
+                            break;
+                        default:
+                            VideosUpload.CameraUploadLoad("2");
+                            break;
+                    }
+                }
+            }
+
+            // The first visit loads the owner's videos when no change of owner above has done so;
+            // coming back later finds them loaded.
+            if (!loaded) CreateInfo();
+            else if (viewer_content.Visibility == Visibility.Visible) progress_b.Visibility = Visibility.Collapsed;
+
+            // Removing the handler before adding it keeps repeated visits from registering it more
+            // than once.
+            StaticObjects.Window.CurrentWindow.KeyDown -= VideosSearch.VideosPageKeyDown;
+            StaticObjects.Window.CurrentWindow.KeyDown += VideosSearch.VideosPageKeyDown;
+            ShowProToast.itemsPage = this;
         }
 
         /// <summary>
@@ -218,6 +264,7 @@ namespace GALDELIX.Interface.Videos
         /// </summary>
         private async void CreateInfo()
         {
+            loaded = true;
             var failed = false;
             try
             {
@@ -267,6 +314,9 @@ namespace GALDELIX.Interface.Videos
                 lists_count.Text = Functions.GetPadegedPhrase((int)response[0]["count"] + (has_with_me ? 1 : 0), Localizations.album1,
                     Localizations.album2, Localizations.album3);
                 viewer_content.Visibility = Visibility.Visible;
+                // A change of owner hides the viewer (OnNavigatedTo) until the new owner's videos
+                // are in.
+                viewer.Opacity = 1;
 
                 items.AddItems(response[1]["items"].Select(CreateItem).ToList());
                 progress_b.Visibility = Visibility.Collapsed;

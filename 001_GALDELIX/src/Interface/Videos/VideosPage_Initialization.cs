@@ -10,11 +10,11 @@ namespace GALDELIX.Interface.Videos
     public sealed partial class VideosPage
     {
         /// <summary>
-        /// Builds the videos page. The header row holds the title, the owner name and the add
-        /// button; the search box and the search filter button sit at the right. The main viewer
-        /// shows the album column (count header, album tiles, "show all albums"), the expanded
-        /// album grid and the video grid; the search viewer holds the results. The bottom bar
-        /// carries edit, delete, move and clear for the selected videos.
+        /// Builds the videos page. The header row holds the title, the owner name, the add button
+        /// and the number of search results; the search box and the search filter button sit at
+        /// the right. The main viewer shows the album column (count header, album tiles, "show all
+        /// albums"), the expanded album grid and the video grid; the search viewer holds the
+        /// results. The bottom bar carries edit, delete, move and clear for the selected videos.
         /// </summary>
         private void InitializeComponent()
         {
@@ -165,6 +165,7 @@ namespace GALDELIX.Interface.Videos
                 {
                     new ColumnDefinition { Width = GridLength.Auto },
                     new ColumnDefinition { Width = GridLength.Auto },
+                    new ColumnDefinition { Width = GridLength.Auto },
                     new ColumnDefinition { Width = GridLength.Auto }
                 },
                 Children =
@@ -194,11 +195,21 @@ namespace GALDELIX.Interface.Videos
                     {
                         VerticalAlignment = VerticalAlignment.Top,
                         Margin = new Thickness(20, 6, 0, 0)
+                    }),
+                    (txt_results = new TextBlock
+                    {
+                        FontSize = 21.333,
+                        CharacterSpacing = 10,
+                        FontWeight = FontWeights.Light,
+                        Foreground = Brushes.VK_139_143_148,
+                        VerticalAlignment = VerticalAlignment.Top,
+                        Margin = new Thickness(20, 14, 0, 0)
                     })
                 }
             });
             Grid.SetColumn(proheader, 1);
             Grid.SetColumn(header_dop, 2);
+            Grid.SetColumn(txt_results, 3);
 
             root.Children.Add(filter_btn = new Grid
             {

@@ -21,92 +21,137 @@ namespace GALDELIX.Interface.Videos
 {
     public static class VideosSearch
     {
-        /// <summary>
-        /// A text or filter change (any sender) starts a new search session; a scroll near the end
-        /// of the results (null sender) loads the next page of the same search. An empty box
-        /// leaves search mode and shows the owner's videos again.
-        /// </summary>
         public static async void BoxOnTextChanged(VideosPage page, object sender)
         {
-            string q = page.searcher.Box.Text;
-            if (sender != null)
+            // An empty box leaves search mode and shows the owner's videos again.
+            if (page.searchBox.Text == "")
             {
-                page.search_session++;
-                page.proload_search.Offset = 0;
-                page.proload_search.Can = false;
-                page.list_search.ClearItems();
-                page.nuller_search.Visibility = Visibility.Collapsed;
-                if (q == "")
-                {
-                    page.header.Text = Localizations.Videos;
-                    page.viewer_search.Visibility = Visibility.Collapsed;
-                    page.viewer.Visibility = Visibility.Visible;
-                    page.progress_b.Visibility = page.viewer_content.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
-                    page.CheckHeaderButton();
-                    return;
-                }
-                if (page.header.Text != Localizations.Search)
-                {
-                    page.header.Text = Localizations.Search;
-                    page.viewer.Visibility = Visibility.Collapsed;
-                    page.viewer_search.Visibility = Visibility.Visible;
-                    page.CheckHeaderButton();
-                }
+                page.header.Text = Localizations.Videos;
+                page.txt_results.Text = "";
+                page.viewer_search.Visibility = Visibility.Collapsed;
+                page.viewer.Visibility = Visibility.Visible;
+                page.CheckHeaderButton();
+                return;
             }
-            else if (q == "") return;
 
-            // A search that is replaced while its request runs drops its result.
-            int session = page.search_session;
-            int offset = page.proload_search.Offset;
-            int count = 30;
+            // This is a re-entrancy guard. A text or filter change that arrives while a search is
+            // loading is dropped, not queued. IsLoading and paused are cleared again only at the
+            // end of the method.
+            if (page.IsLoading) return;
+            page.IsLoading = true;
+            page.paused = true;
+
+            // A search that runs shows the search view, with only its own results in it.
+            page.header.Text = Localizations.Search;
+            page.viewer_search.Visibility = Visibility.Visible;
             page.progress_b.Visibility = Visibility.Visible;
+            page.list_search.ClearItems();
+            page.CheckHeaderButton();
 
-            // On the signed-in user's own page the user's videos are searched too, and they are
-            // listed first, before the "global search" header.
-            string value = "q:\"" + q.PrepareForExecute() + "\",count:" + count + ",offset:" + offset + ",extended:1";
-            if (page.uid == API.UserId) value += ",search_own:1";
-            if (page.search_settings[0] == 1) value += ",hd:1";
-            // search_settings[1] is the Safe search box: checked keeps adult videos out (adult:0),
-            // unchecked lets them in (adult:1).
-            value += ",adult:" + (page.search_settings[1] == 1 ? "0" : "1");
-            // search_settings[2] holds the Duration combo index. 0 adds no filter, 1 (Short) and 2
-            // (Long) filter by length.
-            if (page.search_settings[2] != 0) value += ",filters:\"" + (page.search_settings[2] == 1 ? "short" : "long") + "\"";
-            // search_settings[3] holds the Sorting combo index. 0 (relevance) sends sort 2, 1
-            // (adding date) sends sort 0 and 2 (duration) sends sort 1.
-            value += ",sort:" + (page.search_settings[3] == 0 ? "2" : page.search_settings[3] == 1 ? "0" : "1");
+            int offset = 0;
+            int count = 30;
+            int index = 0;
 
-            bool failed = false;
+            string url = "video.search.json?";
+            string value = "q=" + page.searchBox.Text;
+
+            // owner_id 0 searches all videos and 1 adds filters=my. Any other value goes through
+            // the execute call with that id, and its response is parsed by API.ParseVideo below.
+            switch (page.owner_id)
+            {
+                case 0: break;
+                case 1: value += "&filters=my"; break;
+                default:
+                    url = "execute(\"video.search.json\")?id=" + page.owner_id;
+                    break;
+            }
+
+            // count is fixed at 30 and offset at 0, so offset is never sent here.
+            if (count > 0) value += "&count=" + count;
+            if (offset > 0) value += "&offset=" + offset;
+            if (page.search_settings[0] == 1) value += "&hd=1";
+            // search_settings[1] is the Safe search box: adult videos are asked for only while it
+            // is unchecked.
+            if (page.search_settings[1] == 0) value += "&adult=1";
+            // search_settings[2] holds the Duration combo index. 0 adds no parameter, 1 (Short)
+            // sends longer=-1 and 2 (Long) sends longer=600.
+            if (page.search_settings[2] != 0) value += "&longer=" + (page.search_settings[2] == 1 ? "-1" : "600");
+            // search_settings[3] holds the Sorting combo index. 0 (relevance) adds no parameter, 1
+            // (adding date) sends sort=0 and 2 (duration) sends sort=2.
+            if (page.search_settings[3] != 0) value += "&sort=" + (page.search_settings[3] == 1 ? "0" : "2");
+
             try
             {
-                JToken response = JToken.Parse(await API.execute.run("return API.video.search({" + value + "});"))["response"];
-                if (session != page.search_session) return;
+                string json = await API.Call(url, value);
 
-                int before = page.list_search.ItemsCollection.Count;
-                // Only the first page splits off the owner's own videos; later pages are appended
-                // as they come.
-                List<ItemsViewItem> found = offset == 0
-                    ? VideosHelper.GetVideosFromGroup(response["items"], v => (string)v["owner_id"] == page.uid,
-                        v => VideosVideo.Create(v, page, false, page.hoverPressed, "search"), 274)
-                    : response["items"].Select(v => VideosVideo.Create(v, page, false, page.hoverPressed, "search")).ToList();
-                page.list_search.AddItems(found);
-                page.proload_search.Offset += count;
-                page.proload_search.Can = (int)response["count"] > page.proload_search.Offset;
-                page.progress_b.Visibility = Visibility.Collapsed;
-                page.nuller_search.Visibility = page.list_search.ItemsCollection.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
-                VideosCompress.CheckHeights(page.list_search, "list_search", page.viewer.Margin.Top, page.viewer_content.Margin.Bottom);
-                Animations.ItemsViewAdding(page.list_search, before == 0 ? -1 : before, -1);
+                JArray video;
+
+                if (page.owner_id != 0)
+                {
+                    Models.video_model model = API.ParseVideo(json);
+                    page.NumberResults = model.count;
+                    video = VideosHelper.GetVideosFromGroup(model.items,
+                        token => VideosVideo.Create(token, page, false, page.hoverPressed, page.uid[0] != '-' ? "videos_user" : "videos_group", false));
+                }
+                else
+                {
+                    JObject o = JObject.Parse(json);
+                    JToken response = o["response"];
+                    page.NumberResults = response.Value<int>("count");
+                    video = VideosHelper.GetVideosFromGroup(response.Value<JArray>("items"),
+                        token => VideosVideo.Create(token, page, false, page.hoverPressed, "search", false));
+                }
+
+                // When played is set and streaming safe mode is off, results replace HistoryData
+                // instead of being appended to the list view. For the user's own videos, only items
+                // whose owner_id matches the current user are kept.
+                if (page.played && !SettingsHelper.GetValueOrDefault(SettingsHelper.StreamingSafeMode, false))
+                {
+                    if (page.owner_id == 1)
+                        video = new JArray(from y in video where (string)y["owner_id"] == API.UserId select y);
+                    page.HistoryData = new List<JArray> { video };
+                }
+                else
+                {
+                    page.stream.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
+                    page.stream_8.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
+                    page.VideoListView.ItemsSource = VideosHelper.AddItems(page.VideoListView.ItemsSource, video);
+                }
+
+                if (page.tabs.SelectedIndex != 3 || index == 0)
+                {
+                    if (page.NumberResults == 0) page.txt_results.Text = "";
+                    else page.txt_results.Text = Localizations.Results.Replace("{0}", page.NumberResults.ToString());
+                }
+                else page.txt_results.Text = "";
+
+                // The searcher is snapped only when the search returned no results.
+                page.searcher.IsSnapped = page.NumberResults == 0 ? new[] { (FrameworkElement)page.header.Parent, page.filter_btn } : null;
             }
             catch
             {
-                failed = true;
+                // A failed request lists nothing; the next change searches again.
+                page.stream_8.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
             }
-            // A failed page is asked for again every 500 ms while the same search is shown.
-            if (failed && page.is_actual_page && session == page.search_session)
-            {
-                await Task.Delay(500);
-                if (session == page.search_session) BoxOnTextChanged(page, null);
-            }
+
+            page.IsLoading = false;
+            page.paused = false;
+            // Clearing played makes the next search append to the list view instead of
+            // HistoryData.
+            page.played = false;
+        }
+
+        /// <summary>
+        /// Typing on the videos page goes to its search box: a letter or a digit pressed while the
+        /// page is shown with nothing over it, and no text box has the focus, focuses the box.
+        /// </summary>
+        public static void VideosPageKeyDown(Windows.UI.Core.CoreWindow sender, Windows.UI.Core.KeyEventArgs args)
+        {
+            var page = StaticObjects.RootFrame.HasCurrentPage ? StaticObjects.RootFrame.CurrentPage.Page as VideosPage : null;
+            if (page == null || StaticObjects.ctrl_pressed || !Functions.IsTopPopup() || FocusManager.GetFocusedElement() is TextBox) return;
+            if (args.VirtualKey >= Windows.System.VirtualKey.A && args.VirtualKey <= Windows.System.VirtualKey.Z ||
+                args.VirtualKey >= Windows.System.VirtualKey.Number0 && args.VirtualKey <= Windows.System.VirtualKey.Number9)
+                page.searchBox.Focus(FocusState.Keyboard);
         }
 
         public static async void Filter_btn_OnTapped(VideosPage page)

@@ -10,7 +10,9 @@ using GALDELIX.Common.Controls;
 using GALDELIX.Common.Core;
 using GALDELIX.Common.Helpers;
 using GALDELIX.Common.Services;
+using Windows.Media.Capture;
 using Windows.Networking.BackgroundTransfer;
+using Windows.Storage;
 using Windows.System;
 using Windows.UI;
 using Windows.UI.Core;
@@ -325,6 +327,70 @@ namespace GALDELIX.Interface.Videos
             Storyboard sb_close = Animations.FadeOut(back);
             sb_close.Completed += (o, e) => { if (popup != null) popup.IsOpen = false; };
         }
+        /// <summary>
+        /// A capture waiting to be uploaded to the signed-in user's videos: the
+        /// CameraCaptureUIMode number it was taken in (2 for a video); 0 when none waits.
+        /// </summary>
+        public static int shall_upload;
+        private static StorageFile captured;
+
+        /// <summary>
+        /// Opens the upload form on the videos page shown now; its second step picks the file.
+        /// </summary>
+        public static void FileUpload()
+        {
+            UploadVideo((VideosPage)StaticObjects.RootFrame.CurrentPage.Page);
+        }
+
+        /// <summary>
+        /// Records with the camera in the CameraCaptureUIMode that mode numbers ("2": a video) for
+        /// the signed-in user's videos. The capture waits in shall_upload and goes up at once when
+        /// the user's videos page is still the one shown, else on that page's next visit.
+        /// </summary>
+        public static async void CameraUpload(string mode)
+        {
+            var file = await new CameraCaptureUI().CaptureFileAsync((CameraCaptureUIMode)int.Parse(mode));
+            if (file == null) return;
+            captured = file;
+            shall_upload = int.Parse(mode);
+            CameraUploadLoad(mode);
+        }
+
+        /// <summary>
+        /// Uploads the waiting capture when it was taken in this mode and the signed-in user's
+        /// videos page is shown, without the form: ShowProToast tells of it while it runs, and the
+        /// video then opens the list of ShowProToast.itemsPage.
+        /// </summary>
+        public static async void CameraUploadLoad(string mode)
+        {
+            var shown = StaticObjects.RootFrame.HasCurrentPage ? StaticObjects.RootFrame.CurrentPage.Page as VideosPage : null;
+            if (captured == null || shall_upload != int.Parse(mode) || shown == null || shown.uid != API.UserId) return;
+            var file = captured;
+            captured = null;
+            shall_upload = 0;
+            var video = (await ShowProToast.Show(UploadFile(file))).Response as JObject;
+            var pg = ShowProToast.itemsPage;
+            if (video == null || pg == null || pg.uid != API.UserId) return;
+            int was_count = pg.items.ItemsCollection.Count;
+            pg.items.InsertItems(0, new List<ItemsViewItem> { VideosVideo.Create(video, pg, true, pg.hoverPressed, "videos_user", false) });
+            pg.proload.Offset++;
+            VideosCompress.CheckHeights(pg.items, "items", pg.viewer.Margin.Top, pg.viewer_content.Margin.Bottom, false, 206, 208);
+            VideosPage.CheckNuller(pg);
+            Animations.ItemsViewAdding(pg.items, was_count == 0 ? -1 : 0, was_count == 0 ? -1 : 1);
+        }
+
+        /// <summary>
+        /// Saves a new video and sends the file to its upload address; the result is the video as
+        /// a list takes it. A file the server did not take fails.
+        /// </summary>
+        private static async Task<JObject> UploadFile(StorageFile file)
+        {
+            JToken rsp = JToken.Parse(await API.video.save())["response"];
+            string file_info = await Uploader.Run(file, r => { }, Uploader.SizeLimits.gb2, (string)rsp["upload_url"], "video_file", new CancellationTokenSource(), true);
+            if ((int)JToken.Parse(file_info)["size"] <= 0) throw new InvalidOperationException(file_info);
+            return new JObject { { "owner_id", (string)rsp["owner_id"] }, { "id", (string)rsp["video_id"] }, { "title", (string)rsp["title"] }, { "views", 0 }, { "duration", "0" } };
+        }
+
         private static void UploadSizeChanged(object sender, Windows.UI.Core.WindowSizeChangedEventArgs e)
         {
             exist.Margin = new Thickness(StaticObjects.Window.Width - 60, 40, 0, 0);
