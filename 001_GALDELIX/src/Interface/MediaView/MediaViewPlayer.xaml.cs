@@ -698,8 +698,8 @@ namespace GALDELIX.Interface.MediaView
             await Task.Delay(1);
             Width = parent.brd.Width;
             player.Width = Width - 4;
-            // Keeps the 752:424 aspect of the default size, e.g. 1000 wide gives
-            // Math.Round(424*1000/752) = 564.
+            // Keeps the 752:424 aspect of the default size as the card is resized, e.g. 1000
+            // wide gives Math.Round(424*1000/752) = 564.
             player.Height = Math.Round(424*player.Width/752);
             if (full_cont != null)
             {
@@ -707,7 +707,7 @@ namespace GALDELIX.Interface.MediaView
                 full_cont.Height = StaticObjects.Window.Height;
             }
             // Rotate() always advances one step, so stepping back 90 first and rotating again
-            // rebuilds the current angle for the new size; at 0 nothing needs redoing.
+            // rebuilds the current angle with the new player size; at 0 nothing needs redoing.
             if (current_rotation <= 0) return;
             current_rotation -= 90;
             Rotate();
