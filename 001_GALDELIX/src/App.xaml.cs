@@ -90,6 +90,7 @@ namespace GALDELIX
             StaticObjects.root.Loaded += (s, er) => { AudioPlayer.InitializeAudioPlayer(); ImagesCache.Get("logo30", false); };
 
             Window.Current.Content = StaticObjects.root;
+            Window.Current.Activate();
 
             IsLaunched = true;
             SetLocalization();
@@ -252,6 +253,11 @@ namespace GALDELIX
         protected async override void OnShareTargetActivated(ShareTargetActivatedEventArgs args)
         {
             IsSharing = true;
+            // The share window opens on its own: it gets the language and the window's root, which
+            // the form's flyout stands in, as the launch does.
+            await SetLocalization();
+            Window.Current.Content = StaticObjects.root;
+            Window.Current.Activate();
             await new Sharing().Go(args.ShareOperation, null, true, args.ShareOperation.Data.Properties.ContainsKey("GALDELIX"), null, Localizations.PostSending);
 
         }

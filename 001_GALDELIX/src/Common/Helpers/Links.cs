@@ -796,7 +796,7 @@ namespace GALDELIX.Common.Helpers
 						if (Functions.IsNum(uri))
 						{
 							string result = await API.groups.getById(uri);
-							string type = (string) JToken.Parse(result)[0]["type"];
+							string type = (string) JToken.Parse(result)["response"][0]["type"];
 							if (popup != null)
 							{
 								Close(false);

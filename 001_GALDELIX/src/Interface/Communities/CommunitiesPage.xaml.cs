@@ -440,6 +440,13 @@ namespace GALDELIX.Interface.Communities
 			if (loaded)
 				return;
 			loaded = true;
+			// A link to the communities one manages (Links: "admin") opens the second mode.
+			if ((string)e.Parameter == "admin")
+			{
+				mode = "moder";
+				mode1.Style = (Style) Application.Current.Resources["ButtonStyle"];
+				mode2.Style = (Style) Application.Current.Resources["QButtonStyle"];
+			}
 			CreateInfo();
 		}
 
