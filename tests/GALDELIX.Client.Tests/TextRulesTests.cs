@@ -56,4 +56,23 @@ public class TextRulesTests
         Assert.Equal(new[] { "x.jpg", "604", "402" }, sizes.GetSize("x"));
         Assert.Null(sizes.GetSize("z"));
     }
+
+    [Fact]
+    public void DurationsShowHoursOnlyWhenThereAreSome()
+    {
+        // Video and audio tiles show their length this way.
+        Assert.Equal("2:05", Functions.Duration("125.7"));
+        Assert.Equal("1:02:05", Functions.Duration("3725"));
+        Assert.Equal("", Functions.Duration("0"));
+        Assert.Equal("0:00", Functions.Duration("0", true));
+    }
+
+    [Fact]
+    public void BundledAvatarsAreKeptByNameAndRemoteOnesAsTheyAre()
+    {
+        // The account's avatars are saved this way at each refresh; the account picture and the
+        // menus read them back.
+        Assert.Equal("Holders/user50", Functions.ToLocalUri("ms-appx:/Assets/Images/Holders/user50.png"));
+        Assert.Equal("https://example.org/a.jpg", Functions.ToLocalUri("https://example.org/a.jpg"));
+    }
 }

@@ -99,10 +99,10 @@ namespace GALDELIX.Interface {
             Animations.FeatheredEnter(new List<FrameworkElement>{header}, true);
        
             if (e.Parameter.GetType() == typeof(string)) {
-                // The string form uses dots, so they are swapped for commas before parsing with
-                // the current culture; a space or other whitespace must separate latitude from
-                // longitude.
-                coords = ((string)e.Parameter).Replace('.', ',').Split();
+                // The string form uses dots, so they are swapped for the current culture's decimal
+                // separator before parsing with it; a space or other whitespace must separate
+                // latitude from longitude.
+                coords = ((string)e.Parameter).Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).Split();
             }
             else {
                 picker = true;
