@@ -216,7 +216,8 @@ namespace GALDELIX.Common.Services.Menu
                     SearchExpress.Show(true);
                     break;
                 case "settings":
-                    Functions.OpenSettingsFlyout(0);
+                    // Opened in the app, so Back closes it instead of turning to the system pane.
+                    Functions.OpenSettingsFlyout(2);
                     break;
                 default:
                     Functions.NavigateMenu((Type)section[3], null, true, true);
