@@ -14,6 +14,9 @@ namespace GALDELIX
             if (_contentLoaded)
                 return;
             _contentLoaded = true;
+
+            global::System.Uri resourceLocator = new global::System.Uri("ms-appx:///App.xaml");
+            global::Windows.UI.Xaml.Application.LoadComponent(this, resourceLocator, global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
         }
 
         /// <summary>
