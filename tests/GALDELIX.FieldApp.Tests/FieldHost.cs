@@ -1,3 +1,4 @@
+using System.Data.Common;
 using System.Diagnostics;
 using Microsoft.Data.Sqlite;
 using MySqlConnector;
@@ -62,32 +63,11 @@ public sealed class FieldHost : IDisposable
 
     const string Server = "Server=127.0.0.1;Port=3311;Database=user100000_photo;User ID=user100000_test;Password=test;";
 
-    public static void ServerSql(string sql, params (string, object)[] values)
-    {
-        using var connection = new MySqlConnection(Server);
-        connection.Open();
-        using var command = new MySqlCommand(sql, connection);
-        foreach (var (name, value) in values)
-            command.Parameters.AddWithValue(name, value);
-        command.ExecuteNonQuery();
-    }
+    public static void ServerSql(string sql, params (string, object)[] values) => Execute(new MySqlConnection(Server), sql, values);
 
     public static List<string> ServerTables() => ServerRows("SHOW TABLES").Select(r => (string)r[0]).ToList();
 
-    public static List<object[]> ServerRows(string sql)
-    {
-        using var connection = new MySqlConnection(Server);
-        connection.Open();
-        using var reader = new MySqlCommand(sql, connection).ExecuteReader();
-        var rows = new List<object[]>();
-        while (reader.Read())
-        {
-            var row = new object[reader.FieldCount];
-            reader.GetValues(row);
-            rows.Add(row);
-        }
-        return rows;
-    }
+    public static List<object[]> ServerRows(string sql) => Read(new MySqlConnection(Server), sql);
 
     /// <summary>Leaves the test database without tables.</summary>
     public static void ClearServer()
@@ -105,29 +85,49 @@ public sealed class FieldHost : IDisposable
         return path;
     }
 
-    public static void Sql(string db, string sql, params (string, object)[] values)
+    public static void Sql(string db, string sql, params (string, object)[] values) => Execute(Local(db), sql, values);
+
+    public static List<object[]> Rows(string db, string sql) => Read(Local(db), sql);
+
+    static SqliteConnection Local(string db) => new("Data Source=" + db + ";Pooling=False");
+
+    /// <summary>Runs one statement with named values on the server or a local base, then closes it.</summary>
+    static void Execute(DbConnection connection, string sql, (string, object)[] values)
     {
-        using var connection = new SqliteConnection("Data Source=" + db + ";Pooling=False");
-        connection.Open();
-        using var command = new SqliteCommand(sql, connection);
-        foreach (var (name, value) in values)
-            command.Parameters.AddWithValue(name, value);
-        command.ExecuteNonQuery();
+        using (connection)
+        {
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            foreach (var (name, value) in values)
+            {
+                var parameter = command.CreateParameter();
+                parameter.ParameterName = name;
+                parameter.Value = value;
+                command.Parameters.Add(parameter);
+            }
+            command.ExecuteNonQuery();
+        }
     }
 
-    public static List<object[]> Rows(string db, string sql)
+    /// <summary>Every row a query gives, as arrays of its columns.</summary>
+    static List<object[]> Read(DbConnection connection, string sql)
     {
-        using var connection = new SqliteConnection("Data Source=" + db + ";Pooling=False");
-        connection.Open();
-        using var reader = new SqliteCommand(sql, connection).ExecuteReader();
-        var rows = new List<object[]>();
-        while (reader.Read())
+        using (connection)
         {
-            var row = new object[reader.FieldCount];
-            reader.GetValues(row);
-            rows.Add(row);
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            using var reader = command.ExecuteReader();
+            var rows = new List<object[]>();
+            while (reader.Read())
+            {
+                var row = new object[reader.FieldCount];
+                reader.GetValues(row);
+                rows.Add(row);
+            }
+            return rows;
         }
-        return rows;
     }
 
     /// <summary>A one-colour JPEG of the given size in the home folder.</summary>
