@@ -250,15 +250,32 @@ namespace GALDELIX.Common.Core
             /// <param name="q">Строка поиска.</param>
             /// <param name="offset">Смещение от первого найденного сообщения.</param>
             /// <param name="count">Сколько сообщений вернуть; 0 оставляет число по умолчанию.</param>
-            /// <returns></returns>
+            /// <returns>The reply as the conversation search reads it: "response" is an array that
+            /// starts with an entry of id 0 (no result, also when the request fails), followed by
+            /// each message found (id, user_id, chat_id for a chat, peer_id).</returns>
             public static async Task<string> search(
                 string q,
                 int offset,
                 int count)
             {
-                // A null value is dropped by RunAsync, so a count of 0 is not sent at all.
-                return await API.RunAsync("messages.search", new Dictionary<string, string>
-                { { "q", q }, { "offset", offset.ToString() }, { "count", count > 0 ? count.ToString() : null } });
+                var entries = new JArray(new JObject { ["id"] = 0, ["user_id"] = 0, ["peer_id"] = 0 });
+                try
+                {
+                    // A null value is dropped by RunAsync, so a count of 0 is not sent at all.
+                    var reply = JToken.Parse(await API.RunAsync("messages.search", new Dictionary<string, string>
+                    { { "q", q }, { "offset", offset.ToString() }, { "count", count > 0 ? count.ToString() : null } }));
+                    foreach (var m in reply["response"]["items"])
+                    {
+                        var entry = new JObject { ["id"] = m["id"], ["user_id"] = m["user_id"] ?? m["from_id"] };
+                        if (m["chat_id"] != null)
+                            entry["chat_id"] = m["chat_id"];
+                        // A chat's peer id is 2000000000 + its chat id, a dialog's the user's id.
+                        entry["peer_id"] = m["peer_id"] ?? (m["chat_id"] != null ? 2000000000 + (long)m["chat_id"] : entry["user_id"]);
+                        entries.Add(entry);
+                    }
+                }
+                catch { }
+                return new JObject { ["response"] = entries }.ToString(Formatting.None);
             }
             #endregion
         }

@@ -467,8 +467,10 @@ namespace GALDELIX.Interface.Friends
                     }
                     FriendsObjects.ActualListsSelection(picked_list, this);
                 }
-                // Selecting Followers here starts their load, because nothing above loaded them.
-                if (current_list == "_followers") FriendsObjects.ListSelected(this, follist);
+                // Selecting the list the page was opened on (Followers, a list id) starts its load,
+                // because nothing above loaded it; express, as current_list already names it.
+                var asked = picked_list == null && current_list != "_all" ? lists.Children.OfType<Grid>().FirstOrDefault(l => l.Tag as string == current_list) : null;
+                if (asked != null) FriendsObjects.ListSelected(this, asked, true);
                 picked_list = null;
             }
             catch { failed = true; }

@@ -1783,7 +1783,7 @@ namespace GALDELIX.Interface.Messages
         /// </summary>
         public static void AddAttaches(ScrollViewer atts_cont, List<Grid> picked, bool save)
         {
-            var page = StaticObjects.RootFrame.Pages.Select(p => p.Page).OfType<MessagesPage>().First(p => p.atts_cont == atts_cont);
+            var page = (MessagesPage)atts_cont.Tag;
             var atts = (Panel)atts_cont.Content;
             foreach (var p in picked.Where(p => p.Parent == null && !atts.Children.OfType<Grid>().Any(a => $"{a.Tag}_{a.Name}" == $"{p.Tag}_{p.Name}")).ToList())
             {

@@ -160,7 +160,7 @@ namespace GALDELIX.Interface.Messages {
 				popup.Commands.Add(new UICommand(Localizations.Cancel));
 				string r = await popup.ShowAsync();
 				// The retry reuses the same guid as the failed attempt.
-				if (r == Localizations.Confirm) SendOperation(sticker, ch, di, body, attts, fwd, lat, longs, guid);
+				if (r == Localizations.Repeat) SendOperation(sticker, ch, di, body, attts, fwd, lat, longs, guid);
 			}
 		}
 	}

@@ -398,7 +398,7 @@ namespace GALDELIX.Interface.Picker
 				if (mode == "video")
 				{
 					data = JToken.Parse(await API.video.get(API.UserId, partion + "", proload.Offset + "", null, null, null, null))["response"];
-					foreach (var token in data["items"].Select(a => VideosVideo.Create(a, this, true, hoverPressed)))
+					foreach (var token in data["items"].Select(a => VideosVideo.Create(a, this, true, hoverPressed, "unknown", true)))
 					{
 						new LongRightTapped(token.Content).Holding += delegate { OnHolding(token); };
 						token.Content.Tapped += delegate { OnHolding(token); };

@@ -589,14 +589,14 @@ namespace GALDELIX.Interface.Profile
             if ( Count( r[ 10 ] ) > 0 && strip.Count > 0 )
             {
                 var photos = strip.Take( 2 ).ToDictionary( p => new[] { ( string )p[ "owner_id" ], ( string )p[ "id" ] }, p => new object[] { "", ImagesCache.Get( Functions.GetSize( p[ "sizes" ], "m" )[ 0 ], false ) } );
-                var keys = strip.Select( p => new[] { ( string )p[ "owner_id" ], ( string )p[ "id" ] } ).ToList();
                 blocks.Add( ProfileBlocks.GetMediaBlock( Localizations.Photos, Count( r[ 10 ] ).ToString(),
                     () => StaticObjects.RootFrame.Navigate( typeof( PhotosAlbumPage ), new[] { Localizations.AllPhotos, uid, "_all" } ),
                     s =>
                     {
-                        // The photo viewer opens on the tapped photo among those of the strip.
-                        var tag = new PhotoTag { Album = new[] { uid, "_all" }, AlbumCount = Count( r[ 10 ] ), Photos = keys };
-                        tag.Index = keys.FindIndex( k => k[ 0 ] == s[ 1 ] && k[ 1 ] == s[ 2 ] );
+                        // The photo viewer opens on the tapped photo of the preview album the strip
+                        // shows; with no preloaded photos it fetches each one by its album offset.
+                        var tag = new PhotoTag { Album = new[] { uid, "preview" }, AlbumCount = Count( r[ 10 ] ) };
+                        tag.Index = Items( r[ 10 ] ).ToList().FindIndex( p => ( string )p[ "owner_id" ] == s[ 1 ] && ( string )p[ "id" ] == s[ 2 ] );
                         new PhotosView().Show( tag );
                     }, photos, page ) );
             }
