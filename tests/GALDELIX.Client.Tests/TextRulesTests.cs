@@ -5,8 +5,9 @@ using Windows.UI.Xaml;
 
 namespace GALDELIX.Client.Tests;
 
-// The client's pure rules that its jobs rest on. Nothing here touches the API class or
-// Localizations: their static state reads the app's settings through Windows, absent here.
+// The client's pure rules that its jobs rest on. Nothing here touches Localizations, and the API
+// class only where its failure is the rule: their static state reads the app's settings through
+// Windows, absent here.
 public class TextRulesTests
 {
     [Fact]
@@ -65,6 +66,15 @@ public class TextRulesTests
         Assert.Equal("1:02:05", Functions.Duration("3725"));
         Assert.Equal("", Functions.Duration("0"));
         Assert.Equal("0:00", Functions.Duration("0", true));
+    }
+
+    [Fact]
+    public async Task AFailedMessageSearchReadsAsNoResult()
+    {
+        // The conversation search reads the reply's last entry, and an id of 0 shows its Fail text;
+        // a request that fails (here: no Windows, so no request at all) must read that way.
+        var response = JToken.Parse(await API.messages.search("q", 0, 0))["response"];
+        Assert.Equal(0, (int)Assert.Single(response)["id"]);
     }
 
     [Fact]

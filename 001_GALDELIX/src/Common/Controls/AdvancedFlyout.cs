@@ -43,10 +43,13 @@ namespace GALDELIX.Common.Controls {
       Child = body;
       Width = 346;
 
-      PointerPressed += BackgroundPointerPressed;
-      StaticObjects.Window.Changed += Changed;
-      Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
-      SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
+      // Attached each time it opens, as Closed detaches them, so a flyout shown again still hides.
+      Opened += ( o, e ) => {
+        PointerPressed += BackgroundPointerPressed;
+        StaticObjects.Window.Changed += Changed;
+        Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
+        SettingsPane.GetForCurrentView().CommandsRequested += RightBarOpened;
+      };
       Closed += ( o, e ) => {
         PointerPressed -= BackgroundPointerPressed;
         StaticObjects.Window.Changed -= Changed;

@@ -114,6 +114,9 @@ namespace GALDELIX.Common.Core {
 			Brushes.Update();
 			Functions.InitWindowParameters();
 			Window.Scale = Functions.GetSystemScale();
+			// The menus read their titles and hints once, as they are built: the language is set
+			// first (the launch touches the root before its own SetLocalization).
+			App.SetLocalization();
 
 			var grid = new Grid { Background = Brushes.VK_237_242_247 };
 			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });

@@ -35,7 +35,9 @@ namespace GALDELIX.Interface.MediaView
 			string[] comms_2 = null, bool topic_start = false, string post_source = "unknown", bool autoplay = false,
 			bool focus_form = false, string source = "unknown")
 		{
-			this.owner_id = owner_id;
+			// A topic's owner is kept unsigned (its group id), as the topics list hands it and the
+			// board requests and the "-" the comments put before it read it; links hand it signed.
+			this.owner_id = mode == "topic" ? owner_id.TrimStart('-') : owner_id;
 			this.id = id;
 			this.itm = itm;
 			this.mode = mode;

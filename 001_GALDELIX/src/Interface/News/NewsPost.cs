@@ -45,6 +45,10 @@ namespace GALDELIX.Interface.News
             var item = new ItemsViewItem { Content = post, FixedWidth = 520 };
             if (!repost)
                 post.AddFooter(n, item, page, hoverPressed, proload, items, progress_b, nullerr, source);
+            // A tap on the card that no part of it took ("show full", "show N attachments") opens
+            // the post, as the comment button does; in the viewer (bind) the post is open already.
+            if (!repost && bind == null)
+                post.Tapped += (o, e) => new MediaViewPage().Show(post.owner_id, post.id, 0, item, "post", null, null, false, source, false, false, source);
             item.FixedHeight = Functions.GetRealSize(post).Height + 10;
             return item;
         }

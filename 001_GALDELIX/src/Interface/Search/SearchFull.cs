@@ -498,12 +498,20 @@ namespace GALDELIX.Interface.Search
             panel.Height = StaticObjects.Window.Height;
             right.Margin = new Thickness(narrow ? 0 : 345, narrow ? 150 : 0, 0, 0);
             right.Width = narrow ? StaticObjects.Window.Width : StaticObjects.Window.Width - 345;
-            if (scr.Parent == panel)
+            // Under 768 the filters leave the column for btn_par's popup, which takes them out of
+            // a Border only; from 768 on they come back to the column, before btn_par.
+            if (narrow == (scr.Parent == panel))
             {
-                scr.Visibility = narrow ? Visibility.Collapsed : Visibility.Visible;
-                scr.Height = Math.Max(0, StaticObjects.Window.Height - scr.Margin.Top);
-                scr.Width = 345;
+                if (scr.Parent is Border)
+                    ((Border)scr.Parent).Child = null;
+                if (narrow)
+                    panel.Children.Remove(scr);
+                else
+                    panel.Children.Insert(panel.Children.IndexOf(btn_par), scr);
+                scr.Margin = narrow ? new Thickness(0) : new Thickness(10, 210, 0, 0);
             }
+            scr.Height = narrow ? double.NaN : Math.Max(0, StaticObjects.Window.Height - scr.Margin.Top);
+            scr.Width = narrow ? double.NaN : 345;
             items.Height = Math.Max(0, StaticObjects.Window.Height - right.Margin.Top - content.Margin.Top - viewer.Margin.Top - 10);
             // The mode buttons follow the width, as Entered, Exited and Pressed do.
             Exited(btn1);

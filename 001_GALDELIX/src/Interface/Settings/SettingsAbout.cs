@@ -223,9 +223,8 @@ namespace GALDELIX.Interface.Settings
 				};
 				CursorEffect.Set(img);
 				hoverPressed.Set(img, e => { img.Opacity = 0.8; }, e => { img.Opacity = 1; }, e => { img.Opacity = 0.4; });
-				// The hint reads the first constructor argument of AssemblyDescriptionAttribute.
-				// If the assembly has no such attribute, FirstOrDefault yields a default value and
-				// the ConstructorArguments access throws.
+				// The hint reads the first constructor argument of AssemblyDescriptionAttribute,
+				// which the SDK writes from the project file's Description.
 				Functions.AddHint(img, "VK_" + (string) typeof(App).GetTypeInfo().Assembly.CustomAttributes
 									   .FirstOrDefault(ca => ca.AttributeType == typeof(AssemblyDescriptionAttribute))
 									   .ConstructorArguments[0].Value);
