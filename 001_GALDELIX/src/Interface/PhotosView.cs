@@ -268,7 +268,6 @@ namespace GALDELIX.Interface
 			back.Children.Add(zoom_btns);
 			popup.Child = back;
 
-			flip.SelectionChanged += OnFlipSelectionChanged;
 			flip.Tapped += OnPhotoTapped;
 			back_btn.Tapped += OnCloseTapped;
 			zoom_in.Tapped += OnZoomInTapped;
@@ -286,6 +285,10 @@ namespace GALDELIX.Interface
 			CreateElements();
 			if (tag.Index < flip.Items.Count)
 				flip.SelectedIndex = tag.Index;
+			// Hooked once the items stand and the tapped one is selected, which loads here whether
+			// or not the FlipView selected an item by itself as they were added.
+			flip.SelectionChanged += OnFlipSelectionChanged;
+			LoadElements(flip.SelectedIndex);
 		}
 
 		private Grid GetZoomButton(string sign, HorizontalAlignment side)

@@ -252,30 +252,40 @@ namespace GALDELIX.Common.Core
             /// <param name="count">Сколько сообщений вернуть; 0 оставляет число по умолчанию.</param>
             /// <returns>The reply as the conversation search reads it: "response" is an array that
             /// starts with an entry of id 0 (no result, also when the request fails), followed by
-            /// each message found (id, user_id, chat_id for a chat, peer_id).</returns>
+            /// each message found (id, user_id, chat_id for a chat, peer_id, and the message whole
+            /// under "message"); "users" holds the users those messages name, as users.get gives them.</returns>
             public static async Task<string> search(
                 string q,
                 int offset,
                 int count)
             {
                 var entries = new JArray(new JObject { ["id"] = 0, ["user_id"] = 0, ["peer_id"] = 0 });
+                var users = new JArray();
                 try
                 {
                     // A null value is dropped by RunAsync, so a count of 0 is not sent at all.
                     var reply = JToken.Parse(await API.RunAsync("messages.search", new Dictionary<string, string>
                     { { "q", q }, { "offset", offset.ToString() }, { "count", count > 0 ? count.ToString() : null } }));
+                    // The senders, and the members that chat actions name, as the dialogs load asks for them.
+                    var ids = new List<string>();
                     foreach (var m in reply["response"]["items"])
                     {
+                        foreach (var id in new[] { m["user_id"] ?? m["from_id"], m["action_mid"] })
+                            if (id != null && !ids.Contains((string)id))
+                                ids.Add((string)id);
                         var entry = new JObject { ["id"] = m["id"], ["user_id"] = m["user_id"] ?? m["from_id"] };
                         if (m["chat_id"] != null)
                             entry["chat_id"] = m["chat_id"];
                         // A chat's peer id is 2000000000 + its chat id, a dialog's the user's id.
                         entry["peer_id"] = m["peer_id"] ?? (m["chat_id"] != null ? 2000000000 + (long)m["chat_id"] : entry["user_id"]);
+                        entry["message"] = m;
                         entries.Add(entry);
                     }
+                    if (ids.Count > 0)
+                        users = (JArray)JToken.Parse(await API.users.get(string.Join(",", ids), "photo_50,photo_100,online,sex"))["response"];
                 }
                 catch { }
-                return new JObject { ["response"] = entries }.ToString(Formatting.None);
+                return new JObject { ["response"] = entries, ["users"] = users }.ToString(Formatting.None);
             }
             #endregion
         }

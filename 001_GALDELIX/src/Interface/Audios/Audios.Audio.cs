@@ -67,9 +67,8 @@ namespace GALDELIX.Interface.Audios
                     // A selected tile has the accent background; tapping it does not start
                     // playback.
                     if (result.Background == Brushes.VK_88_133_184) return;
-                    // This index counts decorative items, but the track list below leaves them
-                    // out, so the two can differ.
-                    int i = (search ? page.list_search : page.list).ItemsCollection.IndexOf(item);
+                    // The index among the non-decorative items, the track list's own order below.
+                    int i = (search ? page.list_search : page.list).ItemsCollection.Where(a => !a.IsDecorative).ToList().IndexOf(item);
 
                     var audiostracklist = new AudioTracksList();
                     // Only non-decorative items are added, in list order, so playback continues
@@ -82,13 +81,6 @@ namespace GALDELIX.Interface.Audios
 
                     // Tapping the track that is already playing leaves playback untouched.
                     if (AudioPlayer.CurrentTracksList != null && at.OwnerId == AudioPlayer.CurrentTracksList.Current.OwnerId && at.Id == AudioPlayer.CurrentTracksList.Current.Id) return;
-                    // When the track at that index is not the tapped one, step back two places;
-                    // this assumes two decorative items come before it.
-                    if (at.OwnerId != (string)f["owner_id"] || at.Id != (string)f["id"])
-                    {
-                        i -= 2;
-                        at = audiostracklist.List[i];
-                    }
                     audiostracklist.Current = at;
 
                     AudioPlayer.PlayAudio(audiostracklist);

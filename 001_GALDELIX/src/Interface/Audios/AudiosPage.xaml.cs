@@ -212,9 +212,9 @@ namespace GALDELIX.Interface.Audios
                 {
                     // One execute call fetches up to 100 albums and the first page of the selected
                     // list together. The recommendations and popular branches pass Offset, while
-                    // the plain audio.get branch starts at zero.
+                    // the plain audio.get branch starts at zero, in the album the page was opened on (if any).
                     var result = await API.execute.run("var a=API.audio.getAlbums({owner_id:" + uid + ",count:100}).items;var b=" + ((album_id != "_recomendations" && album_id != "_popular")
-                        ? $"API.audio.get({{owner_id:{uid},count:{partion}}})"
+                        ? $"API.audio.get({{owner_id:{uid},count:{partion}{(album_id != "_all" ? ",album_id:" + album_id : "")}}})"
                         : album_id != "_popular"
                             ? $"API.audio.getRecommendations({{owner_id:{uid},count:{partion},offset:{proload.Offset}}})"
                             : $"API.audio.getPopular({{count:{partion},offset:{proload.Offset}{(popular_genre == null ? "" : ",genre_id:" + popular_genre)}{(popular_eng_only == null ? "" : ",only_eng:" + popular_eng_only)}}})") + ";return[a,b];");
@@ -249,7 +249,10 @@ namespace GALDELIX.Interface.Audios
                     }
                     foreach (var v in (JToken)response[0])
                     {
-                        lists.Children.Add(FriendsObjects.GetList(Functions.ToViewText((string)v["title"], TextWrapping.NoWrap), (string)v["id"], null, hoverPressed, ref proheader, false, null, true, ListTapped));
+                        var album = FriendsObjects.GetList(Functions.ToViewText((string)v["title"], TextWrapping.NoWrap), (string)v["id"], null, hoverPressed, ref proheader, false, null, true, ListTapped);
+                        lists.Children.Add(album);
+                        if ((string)v["id"] == album_id)
+                            ActualListsSelection(album);
                         albums.Add(v);
                     }
                     // The second result may be a bare array or an object holding "items", so both

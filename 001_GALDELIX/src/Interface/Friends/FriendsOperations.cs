@@ -365,8 +365,8 @@ namespace GALDELIX.Interface.Friends
             var items_view = new ItemsView { Orientation = Orientation.Vertical, Padding = new Thickness(0, -2, 0, 0) };
             var Items = new List<ItemsViewItem>();
             var pl = false;
-            // Children before lists_morer are skipped; only the rows after it are copied into the
-            // popup.
+            // Children before lists_morer are skipped; only the list tiles after it are copied into
+            // the popup, not the filler CheckListsSpoiler appends (its Tag is a double).
             foreach (var child in page.lists.Children)
                 {
                 if (child == page.lists_morer)
@@ -374,7 +374,7 @@ namespace GALDELIX.Interface.Friends
                     pl = true;
                     continue;
                     }
-                if (!pl)
+                if (!pl || ((FrameworkElement)child).Tag is double)
                     continue;
                 var grid = (Grid)child;
                 var list = FriendsObjects.GetList(((TextBlock)grid.Children[1]).Text,

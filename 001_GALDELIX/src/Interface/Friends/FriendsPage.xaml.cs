@@ -767,8 +767,8 @@ namespace GALDELIX.Interface.Friends
                     // follower in c. The requests script returns only [d, e], so j2 stays null for
                     // it.
                     var new_loaded = await GALDELIX.Common.Core.API.execute.run(current_list == "_followers" ?
-                         ("var d=API.users.getFollowers({count:" + partion + ",offset:" + proload.Offset + "});var uids=d.items;var i=0;var c=API.friends.getMutual({target_uids:d.items,count:4});while(i<c.length){uids=uids+c[i].common_friends;i=i+1;}var e=API.users.get({fields:\"photo_50,photo_100,photo_max,occupation\",user_ids:uids});return[d,e,c];") :
-                        ("var d=API.friends.getRequests({count:" + (partion < 40 ? partion : 40) + ",extended:1,need_mutual:1,sort:1,out:1,offset:" + proload.Offset + "});var uids=d.items@.user_id;var i=0;while(i<d.items.length){uids=uids+\",\"+d.items[i].mutual.users;i=i+1;}var e=API.users.get({fields:\"photo_50,photo_100,photo_max,occupation\",user_ids:uids});return[d,e];"));
+                         ("var d=API.users.getFollowers({count:" + partion + ",offset:" + proload.Offset + "});var uids=d.items;var i=0;var c=API.friends.getMutual({target_uids:d.items,count:4});while(i<c.length){uids=uids+c[i].common_friends;i=i+1;}var e=API.users.get({fields:\"photo_50,photo_100,photo_max,occupation,online\",user_ids:uids});return[d,e,c];") :
+                        ("var d=API.friends.getRequests({count:" + (partion < 40 ? partion : 40) + ",extended:1,need_mutual:1,sort:1,out:1,offset:" + proload.Offset + "});var uids=d.items@.user_id;var i=0;while(i<d.items.length){uids=uids+\",\"+d.items[i].mutual.users;i=i+1;}var e=API.users.get({fields:\"photo_50,photo_100,photo_max,occupation,online\",user_ids:uids});return[d,e];"));
                     var all = Newtonsoft.Json.Linq.JToken.Parse(new_loaded)["response"];
                     j0 = all[0];
                     j1 = all[1];

@@ -317,7 +317,17 @@ namespace GALDELIX.Interface.Messages
                     page.CheckNullerSpace(false, GALDELIX.Common.Core.Localizations.Fail);
                 }
                 else
+                {
                     page.CheckNullerSpace(false);
+                    // One row a conversation, from its latest found message, built as the dialogs
+                    // load builds its rows; a tap on it opens the conversation.
+                    var users = new Dictionary<string, JToken>();
+                    foreach (var user in JToken.Parse(request)["users"])
+                        users[(string)user["id"]] = user;
+                    var convs = response.Where(m => (int)m["id"] != 0).GroupBy(m => (string)m["peer_id"])
+                        .Select(g => new MessagesConversation(new JObject { ["message"] = g.OrderByDescending(m => (int)m["message"]["date"]).First()["message"] }, users, page)).ToArray();
+                    SetConversation(page, convs, false, false, page.proload_conv.Load_Id);
+                }
             }
         }
 

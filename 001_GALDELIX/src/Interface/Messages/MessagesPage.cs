@@ -190,6 +190,8 @@ namespace GALDELIX.Interface.Messages
         }
         private void BioThird_OnTapped(object o, TappedRoutedEventArgs e)
         {
+            // The avatar stands inside bio_our: handled here, the tap does not reach it again.
+            e.Handled = true;
             MessagesOperations.Bio_OnTapped(this, o);
         }
     #endregion

@@ -242,7 +242,7 @@ namespace GALDELIX.Interface.News
             // no fit is computed, its old limits are restored.
             if (attach != null && result == checker && RichTextParser.GetText(text) != null && RichTextParser.GetText(text) != "")
             {
-                FrameworkElement lastAttach = ((StackPanel)attach.Children[2]).Children[0] as FrameworkElement;
+                FrameworkElement lastAttach = ((StackPanel)attach.Children[2]).Children.FirstOrDefault() as FrameworkElement;
                 if (lastAttach != null && !Double.IsInfinity(lastAttach.MaxHeight) && ((Grid)lastAttach).Children.Count > 0)
                 {
                     result2 = true;

@@ -47,7 +47,8 @@ namespace GALDELIX.Interface.News
                 post.AddFooter(n, item, page, hoverPressed, proload, items, progress_b, nullerr, source);
             // A tap on the card that no part of it took ("show full", "show N attachments") opens
             // the post, as the comment button does; in the viewer (bind) the post is open already.
-            if (!repost && bind == null)
+            // Only a post: a notification's photo, video or topic (its "type") is no wall post.
+            if (!repost && bind == null && (string)(n["type"] ?? "post") == "post")
                 post.Tapped += (o, e) => new MediaViewPage().Show(post.owner_id, post.id, 0, item, "post", null, null, false, source, false, false, source);
             item.FixedHeight = Functions.GetRealSize(post).Height + 10;
             return item;

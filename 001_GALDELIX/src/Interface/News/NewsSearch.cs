@@ -45,13 +45,14 @@ namespace GALDELIX.Interface.News
                 if (!proloading)
                 {
                     page.proload.Can = false;
-                    // walls of -1 means a fresh search, so the list, cached pages and offset are
-                    // reset; otherwise a saved scroll position is being restored.
+                    // walls of -1 means a fresh search, so the list, cached pages, offset and cursor
+                    // are reset; otherwise a saved scroll position is being restored.
                     if (walls == -1)
                     {
                         page.items.ClearItems();
                         page.walls.Clear();
                         page.proload.Offset = 0;
+                        page.next_from = null;
                     }
                 }
 
