@@ -138,11 +138,11 @@ namespace GALDELIX
                         {
                             string tableName = reader.GetString(0);
                             // Фильтруем таблицы текущего пользователя
-                            if (tableName.Contains(GlobalVariables.Loginvalue + "_"))
+                            if (tableName.StartsWith(GlobalVariables.Loginvalue + "_", StringComparison.Ordinal))
                             {
                                 // Only the login prefix is removed for display. For example, login
                                 // "ivan" and table "ivan_notes" show as "notes".
-                                tableNames.Add(tableName.Replace(GlobalVariables.Loginvalue + "_", ""));
+                                tableNames.Add(tableName.Substring((GlobalVariables.Loginvalue + "_").Length));
                             }
                         }
                     }
@@ -179,12 +179,14 @@ namespace GALDELIX
                                 break;
                             case "Переименовать":
                                 await RenameFile(employee.FileName, GlobalVariables.dbPath);
-                                await DisplayAlert("Переименовать", "Файл успешно переименован", "ОК");
+                                if (!File.Exists(Path.Combine(GlobalVariables.dbPath, employee.FileName)))
+                                    await DisplayAlert("Переименовать", "Файл успешно переименован", "ОК");
                                 lblResult.Text = GlobalVariables.dbPath;
                                 break;
                             case "Удалить":
                                 await DeleteFile(employee.FileName, GlobalVariables.dbPath);
-                                await DisplayAlert("Удалить", "Файл успешно удален", "ОК");
+                                if (!File.Exists(Path.Combine(GlobalVariables.dbPath, employee.FileName)))
+                                    await DisplayAlert("Удалить", "Файл успешно удален", "ОК");
                                 lblResult.Text = GlobalVariables.dbPath;
                                 break;
                             default:
