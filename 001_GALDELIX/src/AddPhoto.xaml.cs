@@ -348,7 +348,7 @@ public partial class AddPhoto : ContentPage
 		mediaElement.Stop();
 		mediaElement.IsVisible = false;
 		// Stops at the first record; going past it would index -1.
-		if( selectRecord > 0)
+		if( selectRecord > 0 && selectRecord <= primaryKeys.Count && filePicker.SelectedItem != null)
 		{
 			selectRecord--;
 			LoadPhotos(primaryKeys[selectRecord], Path.Combine(GlobalVariables.dbPath, filePicker.SelectedItem.ToString()));
@@ -501,10 +501,17 @@ public partial class AddPhoto : ContentPage
 		var photo = await PickPhotoFromGalleryAsync();
 		if (photo != null)
 		{
-			// Thumbnail is at most 300 on the longer side; the full-size bytes are stored
-			// unchanged beside it.
-			var smallPhoto = ResizeImage(photo, maxSize, maxSize); // Сжатие изображения
-			await SaveImageToDatabaseAsync(photo, smallPhoto);
+			try
+			{
+				// Thumbnail is at most 300 on the longer side; the full-size bytes are stored
+				// unchanged beside it.
+				var smallPhoto = ResizeImage(photo, maxSize, maxSize); // Сжатие изображения
+				await SaveImageToDatabaseAsync(photo, smallPhoto);
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Error", "Ошибка при получении фото из галереи: " + ex.Message, "OK");
+			}
 		}
 	}
 	private async void OnTakePhotoClicked(object sender, EventArgs e)
@@ -844,11 +851,11 @@ public partial class AddPhoto : ContentPage
 						{	MainThread.BeginInvokeOnMainThread(() =>
 							{
 								lblAccure.Text = $"Точность: {location.Accuracy} м";
-								valCoord = $"Lat.{location.Latitude}\nLong.{location.Longitude}\nAc.{Math.Round((double)location.Accuracy, 2)}";
 							}); 
+							valCoord = $"Lat.{location.Latitude}\nLong.{location.Longitude}\nAc.{Math.Round((double)location.Accuracy, 2)}";
+							// Обновляем БД
+							await UpdateData("Coord", valCoord, primaryKeys[selectRecord], dbFile);
 						}
-						// Обновляем БД
-						await UpdateData("Coord", valCoord, primaryKeys[selectRecord], dbFile);
 						// Обновляем Label
 						lblCoord.Text = valCoord;
 					}
@@ -877,9 +884,12 @@ public partial class AddPhoto : ContentPage
 			else
 			{			
 				// Обновляем БД
-				await UpdateData("Coord", DBNull.Value, primaryKeys[selectRecord], dbFile);
-				// Обновляем Label
-				lblCoord.Text = string.Empty;
+				if (selectRecord >= 0 && selectRecord < primaryKeys.Count)
+				{
+					await UpdateData("Coord", DBNull.Value, primaryKeys[selectRecord], dbFile);
+					// Обновляем Label
+					lblCoord.Text = string.Empty;
+				}
 			}
 		}
 		else
@@ -1005,7 +1015,7 @@ public partial class AddPhoto : ContentPage
 				return;
 			}
 			// Спросить удаление
-			if (await DisplayAlert("Удалить?", "Вы желаете удалить голосовое сообщение?", "Yes", "No"))
+			if (selectRecord >= 0 && selectRecord < primaryKeys.Count && await DisplayAlert("Удалить?", "Вы желаете удалить голосовое сообщение?", "Yes", "No"))
 			{
 				// Удаляем в БД
 				await UpdateData("Voice", DBNull.Value, primaryKeys[selectRecord], dbFile);
