@@ -98,31 +98,38 @@ public partial class BDConnect : ContentPage
     async void OnSyncClicked(object sender, EventArgs e)
     {
         btnSunc.IsEnabled = false; // блокируем кнопку
-        await ClearLogAsync();
-        // Local files must exist before enumeration, so the folder is populated from the server
-        // table list first.
-        await SyncTableFilesAsync($"{GlobalVariables.ConStr}", $"{GlobalVariables.dbPath}");
-        var files = Directory.GetFiles($"{GlobalVariables.dbPath}", "*.SQLite");
-        // один запрос к серверу
-        serverData = await Task.Run(() => GetServerData());
-        progressBarSync.Progress = 0;
-        int totalToSync = 0;
-        int fileCount = files.Length;
-        for (int i = 0; i < fileCount; i++)
+        try
         {
-            var file = files[i];
-            AppendLog($"Проверяю файл: {Path.GetFileName(file)}");
-            // Per-file work runs off the UI thread; log and progress updates go back through
-            // MainThread.
-            int rowsToSync = await Task.Run(() => SyncFile(file, serverData));
-            totalToSync += rowsToSync;
-            // Resets the bar per file to show overall file progress, after SyncFile moved it row
-            // by row.
-            UpdateProgress((double)(i + 1) / fileCount);
-            AppendLog($"Файл: {Path.GetFileName(file)}: синхронизировано {rowsToSync} строк.");
-            AppendLog("");
+            await ClearLogAsync();
+            // Local files must exist before enumeration, so the folder is populated from the server
+            // table list first.
+            await SyncTableFilesAsync($"{GlobalVariables.ConStr}", $"{GlobalVariables.dbPath}");
+            var files = Directory.GetFiles($"{GlobalVariables.dbPath}", "*.SQLite");
+            // один запрос к серверу
+            serverData = await Task.Run(() => GetServerData());
+            progressBarSync.Progress = 0;
+            int totalToSync = 0;
+            int fileCount = files.Length;
+            for (int i = 0; i < fileCount; i++)
+            {
+                var file = files[i];
+                AppendLog($"Проверяю файл: {Path.GetFileName(file)}");
+                // Per-file work runs off the UI thread; log and progress updates go back through
+                // MainThread.
+                int rowsToSync = await Task.Run(() => SyncFile(file, serverData));
+                totalToSync += rowsToSync;
+                // Resets the bar per file to show overall file progress, after SyncFile moved it row
+                // by row.
+                UpdateProgress((double)(i + 1) / fileCount);
+                AppendLog($"Файл: {Path.GetFileName(file)}: синхронизировано {rowsToSync} строк.");
+                AppendLog("");
+            }
+            AppendLog($"Всего синхронизировано: {totalToSync} строк");
         }
-        AppendLog($"Всего синхронизировано: {totalToSync} строк");
+        catch (Exception ex)
+        {
+            await DisplayAlert("Синхронизация", "Ошибка синхронизации: " + ex.Message, "Ок");
+        }
         btnSunc.IsEnabled = true; // возвращаем после окончания
     }
     async Task SyncTableFilesAsync(string connectionString, string folderPath)
@@ -139,7 +146,9 @@ public partial class BDConnect : ContentPage
                 while (await reader.ReadAsync())
                 {
                     string tableName = reader.GetString(0);
-                    tableNames.Add(tableName);
+                    // Only the tables of the current user, as AddBD lists them.
+                    if (tableName.StartsWith(GlobalVariables.Loginvalue + "_", StringComparison.Ordinal))
+                        tableNames.Add(tableName);
                 }
             }
         }
@@ -147,7 +156,7 @@ public partial class BDConnect : ContentPage
         {
             // Only tables missing locally get a fresh copy of the packaged base.SQLite. Existing
             // files are never overwritten, so local entries survive repeated syncs.
-            string filePath = Path.Combine(folderPath, tableName.Replace($"{GlobalVariables.Loginvalue}_", "") + ".SQLite");
+            string filePath = Path.Combine(folderPath, tableName.Substring($"{GlobalVariables.Loginvalue}_".Length) + ".SQLite");
             if (!File.Exists(filePath))
             {
                 using (Stream fileStream = await FileSystem.OpenAppPackageFileAsync("base.SQLite"))
@@ -255,9 +264,9 @@ CREATE TABLE IF NOT EXISTS `{tableName}` (
                     while (rdr.Read())
                     {
                         string id = rdr["Ind"].ToString();
-                        // Convert.ToDateTime on a server NULL DateU yields DateTime.MinValue, so
+                        // A server NULL DateU is read as DateTime.MinValue, so
                         // such rows always lose to any local copy.
-                        DateTime dateU = Convert.ToDateTime(rdr["DateU"]);
+                        DateTime dateU = rdr["DateU"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(rdr["DateU"]);
                         var row = new Dictionary<string, object>();
                         for (int i = 0; i < rdr.FieldCount; i++)
                             row[rdr.GetName(i)] = rdr.IsDBNull(i) ? null : rdr.GetValue(i);
