@@ -204,7 +204,7 @@ namespace GALDELIX.Common.Controls
             SetTop(tempItem.View, tempColumn.CalculatedHeight);
             SetLeft(tempItem.View, tempColumn.HorizontalOffset);
             tempColumn.CalculatedHeight += tempItem.FixedHeight + tempItem.Margin.Bottom;
-            if (tempItem.FixedWidth > tempColumn.Width)
+            if ((tempItem.FixedWidth + tempItem.Margin.Right) > tempColumn.Width)
             {
               tempColumn.Width = tempItem.FixedWidth + tempItem.Margin.Right;
             }
