@@ -106,9 +106,9 @@ namespace GALDELIX.Common.Core
 		/// <returns></returns>
 		public static string PrepareForExecute(this string s)
 		{
-			// Backslashes are not escaped. An input that already contains \" ends up as \\", which
-			// ends the string literal early.
-			return s.Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r");
+			// Backslashes are escaped first, so an input that already contains \" stays inside the
+			// string literal.
+			return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r");
 		}
 
 		/// <summary>
@@ -965,9 +965,9 @@ namespace GALDELIX.Common.Core
 			API.AccessToken = null;
 			API.Https = false;
 
-			// ToList is not used here, so keys are removed while the filtered Keys sequence is
-			// being enumerated.
-			foreach (string key in StaticObjects.AppSet.Keys.Where(key => key.StartsWith("Account_"))) // очищаем в хранилище данные авторизации.
+			// The matching keys are copied with ToList first, so removing them does not disturb the
+			// enumeration.
+			foreach (string key in StaticObjects.AppSet.Keys.Where(key => key.StartsWith("Account_")).ToList()) // очищаем в хранилище данные авторизации.
 				((IDictionary<string, Object>) StaticObjects.AppSet).Remove(key);
 
 			ClearTile(); // очистка плиток и баджей.
@@ -1411,9 +1411,8 @@ namespace GALDELIX.Common.Core
 						continue;
 
 					await roaming[i].DeleteAsync();
-					// Deleting an item does not shrink the snapshot list, so i-- means the same
-					// index is deleted again. The loop ends only when an exception is caught.
-					i--;
+					// Deleting an item does not shrink the snapshot list, so the loop simply moves on
+					// to the next index.
 				}
 			}
 			catch
