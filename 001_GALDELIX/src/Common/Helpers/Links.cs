@@ -48,6 +48,10 @@ namespace GALDELIX.Common.Helpers
 		{
 			// One overlay is shared through the static field; the close handlers and size updates
 			// all act on whichever popup was created last.
+			if (popup != null && popup.IsOpen && url != null && last_uri == url.OriginalString && (DateTime.Now - last_dt).TotalSeconds < 1)
+			{
+				return;
+			}
 			popup = new AdvancedPopup();
 
 			Grid grid = new Grid
