@@ -25,7 +25,7 @@ namespace GALDELIX.Common.Helpers
                     _holdingRaised = false;
                 }
             };
-            _element.PointerReleased += (o, e) => { _holdingRaised = false; };
+            _element.PointerPressed += (o, e) => { _holdingRaised = false; };
             _element.PointerPressed += (o, e) =>
             {
                 // Mouse holds are handled through right-click in bam instead.
