@@ -761,9 +761,10 @@ namespace GALDELIX.Common.Services
                         {
 
                             var uid = (string) fa["user_id"];
-                            // Assumes every non-chat dialog's user_id came back from users.get. A
-                            // missing key throws, and the catch below turns that into a retry.
-                            var u = users_parse[uid];
+                            // Dialogs whose user_id did not come back from users.get, such as
+                            // community dialogs, are skipped.
+                            JToken u;
+                            if (!users_parse.TryGetValue(uid, out u)) continue;
 
                             id = uid[0] != '-' ? "d" + uid : "e" + uid.Remove(0, 1);
                             
