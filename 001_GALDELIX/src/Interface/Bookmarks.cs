@@ -564,7 +564,7 @@ namespace GALDELIX.Interface
 			{
 				// In posts mode, scrolling loads nothing while the orientation differs from the
 				// last layout; the resize handler rebuilds and loads instead.
-				if (mode != "posts" || last_orientation == ApplicationView.GetForCurrentView().Orientation)
+				if (mode != "posts" || last_orientation == (ApplicationView.GetForCurrentView().IsFullScreen ? ApplicationView.GetForCurrentView().Orientation : ApplicationViewOrientation.Landscape))
 				{
 					progress_b.Visibility = Visibility.Visible;
 					proload.Can = false;
@@ -692,10 +692,11 @@ namespace GALDELIX.Interface
 
 				CheckNuller();
 
-				// The offset always advances by the requested page size. More is allowed only
+				// A fresh page advances the offset by the requested page size. More is allowed only
 				// while the server count exceeds it; for example, count 70 with partion 30 stops
 				// after the third page (90 > 70).
-				proload.Offset += partion;
+				if (is_first)
+					proload.Offset += partion;
 				proload.Can = (int)json["count"] > proload.Offset;
 
 				items = null;
