@@ -558,7 +558,7 @@ namespace GALDELIX.Interface.Communities
 				// More pages are allowed only while the server total exceeds what has been
 				// requested; with 30 per page and a total of 45, loading stops after the second
 				// page.
-				proload.Can = (int) response[2]["count"] > proload.Offset;
+				proload.Can = (response[2].Type == JTokenType.Array ? response[2].Count() : (int) response[2]["count"]) > proload.Offset;
 
 				Animations.ColumnsAdding(new List<UIElement> { requs, list_cont });
 
