@@ -84,6 +84,8 @@ namespace GALDELIX.Interface.Feedback
                 last_type = n_type;
                 last_feedback = n_feedback;
             }
+            var end = lenta.ItemsCollection.Count;
+            WorkWithCopies(last_count, last_type, ref end, ref advanceds, page, lenta);
 
             foreach (var advance in advanceds.Keys)
             {
