@@ -153,10 +153,9 @@ namespace GALDELIX.Interface.Feedback
                 if (type == "like_photo" || type == "copy_photo")
                 {
                     var sizePhoto = parent["sizes"];
-                    // The null check reads the same key again, so sizePhoto stays null when sizes
-                    // is missing, and GetSize is then called on null.
+                    // When sizes is missing on the parent, they are read from the nested photo.
                     if (sizePhoto == null)
-                        sizePhoto = parent["sizes"];
+                        sizePhoto = parent["photo"]["sizes"];
                     var items_ = feedback["items"];
                     var profiles_ = items_.ToDictionary(v => (string)v["from_id"], v => (BitmapImage)profiles[(string)v["from_id"]][1]);
                     var users = profiles_.Keys.ToArray();
@@ -300,7 +299,10 @@ namespace GALDELIX.Interface.Feedback
                                 phCmtArg = phDailyArg = new string[] { "photo", (string)att["owner_id"], (string)att["id"], "0" };
                             }
                             if (type == "reply_comment_video" || type == "mention_comment_video")
-                                phCmtArg = phDailyArg = new string[] { "video", (string)parent["owner_id"], (string)parent["id"], "1" };
+                            {
+                                var vid = type == "reply_comment_video" ? parent["video"] : parent;
+                                phCmtArg = phDailyArg = new string[] { "video", (string)vid["owner_id"], (string)vid["id"], "1" };
+                            }
                             if (type == "reply_topic")
                                 phCmtArg = phDailyArg = new string[] { "topic", (string)parent["owner_id"], (string)parent["id"], "0" };
                         }
