@@ -221,7 +221,9 @@ namespace GALDELIX.Interface.Feedback
 
 		private void viewer_ViewChanged(object sender, ScrollViewerViewChangingEventArgs e)
 		{
-			if (loaded && last_orientation == ApplicationView.GetForCurrentView().Orientation)
+			var orientation = ApplicationView.GetForCurrentView().Orientation;
+			if (!ApplicationView.GetForCurrentView().IsFullScreen) orientation = ApplicationViewOrientation.Landscape;
+			if (loaded && last_orientation == orientation)
 			{
 				if (viewer_feedback.Visibility == Visibility.Visible)
 				{
