@@ -473,7 +473,14 @@ namespace GALDELIX.Interface.Friends
                 if (asked != null) FriendsObjects.ListSelected(this, asked, true);
                 picked_list = null;
             }
-            catch { failed = true; }
+            catch
+            {
+                failed = true;
+                // Only search_friends and lists_morer are kept, so a retry starts from the same
+                // list column as the first attempt.
+                for (int i = lists.Children.Count - 1; i >= 0; i--)
+                    if (lists.Children[i] != search_friends && lists.Children[i] != lists_morer) lists.Children.RemoveAt(i);
+            }
             if (failed && is_actual_page)
             {
                 await Task.Delay(500);
