@@ -289,6 +289,7 @@ namespace GALDELIX.Interface.Gifts
 
         private async void ProloadRun() {
             bool err = false;
+            int added_from = -1;
 
             try
             {
@@ -298,8 +299,10 @@ namespace GALDELIX.Interface.Gifts
                 // Keyed by user id as a string, so it matches the from_id read in AddPerson.
                 Dictionary<string, object[]> userdict = json[1].ToDictionary(u => (string)u["id"], u => new object[] { Functions.GetName(u), Functions.GetAva(u, "50", true) });
 
+                added_from = grid.Children.Count;
                 foreach (JToken gift in json[0]["items"])
-                    AddPerson(gift, userdict);
+                    if (userdict.ContainsKey((string)gift["from_id"]))
+                        AddPerson(gift, userdict);
 
                 proload.Offset += partion;
                 proload.Can = (int)json[0]["count"] > proload.Offset;
@@ -307,6 +310,9 @@ namespace GALDELIX.Interface.Gifts
             catch
             {
                 err = true;
+                if (added_from >= 0)
+                    while (grid.Children.Count > added_from)
+                        grid.Children.RemoveAt(added_from);
             }
 
             // On failure the offset is unchanged, so the same page is asked for again every 500 ms
@@ -332,7 +338,7 @@ namespace GALDELIX.Interface.Gifts
                 return;
 
             // This throws if the sender is missing from the users reply. In OpenPopup that drops
-            // the whole overlay; in ProloadRun it counts as a failed load and is retried.
+            // the whole overlay; ProloadRun skips such gifts before calling here.
             object[] data = users[id];
 
             Grid result = new Grid { Background = Brushes.VK_White, HorizontalAlignment = HorizontalAlignment.Stretch, VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(28, 0, 28, 10) };
