@@ -57,12 +57,12 @@ namespace GALDELIX.Interface.Messages
                 failed = true;
             }
 
-            // Any failure, including a bad reply, retries after 500 ms for as long as the page is
-            // current. There is no retry limit.
-            if (failed && page.is_actual_page)
+            // Any failure, including a bad reply, retries after 500 ms for as long as the page and
+            // session are current. There is no retry limit.
+            if (failed && page.is_actual_page && session == page.updating_session)
             {
                 await Task.Delay(500);
-                LongPollConnect(page, reconnect);
+                if (page.is_actual_page && session == page.updating_session) LongPollConnect(page, reconnect);
             }
         }
 
