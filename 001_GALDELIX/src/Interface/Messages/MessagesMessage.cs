@@ -49,12 +49,14 @@ namespace GALDELIX.Interface.Messages
                         Functions.GetName(u), Functions.GetAva(u, "50")
                     });
                 }
-                // Any entry whose id is missing from the response throws here, and the whole batch
-                // is retried.
+                // An entry whose id is missing from the response is skipped and keeps its empty
+                // name and avatar.
                 foreach (var a in lst)
                 {
-                    ((TextBlock)a[1]).Text = (string)al[(string)a[0]][0];
-                    ((BImage)a[2]).Source = (BitmapImage)al[(string)a[0]][1];
+                    object[] u;
+                    if (!al.TryGetValue((string)a[0], out u)) continue;
+                    ((TextBlock)a[1]).Text = (string)u[0];
+                    ((BImage)a[2]).Source = (BitmapImage)u[1];
                 }
             }
             catch
