@@ -990,9 +990,9 @@ namespace GALDELIX.Interface.Messages
                             }
                         }
                     };
-                    // Only the text before the first space of the picked name is kept, so the name
-                    // is expected to contain a space.
-                    string snd = results[1].Remove(results[1].IndexOf(' '));
+                    // Only the text before the first space of the picked name is kept, or the
+                    // whole name when it has no space.
+                    string snd = results[1].Split(' ')[0];
                     btn_add.Click += async (a, b) =>
                     {
                         try
@@ -1029,8 +1029,8 @@ namespace GALDELIX.Interface.Messages
                                   vtp});
 
                     // The default chat title joins the first word of each name, for example "Ann,
-                    // Bob". The names are expected to contain a space.
-                    box.Text = page.bio_our_name.Text.Remove(page.bio_our_name.Text.IndexOf(' ')) + ", " + snd;
+                    // Bob". A name without a space is used whole.
+                    box.Text = page.bio_our_name.Text.Split(' ')[0] + ", " + snd;
                     box.SelectionStart = box.Text.Length;
                     await Task.Delay(1);
                     box.Focus(FocusState.Programmatic);
