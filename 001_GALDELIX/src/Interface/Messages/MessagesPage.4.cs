@@ -158,8 +158,8 @@ namespace GALDELIX.Interface.Messages
                                     var temp_dict = outp_[1][0];
                                     var temp_user = outp_[1][1];
                                     var temp_ = new Dictionary<string, object[]>();
-                                    temp_.Add((string)temp_dict["user_id"], new object[] { Functions.GetName(temp_dict), temp_dict["sex"] != null ? (int)temp_dict["sex"] : 0, temp_dict["first_name_acc"] != null ? Functions.GetName(temp_dict, "acc") : "" });
-                                    temp_.Add((string)temp_user["user_id"], new object[] { Functions.GetName(temp_user), temp_user["sex"] != null ? (int)temp_user["sex"] : 0, temp_user["first_name_acc"] != null ? Functions.GetName(temp_user, "acc") : "" });
+                                    temp_.Add((string)temp_dict["id"], new object[] { Functions.GetName(temp_dict), temp_dict["sex"] != null ? (int)temp_dict["sex"] : 0, temp_dict["first_name_acc"] != null ? Functions.GetName(temp_dict, "acc") : "" });
+                                    temp_.Add((string)temp_user["id"], new object[] { Functions.GetName(temp_user), temp_user["sex"] != null ? (int)temp_user["sex"] : 0, temp_user["first_name_acc"] != null ? Functions.GetName(temp_user, "acc") : "" });
                                     snippet = (string)MessagesMessage.GetActionMessageHint(t, temp_)[0];
                                 }
 
