@@ -37,7 +37,7 @@ namespace GALDELIX.Interface.Messages
                 if (MessageId.Id != convid.Id || MessageId.Type != convid.Type) SetBody(convid, name, false, false, false);
                 // At most one forward attachment is kept: earlier "fwd"-tagged attachments are
                 // dropped before the new one is added.
-                foreach (FrameworkElement v in atts.Children.Cast<FrameworkElement>().Where(v => ((string)v.Tag).Contains("fwd")))
+                foreach (FrameworkElement v in atts.Children.Cast<FrameworkElement>().Where(v => ((string)v.Tag).Contains("fwd")).ToList())
                     atts.Children.Remove(v);
                 // Builds "fwd" followed by the selected ids, each taken from the first element of
                 // the message's Tag array and joined with commas.
@@ -83,7 +83,7 @@ namespace GALDELIX.Interface.Messages
             double top = 0d;
             var e = items_body.ItemsControlObject.ContainerFromIndex(0);
             var match = true;
-            while (match)
+            while (match && e != null)
             {
                 var x = (ItemsViewItem)e;
                 match = false;
