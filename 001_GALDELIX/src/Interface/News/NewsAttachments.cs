@@ -750,10 +750,10 @@ namespace GALDELIX.Interface.News
             var r = Functions.GetRealRect(el);
             poll_viewer = View;
             // When the source tile sits in the lower half of the window, the popup is placed above
-            // it, moved up by twice the popup height plus 7. Otherwise it opens just below the
+            // it, moved up by the popup height plus 7. Otherwise it opens just below the
             // tile, overlapping it by 5.
             if (r.Y > StaticObjects.Window.Height / 2)
-                popup.Margin = new Thickness(r.X - 5, r.Y - (2 * Poll_hight + 7), 0, 0);
+                popup.Margin = new Thickness(r.X - 5, r.Y - (Poll_hight + 7), 0, 0);
             else
                 popup.Margin = new Thickness(r.X - 5, r.Y + r.Height - 5, 0, 0);
             popup.Child = scroll;
