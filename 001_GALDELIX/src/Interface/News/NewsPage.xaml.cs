@@ -314,10 +314,11 @@ namespace GALDELIX.Interface.News
                 }
                 else if (list != "search")
                 {
-                    RunProload();
+                    CreateInfo();
                 }
                 else
                 {
+                    CreateInfo();
                     News.NewsSearch.BoxOnTextChanged(this, false);
                 }
             }
@@ -374,7 +375,7 @@ namespace GALDELIX.Interface.News
 
                 foreach (var li in response_list)
                 {
-                    lists_info.Add(Functions.ToViewText((string)li["title"], Windows.UI.Xaml.TextWrapping.NoWrap), (string)li["id"]);
+                    lists_info[Functions.ToViewText((string)li["title"], Windows.UI.Xaml.TextWrapping.NoWrap)] = (string)li["id"];
                 }
 
                 var wall_params = response3["items"].ToList();
@@ -393,7 +394,10 @@ namespace GALDELIX.Interface.News
                     });
                 }
 
-                RunProload(wall_params, li_params, (string)response3["next_from"]);
+                if (list != "search")
+                {
+                    RunProload(wall_params, li_params, (string)response3["next_from"]);
+                }
                 RunUpdater();
 
                 created = true;
@@ -715,7 +719,9 @@ namespace GALDELIX.Interface.News
        
         private void Viewer_OnViewChanged(object sender, Windows.UI.Xaml.Controls.ScrollViewerViewChangingEventArgs e)
         {
-            if (loaded && proload.Can && last_orientation == VM::ApplicationView.GetForCurrentView().Orientation)
+            if (loaded && proload.Can && last_orientation == (VM::ApplicationView.GetForCurrentView().IsFullScreen
+                ? VM::ApplicationView.GetForCurrentView().Orientation
+                : VM.ApplicationViewOrientation.Landscape))
             {
                 progress_b.Visibility = Visibility.Visible;
                 proload.Can = false;
