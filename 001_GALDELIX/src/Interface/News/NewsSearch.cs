@@ -30,6 +30,7 @@ namespace GALDELIX.Interface.News
                 {
                     page.progress_b.Visibility = Visibility.Collapsed;
                     page.items.ClearItems();
+                    return;
                 }
                 wall_session = page.search_session;
                 // The 500 ms pause debounces typing: a keystroke within it bumps search_session
