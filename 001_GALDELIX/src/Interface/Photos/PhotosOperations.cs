@@ -306,14 +306,13 @@ namespace GALDELIX.Interface.Photos
                 pp.IsOpen = false;
                 if (edit)
                 {
-                    // Editing assumes the tag already has privacy_view and privacy_comment
-                    // objects; an integer-only tag makes these writes fail and the catch stops the
-                    // update.
+                    // Privacy is written to the privacy_view and privacy_comment objects when the
+                    // tag has them, otherwise to the plain integer fields.
                     JToken tag = (JToken)((FrameworkElement)((Grid)page.selected[0].Content).Children[0]).Tag;
                     tag["title"] = name;
                     tag["description"] = desc;
-                    tag["privacy_view"]["type"] = Functions.ConvertPrivacy(null, priv1);
-                    tag["privacy_comment"]["type"] = Functions.ConvertPrivacy(null, priv2);
+                    if (tag["privacy_view"] != null) tag["privacy_view"]["type"] = Functions.ConvertPrivacy(null, priv1); else tag["privacy"] = priv1;
+                    if (tag["privacy_comment"] != null) tag["privacy_comment"]["type"] = Functions.ConvertPrivacy(null, priv2); else tag["comment_privacy"] = priv2;
                     Grid parent = ((Grid)page.selected[0].Content);
                     ((TextBlock)parent.Children[parent.Children.Count - 4]).Text = name;
 
