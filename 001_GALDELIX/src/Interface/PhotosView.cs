@@ -1136,7 +1136,11 @@ namespace GALDELIX.Interface
 						if (status)
 						{
 							if (flip.Items.Count == 1) Close();
-							else flip.Items.Remove(flip.SelectedItem);
+							else
+							{
+								tag.AlbumCount--;
+								flip.Items.Remove(flip.SelectedItem);
+							}
 						}
 
 						break;
@@ -1224,7 +1228,8 @@ namespace GALDELIX.Interface
 			// Taps on borders and vector paths, such as inside controls, do not toggle the panel.
 			if (e.OriginalSource.GetType() == typeof(Border) || e.OriginalSource.GetType() == typeof(Path)) return;
 			if (ot.Tag != null && ot.Tag.GetType() == typeof(bool) && (bool)ot.Tag == false) return;
-			var info = (Grid)((Grid)((FlipViewItem)flip.SelectedItem).Content).Children[2];
+			var info_children = ((Grid)((FlipViewItem)flip.SelectedItem).Content).Children;
+			var info = info_children.Count > 2 ? (Grid)info_children[2] : null;
 			if (info != null)
 				InfoblockIsOpen(info, info.Visibility == Visibility.Collapsed);
 		}
