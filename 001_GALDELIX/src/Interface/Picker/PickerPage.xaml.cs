@@ -316,6 +316,7 @@ namespace GALDELIX.Interface.Picker
 			// The parameter is an array of mode, parent page, selection limit and the comment
 			// flag, in that order.
 			var par = (object[])e.Parameter;
+			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
 			Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
 			mode = (string)par[0];
 			parent = par[1];
