@@ -112,7 +112,7 @@ namespace GALDELIX.Interface.Profile
             pane.Hiding += PaneOnHiding;
             popup.Closed += (o, e) =>
             {
-                if (popup != null || popup.Parent != null)
+                if (popup != null)
                 {
                     var par = host;
                     par.RemoveHandler(UIElement.PointerPressedEvent, new PointerEventHandler(DismissLightDismissPopups));
