@@ -595,7 +595,9 @@ namespace GALDELIX.Interface.Profile
 			// requires the orientation to match the one the wall was laid out for, because a
 			// mismatch triggers a rebuild in CurrentOnSizeChanged instead.
 			if (loaded && proload.Can && full_bloc_cont.Visibility == Visibility.Collapsed &&
-				last_orientation == ApplicationView.GetForCurrentView().Orientation)
+				last_orientation == (ApplicationView.GetForCurrentView().IsFullScreen
+					? ApplicationView.GetForCurrentView().Orientation
+					: ApplicationViewOrientation.Landscape))
 			{
 				progress_b.Visibility = Visibility.Visible;
 				proload.Can = false;
@@ -849,19 +851,27 @@ namespace GALDELIX.Interface.Profile
 			var result = await SelectionMenu.ShowAsync(pars_btn, items, closeOnPointerLeave: false);
 			if (result?[0] == Localizations.AddToBookmarks)
 			{
-				favorite = true;
-				if (uid[0] != '-')
-					await API.fave.addUser(uid);
-				else
-					await API.fave.addGroup(uid.Remove(0, 1));
+				try
+				{
+					if (uid[0] != '-')
+						await API.fave.addUser(uid);
+					else
+						await API.fave.addGroup(uid.Remove(0, 1));
+					favorite = true;
+				}
+				catch { }
 			}
 			if (result?[0] == Localizations.RemoveFromBookmarks)
 			{
-				favorite = false;
-				if (uid[0] != '-')
-					await API.fave.removeUser(uid);
-				else
-					await API.fave.removeGroup(uid.Remove(0, 1));
+				try
+				{
+					if (uid[0] != '-')
+						await API.fave.removeUser(uid);
+					else
+						await API.fave.removeGroup(uid.Remove(0, 1));
+					favorite = false;
+				}
+				catch { }
 			}
 			if (result?[0] == Localizations.Unblock)
 			{
@@ -911,8 +921,10 @@ namespace GALDELIX.Interface.Profile
 			if (result?[0] == Localizations.ToLaunchMenu)
 			{
 				var cont = new SecondaryTile();
-				// The tile id and launch arguments share the "profile" + uid form.
-				cont.Arguments = cont.TileId = "profile" + uid;
+				// The launch arguments use the "profile" + uid form. The tile id uses the same form
+				// with '-' replaced by '_', because a tile id may not contain '-'.
+				cont.Arguments = "profile" + uid;
+				cont.TileId = "profile" + uid.Replace("-", "_");
 				try
 				{
 					var localFolder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("tiles", CreationCollisionOption.OpenIfExists);
