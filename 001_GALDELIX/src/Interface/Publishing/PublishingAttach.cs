@@ -167,6 +167,9 @@ namespace GALDELIX.Interface.Publishing
                     bool error = false;
                     try
                     {
+                        var tile_cts = parent.GetType() == typeof(PublishingPage) ? ((PublishingPage)parent).cts : parent.GetType() == typeof(MediaViewPage) ? ((MediaViewPage)parent).cts : ((MessagesPage)parent).cts;
+                        dct[f][0].Resources["cts"] = tile_cts;
+                        if (dct[f][0].Resources.ContainsKey("cancel")) { tile_cts.Cancel(); tile_cts.Token.ThrowIfCancellationRequested(); }
                         string json_string = "";
                         //get_server
                         if (type == "photo")
@@ -308,9 +311,9 @@ namespace GALDELIX.Interface.Publishing
             { 
                 // While the "upload" resource is on the tile, the remove button only cancels the
                 // parent's shared token instead of removing the tile; the upload loop's error path
-                // then removes it. The token is shared, so this cancels whichever file is
-                // currently uploading.
-                if (att.Resources.ContainsKey("upload")) { (parent.GetType() == typeof(PublishingPage) ? ((PublishingPage)parent).cts : parent.GetType() == typeof(MediaViewPage) ? ((MediaViewPage)parent).cts : ((MessagesPage)parent).cts).Cancel(); } 
+                // then removes it. A tile whose upload has not started is marked so the loop
+                // cancels it when its turn comes.
+                if (att.Resources.ContainsKey("upload")) { if (att.Resources.ContainsKey("cts")) { ((CancellationTokenSource)att.Resources["cts"]).Cancel(); } else { att.Resources["cancel"] = true; } } 
                 else { attachs.Children.Remove(att);
                     if (null != send.Content)
                     {
