@@ -298,6 +298,7 @@ namespace GALDELIX.Interface.Search
 
         private static void Close(bool can_menu = false)
         {
+            session++;
             if (panel == null)
                 return;
             if (StaticObjects.Window.Width >= 768)
