@@ -387,6 +387,12 @@ namespace GALDELIX.Interface.Search
                     // the popup opens, the shrink is applied at once.
                     pane.Showing += PaneOnShowing;
                     pane.Hiding += PaneOnHiding;
+                    pp.Closed += (a, b) =>
+                    {
+                        Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+                        pane.Showing -= PaneOnShowing;
+                        pane.Hiding -= PaneOnHiding;
+                    };
                     if (pane.OccludedRect.Height > 0)
                         PaneOnShowing(null, null);
                     // A one-millisecond yield lets the popup enter the visual tree before focus is
@@ -689,6 +695,7 @@ namespace GALDELIX.Interface.Search
                             CursorEffect.Set(cty, null);
                             city.SelectedIndex = 0;
                             CheckCityNuller();
+                            UpdateResults(sex3, sex1, age1, age2, photos, hoverPressed);
                         }
                         pp.IsOpen = false;
                     };
@@ -1058,7 +1065,8 @@ namespace GALDELIX.Interface.Search
 
         static void CheckCityNuller()
         {
-            parameters.Children[15].Visibility = city.Items.Count == 0 && city.Visibility == Visibility.Visible ? Visibility.Visible : Visibility.Collapsed;
+            if (parameters.Children.Count > 15)
+                parameters.Children[15].Visibility = city.Items.Count == 0 && city.Visibility == Visibility.Visible ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }
