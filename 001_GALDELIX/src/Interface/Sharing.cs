@@ -214,7 +214,7 @@ namespace GALDELIX.Interface
             // Go only returns once Send has stored a result or the window was dismissed, so this
             // loop polls every 100 ms instead of awaiting an event; if neither flag is ever set,
             // the caller waits forever.
-            while (this.result == null && !this.completed)
+            while (this.result == null && (!this.completed || this.sending))
                 await Task.Delay(100);
 
             // result holds "1", "2" or "3" as set by Send, which map onto Wall, Group and Dialog;
@@ -632,7 +632,7 @@ namespace GALDELIX.Interface
 
                 // A null id means the server answered without the expected field; this is treated
                 // the same way as an exception.
-                if (post_id == null) { Close(Localizations.Long_ShareError2); return; }
+                if (post_id == null) { sending = false; Close(Localizations.Long_ShareError2); return; }
 
                 attach = null;
                 rand = null;
@@ -641,6 +641,7 @@ namespace GALDELIX.Interface
             {
                 // Any failure in the upload or the send closes the window with one generic error,
                 // and result stays null, so Go then returns None.
+                sending = false;
                 Close(Localizations.Long_ShareError2);
                 return;
             }
