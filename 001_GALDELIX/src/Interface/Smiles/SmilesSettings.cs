@@ -387,7 +387,9 @@ namespace GALDELIX.Interface.Smiles {
             var active                  = StaticObjects.StickersSettings.Where(sti => (int) sti["product"]["active"] == 0).Select(sti => ((JArray) StaticObjects.StickersSettings).IndexOf(sti)).DefaultIfEmpty(((JArray) StaticObjects.StickersSettings).Count).First();
             ((JArray) StaticObjects.StickersSettings).Insert(active, set);
 
-            await API.store.activateProduct("stickers", (string) p["id"]);
+            try {
+                await API.store.activateProduct("stickers", (string) p["id"]);
+            } catch {}
         }
     }
 }
