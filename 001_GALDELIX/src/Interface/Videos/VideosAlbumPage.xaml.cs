@@ -226,13 +226,14 @@ namespace GALDELIX.Interface.Videos
 			var album = await VideosOperations.MoveToAlbum(null, null, null, hoverPressed,
 				btn_move.Column, album_id);
 			var photos = selected.Select(item =>
-				(string[])item.Content.Tag).FirstOrDefault();
+				(string[])item.Content.Tag).ToList();
 			ClearSelection();
 
 			// An empty result, or picking the current album, sends no request.
 			if (album != "" && album != album_id)
 			{
-				await API.video.addToAlbum(API.UserId, album, photos[0], photos[1]);
+				foreach (var photo in photos)
+					await API.video.addToAlbum(API.UserId, album, photo[0], photo[1]);
 
 				VideosOperations.UpdateAlbumsOnAllPages();
 			}
