@@ -174,8 +174,8 @@ namespace GALDELIX.Interface.Videos
 
             move_popup.IsOpen = true;
 
-            // Arrow keys scroll the album list. This handler is added on every call and is never
-            // removed in the code shown.
+            // Arrow keys scroll the album list. This handler is added on every call and is
+            // removed when the popup closes.
             Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
             // The border is laid out first so that ActualHeight is known for the margin below.
             b.UpdateLayout();
@@ -187,7 +187,11 @@ namespace GALDELIX.Interface.Videos
 
             // Closing by light dismiss leaves ids null, so the Closed handler sets it to "" to let
             // the loop end. If ids is already set, it is kept.
-            move_popup.Closed += (o, e) => { ids = ids ?? ""; };
+            move_popup.Closed += (o, e) =>
+            {
+                ids = ids ?? "";
+                Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+            };
 
             // The method polls every 100 ms instead of awaiting an event. The loop ends only once
             // ids is not null.
@@ -653,9 +657,9 @@ namespace GALDELIX.Interface.Videos
             try
             {
                 List<ItemsViewItem> collec = page.selected;
-                // All selected items leave the view, but only the first one's tag is sent to
+                // All selected items leave the view, and each one's tag is sent to
                 // removeFromAlbum.
-                string[] tg = collec.Select(item => (string[])((FrameworkElement)item.Content).Tag).FirstOrDefault();
+                List<string[]> tgs = collec.Select(item => (string[])((FrameworkElement)item.Content).Tag).ToList();
 
                 Animations.ElementRemovedAnimation(page.selected);
                 await Task.Delay(200);
@@ -675,7 +679,8 @@ namespace GALDELIX.Interface.Videos
                 
                 if (!n)
                 {
-                    await API.video.removeFromAlbum(API.UserId, page.album_id, tg[0], tg[1]);
+                    foreach (string[] tg in tgs)
+                        await API.video.removeFromAlbum(API.UserId, page.album_id, tg[0], tg[1]);
                     VideosOperations.UpdateAlbumsOnAllPages();
                 }
             } catch { }
