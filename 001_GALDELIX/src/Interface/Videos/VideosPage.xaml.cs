@@ -208,6 +208,10 @@ namespace GALDELIX.Interface.Videos
                     uid = StaticObjects.GroupScreen.info.uid;
                     items.ItemsCollection.Clear();
                     lists.Children.Clear();
+                    albums.Clear();
+                    has_with_me = false;
+                    proload.Can = false;
+                    proload.Offset = 0;
                     CreateInfo();
                 }
                 else
