@@ -108,15 +108,16 @@ namespace GALDELIX.Common.Core
 
         /// <summary>
         /// Calls a method written as in an address: "name.json?" and then the parameters of value
-        /// ("q=rock&count=30"). The form execute("name.json")?id=… runs the method inside execute
-        /// code with the same parameters, those after the ? among them.
+        /// ("q=rock&count=30"), each value escaped as in an address. The form
+        /// execute("name.json")?id=… runs the method inside execute code with the same parameters,
+        /// those after the ? among them.
         /// </summary>
         public static async Task<string> Call(string url, string value)
         {
             var method = url.Remove(url.IndexOf('?')).Replace(".json", "");
             var pars = new Dictionary<string, string>();
             foreach (var par in (url.Substring(url.IndexOf('?') + 1) + "&" + value).Split('&').Where(p => p.Contains("=")))
-                pars[par.Remove(par.IndexOf('='))] = par.Substring(par.IndexOf('=') + 1);
+                pars[par.Remove(par.IndexOf('='))] = Uri.UnescapeDataString(par.Substring(par.IndexOf('=') + 1));
             if (!method.StartsWith("execute(\""))
                 return await RunAsync(method, pars);
             // execute("video.search") names video.search.

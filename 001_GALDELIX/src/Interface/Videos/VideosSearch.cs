@@ -53,7 +53,7 @@ namespace GALDELIX.Interface.Videos
             int index = 0;
 
             string url = "video.search.json?";
-            string value = "q=" + page.searchBox.Text;
+            string value = "q=" + Uri.EscapeDataString(page.searchBox.Text);
 
             // owner_id 0 searches all videos and 1 adds filters=my. Any other value goes through
             // the execute call with that id, and its response is parsed by API.ParseVideo below.
