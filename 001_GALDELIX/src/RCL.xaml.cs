@@ -94,6 +94,7 @@ public partial class RCL : ContentPage
             }
 
             DataGrid.RowDefinitions.Clear();
+            DataGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
             var id = 1;
 
