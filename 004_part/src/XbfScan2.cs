@@ -58,6 +58,7 @@ class XbfScan2 {
                         break;
                     }
                     case 0x07: br.ReadUInt32(); br.ReadUInt32(); { uint l = br.ReadUInt32(); br.ReadChars((int)l); } break;
+                    case 0x08: case 0x09: break;
                     case 0x0A: br.ReadInt16(); br.ReadInt16(); break;
                     case 0x0B: br.ReadUInt32(); br.ReadUInt32(); break;
                     default:
