@@ -23,9 +23,11 @@ public class TextRulesTests
     }
 
     [Fact]
-    public void ExecuteScriptsGetQuotesAndLineBreaksEscaped()
+    public void ExecuteScriptsGetQuotesBackslashesAndLineBreaksEscaped()
     {
         Assert.Equal("say \\\"hi\\\"\\nnext\\r", "say \"hi\"\nnext\r".PrepareForExecute());
+        // A backslash is escaped too, so one at the end does not escape the closing quote.
+        Assert.Equal("C:\\\\dir\\\\", "C:\\dir\\".PrepareForExecute());
     }
 
     [Fact]

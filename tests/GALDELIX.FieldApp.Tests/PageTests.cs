@@ -76,6 +76,8 @@ public class PageTests
         using var field = new FieldHost();
         FieldHost.ClearServer();
         FieldHost.ServerSql("CREATE TABLE test_objekt (Ind INT NOT NULL PRIMARY KEY)");
+        // Another user's table whose name holds "test_" in the middle.
+        FieldHost.ServerSql("CREATE TABLE contest_data (Ind INT NOT NULL PRIMARY KEY)");
 
         var output = field.Run([.. FieldHost.Connect, "open Добавление в БД", "click OnClickAddDB", "show",
             "answer Выбрать", "click 1:OnButtonClicked",
@@ -87,13 +89,14 @@ public class PageTests
         Assert.Contains($"Файл base.SQLite успешно скопирован в {field.DataBase}/base.SQLite", output);
         Assert.Contains("  1: base.SQLite | 0.012 Мб | [OnButtonClicked]", shows[0]);
         Assert.Contains("  1: objekt | [OnDeleteClicked]", shows[0]);
+        Assert.DoesNotContain("  2:", shows[0].Substring(shows[0].IndexOf("  1: objekt")));
         Assert.Contains("alert: Выбрать: Эта БД выбрана для работы - base.SQLite", output);
         Assert.Contains("  1: Объект.SQLite | 0.012 Мб | [OnButtonClicked]", shows[1]);
         Assert.Contains("alert: Удалить: Файл успешно удален", output);
         Assert.Contains("alert: Успех: Таблица 'test_objekt' удалена.", output);
         Assert.DoesNotContain("  1:", shows[2]);
         Assert.Empty(Directory.GetFiles(field.DataBase));
-        Assert.Empty(FieldHost.ServerTables());
+        Assert.Equal(["contest_data"], FieldHost.ServerTables());
     }
 
     [Fact]
@@ -105,7 +108,7 @@ public class PageTests
         var db = Path.Combine(field.DataBase, "base.SQLite");
 
         var output = field.Run("open Добавление в БД", "click OnClickAddDB",
-            "open Добавление фото", "pick filePicker base.SQLite",
+            "open Добавление фото", "click OnSelectPrevios", "pick filePicker base.SQLite",
             "answer " + gallery, "click OnSelectPhotoClicked",
             "set textEntry Колодец", "set textEditor Трещина в стенке",
             "answer 42.87 74.59", "click OnAddCoordClicked",
@@ -114,6 +117,7 @@ public class PageTests
             "click OnSelectPrevios", "answer Да", "click OnSelectDelete", "show");
 
         var shows = Shows(output);
+        Assert.DoesNotContain("error:", output);
         Assert.Contains("entry textEntry = Колодец", shows[0]);
         Assert.Contains("entry textEditor = Трещина в стенке", shows[0]);
         Assert.Contains("label lblCoord: Lat.42.87\nLong.74.59\nAc.5", shows[0]);
@@ -174,7 +178,7 @@ public class PageTests
         using var field = new FieldHost();
         FieldHost.ClearServer();
         FieldHost.ServerSql("CREATE TABLE test_obj (Ind INT NOT NULL, Imya VARCHAR(50), SmallPhoto LONGBLOB, Photo LONGBLOB, Opisanie VARCHAR(500), Coord VARCHAR(60), Voice LONGBLOB, DateC DATETIME, DateU DATETIME, UMedia DATETIME, UText DATETIME, PRIMARY KEY (Ind))");
-        FieldHost.ServerSql("INSERT INTO test_obj (Ind, Imya, DateU) VALUES (1, 'на сервере старее', '2024-01-01 10:00:00'), (2, 'на сервере новее', '2024-01-03 10:00:00'), (3, 'только на сервере', '2024-01-01 10:00:00')");
+        FieldHost.ServerSql("INSERT INTO test_obj (Ind, Imya, DateU) VALUES (1, 'на сервере старее', '2024-01-01 10:00:00'), (2, 'на сервере новее', '2024-01-03 10:00:00'), (3, 'только на сервере', '2024-01-01 10:00:00'), (4, 'без даты', NULL)");
         var db = field.NewBase("obj.SQLite");
         FieldHost.Sql(db, "INSERT INTO bPhoto (Id, Imya, DateU) VALUES (1, 'здесь новее', '2024-01-02 10:00:00'), (2, 'здесь старее', '2024-01-01 10:00:00')");
 
@@ -187,9 +191,9 @@ public class PageTests
         var shows = Shows(output);
         Assert.Contains("[Синхронизировать] (disabled)", shows[0]);
         Assert.Contains("alert: Сохранить: Данные успешно сохранены", output);
-        Assert.Contains("📤 Отправка Id=1 → сервер\n📥 Получение Id=2 ← с сервера\n📥 Получение Id=3 ← с сервера", shows[1]);
-        Assert.Contains("Всего синхронизировано: 3 строк", shows[1]);
-        string[] synced = ["здесь новее", "на сервере новее", "только на сервере"];
+        Assert.Contains("📤 Отправка Id=1 → сервер\n📥 Получение Id=2 ← с сервера\n📥 Получение Id=3 ← с сервера\n📥 Получение Id=4 ← с сервера", shows[1]);
+        Assert.Contains("Всего синхронизировано: 4 строк", shows[1]);
+        string[] synced = ["здесь новее", "на сервере новее", "только на сервере", "без даты"];
         Assert.Equal(synced, FieldHost.Rows(db, "SELECT Imya FROM bPhoto ORDER BY Id").Select(r => (string)r[0]));
         Assert.Equal(synced, FieldHost.ServerRows("SELECT Imya FROM test_obj ORDER BY Ind").Select(r => (string)r[0]));
         Assert.Contains("entry ipEntry = \n", restarted);

@@ -32,13 +32,14 @@ public class XbfScanTests
         nodes.AddRange(new byte[] { 3, 0, 0, 0, 0, 0, 0, 0, 0 });               // StartProperty
         nodes.AddRange(new byte[] { 6, 5, 2, 0, 0, 0, (byte)'O', 0, (byte)'K', 0 }); // Value string "OK"
         nodes.AddRange(new byte[] { 4, 0x0A, 1, 0, 2, 0, 0x0C, 2 });             // EndProperty, LineInfo, unknown 12, EndObject
+        nodes.AddRange(new byte[] { 8, 9 });                                    // EndOfAttributes, EndOfStream
         var file = Xbf.Write(new[] { "Grid" }, nodes.ToArray());
         long start = new FileInfo(file).Length - nodes.Count;
         var (_, output, _) = Program.Run("XbfScan2", file);
         Assert.Equal(new[]
         {
             $"nodes start {start} of {new FileInfo(file).Length}",
-            $"pos={start + nodes.Count - 2} UNCONSUMED node=12",
+            $"pos={start + nodes.Count - 4} UNCONSUMED node=12",
             "scan complete, unconsumed=1",
         }, output.TrimEnd().Split(Environment.NewLine));
     }
