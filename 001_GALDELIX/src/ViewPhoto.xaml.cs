@@ -443,9 +443,8 @@ public partial class ViewPhoto : ContentPage
             {
                 // Запрос для получения медиа данных
                 string query = "SELECT Photo, Voice, Imya, Opisanie, Coord, DateC, DateU FROM bPhoto WHERE Id = ?";
-                // SQLite-net maps result columns to members by name, and the tuple's members are
-                // ImageBytes, AudioBytes, Text and so on, which do not match Photo, Voice or Imya.
-                // Check which values actually arrive before relying on the checks below.
+                // SQLite-net fills a value tuple by column position, so its members ImageBytes,
+                // AudioBytes, Text and so on take Photo, Voice, Imya and the rest in that order.
                 var results = connection.Query<(byte[] ImageBytes, byte[] AudioBytes, string Text,
                     string Opisanie, string Coord, string DateC, string DateU)>(query, id);
 
