@@ -325,7 +325,7 @@ namespace GALDELIX.Interface
 		/// Ends the closing fade: the popup closes and the viewer lets go of the window's size,
 		/// key and share events.
 		/// </summary>
-		private void aqv(object sender, object e)
+		private void CloseAnimation_OnCompleted(object sender, object e)
 		{
 			is_actual_page = false;
 			popup.IsOpen = false;
@@ -365,7 +365,7 @@ namespace GALDELIX.Interface
 		private void Close()
 		{
 			var sb = Animations.FadeOut(back);
-			sb.Completed += aqv;
+			sb.Completed += CloseAnimation_OnCompleted;
 		}
 
 		/// <summary> Запрос лайков и альбома фотографии </summary>

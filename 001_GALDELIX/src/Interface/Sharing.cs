@@ -69,7 +69,7 @@ namespace GALDELIX.Interface
                 HorizontalAlignment = HorizontalAlignment.Right,
                 Content = Localizations.Share
             };
-            this.send.Click += arb;
+            this.send.Click += Send_OnClick;
             this.progress = new ProgressRing()
             {
                 Width = 36,
@@ -136,7 +136,7 @@ namespace GALDELIX.Interface
                     Margin = new Thickness(28, 70, 0, 0)
                 };
 
-                this.rd1.Click += ard;
+                this.rd1.Click += Rd1_OnClick;
                 this.rd2.Click += (o, e) =>
                 {
                     UpdateMessager();
@@ -175,7 +175,7 @@ namespace GALDELIX.Interface
                 CoreWindow.GetForCurrentThread().VisibilityChanged += CurrentOnVisibilityChanged;
                 StaticObjects.Dispatcher.AcceleratorKeyActivated += DispatcherOnAcceleratorKeyActivated;
                 if (can_wall || akey != null)
-                    this.boxer.KeyDown += arc;
+                    this.boxer.KeyDown += Boxer_OnKeyDown;
                 // The share window shows the form over its whole width.
                 this.fly = new AdvancedFlyout
                 {
@@ -201,7 +201,7 @@ namespace GALDELIX.Interface
                 this.fly = (content.GetParent() as Grid).GetParent() as AdvancedFlyout;
             }
             // Back leaves the form without sending.
-            fly.BackClick += are;
+            fly.BackClick += Back_OnClick;
 
             fly.Show();
             await Task.Delay(100);
@@ -244,12 +244,12 @@ namespace GALDELIX.Interface
             view.Margin = new Thickness(0, 91, 0, Functions.GetInputPaneHeight(args.OccludedRect));
         }
 
-        private void arb(object o, RoutedEventArgs e)
+        private void Send_OnClick(object o, RoutedEventArgs e)
         {
             Send();
         }
 
-        private async void arc(object o, KeyRoutedEventArgs e)
+        private async void Boxer_OnKeyDown(object o, KeyRoutedEventArgs e)
         {
             if (e.Key == VirtualKey.Enter && !sending)
             {
@@ -266,7 +266,7 @@ namespace GALDELIX.Interface
             }
         }
 
-        private void ard(object o, RoutedEventArgs e)
+        private void Rd1_OnClick(object o, RoutedEventArgs e)
         {
             (h2.Children[0] as TextBlock).Text = Localizations.ChooseRecipient;
             (h3.Children[0] as TextBlock).Text = Localizations.ChooseCommunity;
@@ -278,7 +278,7 @@ namespace GALDELIX.Interface
             giver = group = null;
         }
 
-        private void are(object o, RoutedEventArgs e)
+        private void Back_OnClick(object o, RoutedEventArgs e)
         {
             Close(null);
         }

@@ -41,12 +41,12 @@ namespace GALDELIX.Common.Controls
         /// </summary>
         public EmojiTextBox()
         {
-            TextChanged += bat;
+            TextChanged += Box_OnTextChanged;
             // KeyUp, since the box keeps the KeyDown of a space or Enter to itself. Links and
             // pastes are looked at only in a box given a panel for its attachments; a host that
             // takes pastes itself gives it none.
-            KeyUp += (o, e) => { if (atts != null) bau(o, e); };
-            Paste += (o, e) => { if (atts != null) bav(o, e); };
+            KeyUp += (o, e) => { if (atts != null) Box_OnKeyUp(o, e); };
+            Paste += (o, e) => { if (atts != null) Box_OnPaste(o, e); };
         }
 
         public static async void Pasted(Panel atts, MessagesPage page, MediaViewPage media, TextControlPasteEventArgs e, HoverPressed hoverPressed, PublishingPage publishing, EmojiTextBox em)
@@ -456,7 +456,7 @@ namespace GALDELIX.Common.Controls
             {":v:", "270C"}, 
             {":ok:", "D83DDC4C"}
         };
-        private void bat(object o, TextChangedEventArgs e)
+        private void Box_OnTextChanged(object o, TextChangedEventArgs e)
         {
             foreach (var s in ExpressSmiles.Keys)
                 if (Text.Contains(s))
@@ -467,13 +467,13 @@ namespace GALDELIX.Common.Controls
                     Select(pos, 0);
                 }
         }
-        private void bau(object o, KeyRoutedEventArgs e)
+        private void Box_OnKeyUp(object o, KeyRoutedEventArgs e)
         {
             // A link is checked only once a space or Enter ends the word.
             if (e.Key == VirtualKey.Space || e.Key == VirtualKey.Enter)
                 CheckAttachs(this, hoverPressed);
         }
-        private void bav(object o, TextControlPasteEventArgs e)
+        private void Box_OnPaste(object o, TextControlPasteEventArgs e)
         {
             Pasted(atts, page, media, e, hoverPressed, null, this);
         }

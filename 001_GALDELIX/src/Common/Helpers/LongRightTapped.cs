@@ -28,7 +28,7 @@ namespace GALDELIX.Common.Helpers
             _element.PointerPressed += (o, e) => { _holdingRaised = false; };
             _element.PointerPressed += (o, e) =>
             {
-                // Mouse holds are handled through right-click in bam instead.
+                // Mouse holds are handled through right-click in OnRightTapped instead.
                 if (e.Pointer.PointerDeviceType == PointerDeviceType.Mouse)
                     return;
 
@@ -56,7 +56,7 @@ namespace GALDELIX.Common.Helpers
                 _holdingRaised = true;
             };
 
-            _element.RightTapped += bam;
+            _element.RightTapped += OnRightTapped;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace GALDELIX.Common.Helpers
             _timer.Stop();
         }
 
-        private void bam(object o, RightTappedRoutedEventArgs e)
+        private void OnRightTapped(object o, RightTappedRoutedEventArgs e)
         {
             // Marked handled for every device, but only a mouse right-click raises Holding.
             e.Handled = true;
