@@ -81,7 +81,7 @@ public sealed class FieldHost : IDisposable
     {
         Directory.CreateDirectory(DataBase);
         var path = Path.Combine(DataBase, name);
-        File.Copy(Path.Combine(Root, "001_GALDELIX", "FieldApp", "base.SQLite"), path);
+        File.Copy(Path.Combine(Root, "GALDELIX", "FieldApp", "base.SQLite"), path);
         return path;
     }
 
