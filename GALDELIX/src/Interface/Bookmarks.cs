@@ -365,13 +365,9 @@ namespace GALDELIX.Interface
 			is_size_change_need = false;
 
 			UpdateTemplate();
-			var vert = ApplicationView.GetForCurrentView().Orientation;
 			// Outside full screen the layout is always treated as landscape, so only a full-screen
 			// rotation counts as an orientation change.
-			if (!ApplicationView.GetForCurrentView().IsFullScreen)
-			{
-				vert = ApplicationViewOrientation.Landscape;
-			}
+			var vert = Functions.GetLayoutOrientation();
 			// Posts are laid out per orientation. After a rotation they are rebuilt from the
 			// responses cached in walls, but only when no load is running.
 			if (mode == "posts" && last_orientation != vert && progress_b.Visibility == Visibility.Collapsed)
@@ -564,7 +560,7 @@ namespace GALDELIX.Interface
 			{
 				// In posts mode, scrolling loads nothing while the orientation differs from the
 				// last layout; the resize handler rebuilds and loads instead.
-				if (mode != "posts" || last_orientation == (ApplicationView.GetForCurrentView().IsFullScreen ? ApplicationView.GetForCurrentView().Orientation : ApplicationViewOrientation.Landscape))
+				if (mode != "posts" || last_orientation == Functions.GetLayoutOrientation())
 				{
 					progress_b.Visibility = Visibility.Visible;
 					proload.Can = false;

@@ -1388,6 +1388,16 @@ namespace GALDELIX.Common.Core
 		}
 
 		/// <summary>
+		/// The orientation the pages lay posts out for: the view's own in full screen, otherwise
+		/// always landscape, so only a full-screen rotation counts as an orientation change.
+		/// </summary>
+		public static ApplicationViewOrientation GetLayoutOrientation()
+		{
+			var view = ApplicationView.GetForCurrentView();
+			return view.IsFullScreen ? view.Orientation : ApplicationViewOrientation.Landscape;
+		}
+
+		/// <summary>
 		/// Получает идентификатор устройства. Шифрованные данные.
 		/// </summary>
 		public static string GetDeviceId()

@@ -143,8 +143,7 @@ namespace GALDELIX.Interface.Feedback
 			if (!is_actual_page) return;
 			is_size_change_need = false;
 			items_feedback.Height = items_comments.Height = StaticObjects.Window.Height - 110;
-			var orientation = ApplicationView.GetForCurrentView().Orientation;
-			if (!ApplicationView.GetForCurrentView().IsFullScreen) orientation = ApplicationViewOrientation.Landscape;
+			var orientation = Functions.GetLayoutOrientation();
 			if (last_orientation != orientation && progress_b.Visibility == Visibility.Collapsed)
 			{
                 if (viewer_feedback.Visibility == Visibility.Visible)
@@ -221,9 +220,7 @@ namespace GALDELIX.Interface.Feedback
 
 		private void viewer_ViewChanged(object sender, ScrollViewerViewChangingEventArgs e)
 		{
-			var orientation = ApplicationView.GetForCurrentView().Orientation;
-			if (!ApplicationView.GetForCurrentView().IsFullScreen) orientation = ApplicationViewOrientation.Landscape;
-			if (loaded && last_orientation == orientation)
+			if (loaded && last_orientation == Functions.GetLayoutOrientation())
 			{
 				if (viewer_feedback.Visibility == Visibility.Visible)
 				{

@@ -229,12 +229,7 @@ namespace GALDELIX.Interface.News
             is_size_change_need = false;
 
             items.Height = StaticObjects.Window.Height - 122;
-            var orientation = VM::ApplicationView.GetForCurrentView().Orientation;
-
-            if (!VM::ApplicationView.GetForCurrentView().IsFullScreen)
-            {
-                orientation = VM.ApplicationViewOrientation.Landscape;
-            }
+            var orientation = Functions.GetLayoutOrientation();
 
             if (last_orientation != orientation && progress_b.Visibility == Visibility.Visible)
             {
@@ -719,9 +714,7 @@ namespace GALDELIX.Interface.News
        
         private void Viewer_OnViewChanged(object sender, Windows.UI.Xaml.Controls.ScrollViewerViewChangingEventArgs e)
         {
-            if (loaded && proload.Can && last_orientation == (VM::ApplicationView.GetForCurrentView().IsFullScreen
-                ? VM::ApplicationView.GetForCurrentView().Orientation
-                : VM.ApplicationViewOrientation.Landscape))
+            if (loaded && proload.Can && last_orientation == Functions.GetLayoutOrientation())
             {
                 progress_b.Visibility = Visibility.Visible;
                 proload.Can = false;

@@ -96,11 +96,9 @@ namespace GALDELIX.Interface.Profile
 			{
 				is_size_change_need = false;
 
-				var new_orientation = ApplicationView.GetForCurrentView().Orientation;
 				// In a windowed (non-full-screen) view the orientation is always treated as
 				// landscape.
-				if (!ApplicationView.GetForCurrentView().IsFullScreen)
-					new_orientation = ApplicationViewOrientation.Landscape;
+				var new_orientation = Functions.GetLayoutOrientation();
 
 				// Posts depend on orientation, so the wall is rebuilt from the cached responses in
 				// walls. The current horizontal offset is passed as need_add so WallProload
@@ -595,9 +593,7 @@ namespace GALDELIX.Interface.Profile
 			// requires the orientation to match the one the wall was laid out for, because a
 			// mismatch triggers a rebuild in CurrentOnSizeChanged instead.
 			if (loaded && proload.Can && full_bloc_cont.Visibility == Visibility.Collapsed &&
-				last_orientation == (ApplicationView.GetForCurrentView().IsFullScreen
-					? ApplicationView.GetForCurrentView().Orientation
-					: ApplicationViewOrientation.Landscape))
+				last_orientation == Functions.GetLayoutOrientation())
 			{
 				progress_b.Visibility = Visibility.Visible;
 				proload.Can = false;

@@ -183,7 +183,7 @@ namespace GALDELIX.Interface.Publishing
                         if (type == "doc") { json_string = await API.docs.getWallUploadServer(uid[0] == '-' ? uid.Remove(0, 1) : null); }
                         var json = JToken.Parse(json_string)["response"];
                         //upload
-                        string json_upload_result = await Uploader.Run(f, d => dct[f][2].Width = Math.Round(140 * (Convert.ToDouble(d.BytesSent) / Convert.ToDouble(d.TotalBytesToSend))), Uploader.SizeLimits.none, (string)json["upload_url"], type == "doc" ? "file" : type == "video" ? "video_file" : "photo", parent.GetType() == typeof(PublishingPage) ? ((PublishingPage)parent).cts : parent.GetType() == typeof(MediaViewPage) ? ((MediaViewPage)parent).cts : ((MessagesPage)parent).cts, true);
+                        string json_upload_result = await Uploader.Run(f, d => dct[f][2].Width = Math.Round(140 * (Convert.ToDouble(d.BytesSent) / Convert.ToDouble(d.TotalBytesToSend))), Uploader.SizeLimits.none, (string)json["upload_url"], type == "doc" ? "file" : type == "video" ? "video_file" : "photo", tile_cts, true);
                         // The video upload result is not parsed; for video, the response of the
                         // earlier save call already holds owner_id and video_id.
                         if (type != "video") { json = JToken.Parse(json_upload_result); }
