@@ -81,6 +81,23 @@ class XbfScan
                     // the kind byte.
                     Console.WriteLine("pos=" + (fs.Position - 1) + " node="
                                         + NodeByte + " (" + NodeType + ")");
+                    // The node's payload is skipped, as XbfScan2 reads it, so the next byte read
+                    // is the next node's kind.
+                    switch (NodeByte)
+                    {
+                        case 1: case 3: case 5: case 11: reader.ReadUInt64(); break;
+                        case 7: reader.ReadUInt64(); reader.ReadChars((int)reader.ReadUInt32()); break;
+                        case 10: reader.ReadUInt32(); break;
+                        case 6:
+                            switch (reader.ReadByte())
+                            {
+                                case 3: case 4: case 6: case 8: case 10: case 11: reader.ReadUInt32(); break;
+                                case 5: reader.ReadChars((int)reader.ReadUInt32()); break;
+                                case 7: reader.ReadBytes(16); break;
+                                case 9: reader.ReadUInt64(); break;
+                            }
+                            break;
+                    }
                     // At most 41 records are printed, for Index 0 through 40, since the check
                     // comes after printing.
                     if (Index >= 40) break;

@@ -5,17 +5,22 @@ public class XbfScanTests
     [Fact]
     public void ScanPrintsEachNodeKindUpToEndOfStream()
     {
-        var file = Xbf.Write(new[] { "Grid" }, new byte[] { 1, 3, 6, 4, 2, 9, 1 }, new[] { 1, 0, 0, 0, 2 });
+        // Each node carries its payload, which the scan skips: StartObject, StartProperty,
+        // a Value string "OK", EndProperty, LineInfo, EndObject, EndOfStream, then a byte after it.
+        var nodes = new byte[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0, 6, 5, 2, 0, 0, 0, (byte)'O', 0, (byte)'K', 0, 4, 0x0A, 1, 0, 2, 0, 2, 9, 1 };
+        var file = Xbf.Write(new[] { "Grid" }, nodes, new[] { 1, 0, 0, 0, 2 });
+        long start = new FileInfo(file).Length - nodes.Length;
         var (_, output, _) = Program.Run("XbfScan", file);
         Assert.Equal(new[]
         {
-            $"node section starts at {new FileInfo(file).Length - 7} of {new FileInfo(file).Length}",
-            $"pos={new FileInfo(file).Length - 7} node=1 (StartObject)",
-            $"pos={new FileInfo(file).Length - 6} node=3 (StartProperty)",
-            $"pos={new FileInfo(file).Length - 5} node=6 (Value)",
-            $"pos={new FileInfo(file).Length - 4} node=4 (EndProperty)",
-            $"pos={new FileInfo(file).Length - 3} node=2 (EndObject)",
-            $"pos={new FileInfo(file).Length - 2} node=9 (EndOfStream)",
+            $"node section starts at {start} of {new FileInfo(file).Length}",
+            $"pos={start} node=1 (StartObject)",
+            $"pos={start + 9} node=3 (StartProperty)",
+            $"pos={start + 18} node=6 (Value)",
+            $"pos={start + 28} node=4 (EndProperty)",
+            $"pos={start + 29} node=10 (LineInfo)",
+            $"pos={start + 34} node=2 (EndObject)",
+            $"pos={start + 35} node=9 (EndOfStream)",
         }, output.TrimEnd().Split(Environment.NewLine));
     }
 
