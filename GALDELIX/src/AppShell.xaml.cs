@@ -4,6 +4,7 @@ public partial class AppShell : Shell
 {
     public AppShell()
     {
+        // Builds the navigation shell declared in the XAML.
         InitializeComponent();
         // Overrides the Flyout value set in the XAML, keeping the menu pinned open.
         FlyoutBehavior = FlyoutBehavior.Locked;// переменная для меню слева(FlyoutBehavior.Flyout - нет меню FlyoutBehavior.Locked - есть меню)
