@@ -91,6 +91,7 @@ namespace GALDELIX.Interface {
 
         public override void RunDestruction() {
             base.RunDestruction();
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
             map.Dispose();
         }
 

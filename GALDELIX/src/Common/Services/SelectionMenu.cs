@@ -247,6 +247,8 @@ namespace GALDELIX.Common.Services
                 await Task.Delay(50);
             }
 
+            Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated;
+
             // Closes the menu after a pick, because a tap alone does not close it.
             if (pp != null)
             {

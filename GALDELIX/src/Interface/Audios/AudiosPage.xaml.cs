@@ -297,11 +297,14 @@ namespace GALDELIX.Interface.Audios
             catch
             {
                 // Any failure, including a parse error, retries the whole first load every 500 ms
-                // for as long as the page is current. Each retry inserts the fixed list entries
-                // again.
+                // for as long as the page is current. The entries and albums a failed pass
+                // inserted are taken out first, as the retry inserts them again.
                 if (is_actual_page)
                 {
                     await Task.Delay(TimeSpan.FromMilliseconds(500));
+                    lists.Children.Clear();
+                    lists.Children.Add(pluser_btn);
+                    albums.Clear();
                     CreateInfo();
                 }
             }
@@ -662,6 +665,8 @@ namespace GALDELIX.Interface.Audios
 
         public void RefreshPopular()
         {
+            // A load still running for the old parameters is dropped, as on a list switch.
+            album_id_session++;
             proload.Offset = 0;
             proload.Can = false;
             list.ClearItems();

@@ -167,13 +167,13 @@ namespace GALDELIX.Interface.Smiles
             SetData();
             InitSmiles();
 
-            // On close the picker resets to the emoji view and scrolled-to-top, and SetData
-            // re-adds set buttons and reopens the popup.
+            // On close the picker resets to the emoji view and scrolled-to-top, and stops
+            // taking the window's keys.
             popup.Closed += (sender, args) =>
             {
                 smiles_viewer.ChangeView(null, 0, null, true);
                 stickers_v.ChangeView(null, 0, null, true);
-                SetData();
+                Window.Current.CoreWindow.Dispatcher.AcceleratorKeyActivated -= DispatcherOnAcceleratorKeyActivated2;
 
                 smiles_viewer.Visibility = Visibility.Visible;
                 stickers_v.Visibility = Visibility.Collapsed;
